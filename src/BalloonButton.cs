@@ -150,12 +150,17 @@ public class BalloonButton : MonoBehaviour
         Setup(label, null, onClick);
     }
 
+    public void Setup(string label)
+    {
+        this.label = label;
+    }
+
     void Setup()
     {
         labelField.text = label;
         iconImage.sprite = icon == null ? defaultIcon : icon;
         // A set localization tag overrides any label passed through Setup.
-        if (localizationTag != LocalizationTag.None)
+        if (localizationTag != LocalizationTag.NONE)
             labelField.Localize(localizationTag);
     }
 

@@ -53,12 +53,12 @@ public class BannerTrackTraceDay : MonoBehaviour
     }
     
     /// <summary>
-    /// Relies on the tooltip tags following day1_tooltip_00 in the same order as the status enum,
+    /// Relies on the tooltip tags following TOOLTIP_BANNERTT_Fail in the same order as the status enum,
     /// so adding or reordering statuses shifts the tooltips.
     /// </summary>
     public LocalizationTag GetLocalizationTag(bool trackTraceEnabled)
     {
-        return LocalizationTag.day1_tooltip_00 + (int)status.GetStatusAfterTT(trackTraceEnabled);
+        return LocalizationTag.TOOLTIP_BANNERTT_Fail + (int)status.GetStatusAfterTT(trackTraceEnabled);
     }
 }
 

@@ -30,21 +30,19 @@ public class GameConsoleCommands : MonoBehaviour
 
         // RegisterCommand that this game object carries
         SmartConsole.RegisterCommand("pause", "pauses the simulation clock", PauseSimulation);
-        // The help texts of startw and stopw describe the opposite action; the handlers below
-        // start and stop the workload.
         SmartConsole.RegisterCommand("unpause", "unpauses the simulation clock", UnPauseSimulation);
-        SmartConsole.RegisterCommand("startw", "pauses the workload clock", StartWorkload);
-        SmartConsole.RegisterCommand("stopw", "unpauses the workload clock", StopWorkload);
+        SmartConsole.RegisterCommand("startw", "unpauses the workload clock", StartWorkload);
+        SmartConsole.RegisterCommand("stopw", "pauses the workload clock", StopWorkload);
         SmartConsole.RegisterCommand("time", "print the current day", PrintTime);
         SmartConsole.RegisterCommand("day", "trigger the next day", StartNextDay);
         SmartConsole.RegisterCommand("providers", "lists all providers", ListProviders);
         SmartConsole.RegisterCommand("orders", "lists all orders", ListOrders);
         SmartConsole.RegisterCommand("contracts", "lists all contracts", ListContracts);
+        SmartConsole.RegisterCommand("incidents", "lists all incidents", ListIncidents);
         SmartConsole.RegisterCommand("score", "show current score", ShowScore);
         SmartConsole.RegisterCommand("scenario", "[index/'next'/'previous']: launch scenario with given index, which is a number that starts with 0", StartScenario);
         SmartConsole.RegisterCommand("contract", "[contractID] [providerID]: adds a contract", AddContract);
 
-        // ListIncidents below is never registered, so it cannot be reached from the console.
         SmartConsole.RegisterCommand("test", "generic test function", Test);
         SmartConsole.RegisterCommand("gettimescale", "shows the current Clock time scale", GetTimeScale);
         SmartConsole.RegisterCommand("settimescale", "sets the Clock time scale", SetTimeScale);
@@ -56,13 +54,13 @@ public class GameConsoleCommands : MonoBehaviour
     }
 
     /// <summary>
-    /// Input that does not parse as a float leaves the time scale unchanged and logs nothing. The
-    /// whole argument string is parsed, so it only succeeds when args holds just a number.
+    /// Input that does not parse as a float leaves the time scale unchanged and logs nothing.
     /// </summary>
     void SetTimeScale(string args)
     {
+        var argv = args.Split();
         float scale;
-        if (float.TryParse(args, out scale))
+        if (argv.Length > 1 && float.TryParse(argv[1], out scale))
         {
             clock.TimeScale = scale;
             Debug.Log("Setting time scale to " + clock.TimeScale);

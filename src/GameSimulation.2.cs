@@ -136,7 +136,7 @@ public class StatusUpdateEndTask : DateTask
 				providerState.AddStatusUpdate(closingUpdateState);
 
 				// Fire StatusUpdateEvent.ClosingMessage
-				if (providerState.Provider.communicationLevelEnum != CommunicationLevel.Blocked && SingletonBehaviour<GameEvents>.Get().onStatusUpdateAvailable != null)
+				if (providerState.Provider.communicationLevelEnum != CommunicationLevel.Manual && SingletonBehaviour<GameEvents>.Get().onStatusUpdateAvailable != null)
 				{
 					closingUpdateState.MarkAsRetrieved(simulation.Clock.Date.week, simulation.Clock.Date.day);
 					SingletonBehaviour<GameEvents>.Get().onStatusUpdateAvailable(closingUpdateState);

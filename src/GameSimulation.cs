@@ -442,7 +442,7 @@ public class GameSimulation : MonoBehaviour
                 // The player can get another update on the way if they have the option.
                 var providerState = shipment.Contract.ProviderState;
                 providerState.AddStatusUpdate(openingStatusUpdateState);
-                if (providerState.Provider.communicationLevelEnum != ProviderCommunication.None)
+                if (providerState.Provider.communicationLevelEnum != CommunicationLevel.Manual)
                 {
                     if (events.onStatusUpdateAvailable != null)
                     {

@@ -97,7 +97,7 @@ public class IconManager : SingletonBehaviour<IconManager>
     {
         // With last mile available, two route types use extra icons at 9 and 10, so RouteType
         // values used here must not reach 9.
-        if(lastMileAvailable && route == RouteType.PortToDoor)
+        if(lastMileAvailable && route == RouteType.PortToNorth)
         {
             return Get().routeOptionsIcons[9];
         }

@@ -77,7 +77,7 @@ public class LicenceApiCommunicator
         SKIP_SIGNATURE_VERIFICATION = 1
     }
 
-    private static readonly string API_URL                          = "https://licensing.example/licensing/rest/v1/";
+    private static readonly string API_URL                          = Environment.GetEnvironmentVariable("LICENCE_API_URL") ?? "https://licensing.example/licensing/rest/v1/";
     private static readonly int API_TIMEOUT                         = 30; // in seconds
     private static readonly string SIGNATURE_HEADER                 = "X-Signature";
     private static readonly BigInteger SIGNATURE_PUBLIC_KEY_X       = new BigInteger(1, Convert.FromBase64String("seDuLYBLEQqR3f8FTdqf/rAfJt6Gv5O/IPlciEq0t4o="));

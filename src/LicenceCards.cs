@@ -67,7 +67,7 @@ public class LicenceCards : SingletonBehaviour<LicenceCards>, LicenceManager.Lis
 
     [Header("Licence State")]
     public LicenceCertificate licence;
-    public LicenceActivationResponse activationResponse = LicenceActivationResponse.NotYetStarted;
+    public LicenceActivationResponse activationResponse = LicenceActivationResponse.None;
 
     private const string OFFLINE_PLAY_KEY = "__offline_play__";
     private const string PLAY_TIME_KEY = "__offline_play_start__";
@@ -211,7 +211,7 @@ public class LicenceCards : SingletonBehaviour<LicenceCards>, LicenceManager.Lis
         }
         else
         {
-            if (activationResponse != LicenceActivationResponse.NotYetStarted)
+            if (activationResponse != LicenceActivationResponse.None)
             {
                 if (!isDisplayingBalloon)
                 {
@@ -365,13 +365,13 @@ public class LicenceCards : SingletonBehaviour<LicenceCards>, LicenceManager.Lis
                 isDisplayingReactivateButton = false;
             }
 
-            if (licence.isConnectionRequired && LicenceManager.Get().activationResponse == LicenceActivationResponse.ConnectionFailed)
+            if (licence.isConnectionRequired && activationResponse == LicenceActivationResponse.ConnectionFailed)
             {
                 ShowBalloon(LocalizationTag.LICENCE_MESSAGE_CONNECTION_REQUIRED);
             }
             // Licence state warnings appear only when no server error message applies. They are
             // checked in priority order, so only the first problem found is shown.
-            if (LicenceManager.Get().activationResponse == LicenceActivationResponse.NotYetStarted || LicenceManager.Get().activationResponse == LicenceActivationResponse.Activated)
+            if (activationResponse == LicenceActivationResponse.None || activationResponse == LicenceActivationResponse.Activated)
             {
                 if (licence.isTampered)
                 {

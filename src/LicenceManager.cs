@@ -5,18 +5,6 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum LicenceActivationResponse
-{
-    Activated,
-    Deactivated,
-    LicenceExpired,
-    InvalidKey,
-    TooManyActivations,
-    TimeCheatDetected,
-    ConnectionFailure,
-    LicenceTampered
-}
-
 public class LicenceManager : SingletonBehaviour<LicenceManager>
 {
     [Header("Licence")]

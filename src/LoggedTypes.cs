@@ -475,3 +475,162 @@ public class SimEvent_ShipmentCreated : SimEvent_BaseShipmentEvent
         orderGeneratedID = shipment.Order.generatedID;
     }
 }
+
+[Serializable]
+public class SimEvent_ShipmentDeparted : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public string providerID;
+    public int contractGeneratedID;
+    public string fromLocation;
+    public string toLocation;
+    public Modality modality;
+    public string modalityName;
+
+    public SimEvent_ShipmentDeparted(Shipment shipment, Location from, Location to) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        providerID = shipment.Contract.Provider.ID;
+        contractGeneratedID = shipment.Contract.generatedID;
+        fromLocation = from.ToString();
+        toLocation = to.ToString();
+        modality = shipment.Modality;
+        modalityName = shipment.Modality.ToString();
+    }
+}
+
+[Serializable]
+public class SimEvent_ShipmentArrived : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public string fromLocation;
+    public string toLocation;
+    public bool isTooLate;
+
+    public SimEvent_ShipmentArrived(Shipment shipment, Location from, Location to) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        fromLocation = from.ToString();
+        toLocation = to.ToString();
+        isTooLate = shipment.IsTooLate;
+    }
+}
+
+[Serializable]
+public class SimEvent_ShipmentTooLate : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public int numTEU;
+    public string location;
+
+    public SimEvent_ShipmentTooLate(Shipment shipment) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        numTEU = shipment.NumTEU;
+        location = shipment.Location.ToString();
+    }
+}
+
+[Serializable]
+public class SimEvent_ShipmentDelayed : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public string incidentID;
+    public int daysDelay;
+
+    public SimEvent_ShipmentDelayed(Shipment shipment, IncidentState incidentState, int daysDelay) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        incidentID = incidentState.Incident.ID;
+        this.daysDelay = daysDelay;
+    }
+}
+
+[Serializable]
+public class SimEvent_ShipmentBlocked : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public string incidentID;
+    public string location;
+
+    public SimEvent_ShipmentBlocked(Shipment shipment, IncidentState incidentState) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        incidentID = incidentState.Incident.ID;
+        location = shipment.Location.ToString();
+    }
+}
+
+[Serializable]
+public class SimEvent_SynchroTriggered : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public string incidentID;
+    /// <summary>
+    /// The modality picked instead of the ones the incident blocks.
+    /// </summary>
+    public Modality chosenModality;
+    public string chosenModalityName;
+
+    public SimEvent_SynchroTriggered(Shipment shipment, IncidentState incidentState) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        incidentID = incidentState.Incident.ID;
+        chosenModality = shipment.Modality;
+        chosenModalityName = shipment.Modality.ToString();
+    }
+}
+
+[Serializable]
+public class SimEvent_TruckingTriggered : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    public string incidentID;
+    public string providerID;
+    public int contractGeneratedID;
+
+    public SimEvent_TruckingTriggered(Shipment shipment, IncidentState incidentState) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        incidentID = incidentState.Incident.ID;
+        providerID = shipment.Contract.Provider.ID;
+        contractGeneratedID = shipment.Contract.generatedID;
+    }
+}
+
+[Serializable]
+public class SimEvent_InsuranceTriggered : SimEvent_BaseShipmentEvent
+{
+    public int shipmentGeneratedID_InRound;
+    public int orderGeneratedID;
+    /// <summary>
+    /// Empty when no incident held the shipment up, as late arrival alone triggers the insurance.
+    /// </summary>
+    public string incidentID = string.Empty;
+    public string providerID;
+    public int contractGeneratedID;
+
+    public SimEvent_InsuranceTriggered(Shipment shipment, IncidentState incidentState) : base()
+    {
+        shipmentGeneratedID_InRound = shipment.generatedID_InRound;
+        orderGeneratedID = shipment.Order.generatedID;
+        if (incidentState != null)
+            incidentID = incidentState.Incident.ID;
+        providerID = shipment.Contract.Provider.ID;
+        contractGeneratedID = shipment.Contract.generatedID;
+    }
+}

@@ -96,9 +96,9 @@ public class OrderState
             Location intermediate = aContract.Provider.nodeIntermediateEnum;
             bool isLastMileChecked = aContract.IsOptionChecked(ContractOption.IncludingLastMile);
 
-            // One contract alone completes the route only when it runs from Combo to Desti, and
+            // One contract alone completes the route only when it runs from Port to Desti, and
             // either has no intermediate stop or includes the last mile.
-            return (departure == Location.Combo
+            return (departure == Location.Port
                  && destination == Location.Desti
                  && (intermediate == Location.None || isLastMileChecked));
         }
@@ -114,7 +114,7 @@ public class OrderState
         //It checks wether or not the departure location of a provider is the same as the destination location of the
         //other provider. 
         //We need to take the "last mile" from Slovakia to NL into account.
-        //Now, we want once on NL -> Desti, one Combo || Slovakia -> Desti
+        //Now, we want once on NL -> Desti, one Port || Slovakia -> Desti
 
         List<ContractState> activeContracts = new List<ContractState>(contracts);
         activeContracts.RemoveAll(contract => contract.Status != ContractStatus.Active);
@@ -134,20 +134,20 @@ public class OrderState
 
         ContractState currentContract = activeContracts[0];
 
-        // Of the two contracts, exactly one must start at Combo. Neither starting there leaves the
+        // Of the two contracts, exactly one must start at Port. Neither starting there leaves the
         // route disconnected, and both starting there is an overlap.
-        if (currentContract.Provider.nodeDepartureEnum != Location.Combo && newContract.Provider.nodeDepartureEnum != Location.Combo)
+        if (currentContract.Provider.nodeDepartureEnum != Location.Port && newContract.Provider.nodeDepartureEnum != Location.Port)
             return AcceptContractResult.RouteDisconnect;
 
-        if (currentContract.Provider.nodeDepartureEnum == Location.Combo && newContract.Provider.nodeDepartureEnum == Location.Combo)
+        if (currentContract.Provider.nodeDepartureEnum == Location.Port && newContract.Provider.nodeDepartureEnum == Location.Port)
             return AcceptContractResult.RouteOverlap;
 
         // check "last mile":
         if (currentContract.IsOptionChecked(ContractOption.IncludingLastMile) || newContract.IsOptionChecked(ContractOption.IncludingLastMile))
             return AcceptContractResult.RouteOverlap;
 
-        ContractState departureContract = currentContract.Provider.nodeDepartureEnum == Location.Combo ? currentContract : newContract;
-        ContractState destinationContract = currentContract.Provider.nodeDepartureEnum == Location.Combo ? newContract : currentContract;
+        ContractState departureContract = currentContract.Provider.nodeDepartureEnum == Location.Port ? currentContract : newContract;
+        ContractState destinationContract = currentContract.Provider.nodeDepartureEnum == Location.Port ? newContract : currentContract;
 
         // The first leg ends at its intermediate node, or at its destination when it has none, and
         // the second leg must start exactly there.

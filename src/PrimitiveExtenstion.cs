@@ -150,6 +150,11 @@ public static class PrimitiveExtenstion
     public static float mutate(this float main, float max) => main + Randomg.Symmetrical(max);
 
     /// <summary>
+    /// Timeg.safeDelta with this value as the speed.
+    /// </summary>
+    public static float safeDelta(this float speed) => Timeg.safeDelta(speed);
+
+    /// <summary>
     /// With no decimals the value is rounded and written without group separators, so 1234.6 gives
     /// "1235". With decimals, "n" adds group separators.
     /// </summary>
@@ -222,6 +227,54 @@ public static class PrimitiveExtenstion
 
     #endregion
     #region Vector =================================================================================================
+
+    public static Vector2 sety(this Vector2 main, float y) => new Vector2(main.x, y);
+    /// <summary>
+    /// Scales x only: (200, 20) times 0.5 gives (100, 20).
+    /// </summary>
+    public static Vector2 timesx(this Vector2 main, float factor) => new Vector2(main.x * factor, main.y);
+    /// <summary>
+    /// Drops z.
+    /// </summary>
+    public static Vector2 castxy(this Vector3 main) => new Vector2(main.x, main.y);
+    public static float distance(this Vector2 main, Vector2 other) => (other - main).magnitude;
+    /// <summary>
+    /// Signed angle in degrees from main to other, counterclockwise positive: right to up gives 90,
+    /// up to right gives -90.
+    /// </summary>
+    public static float angle(this Vector2 main, Vector2 other) => Vector2.SignedAngle(main, other);
+
+    public static Vector3 setx(this Vector3 main, float x) => new Vector3(x, main.y, main.z);
+    public static Vector3 sety(this Vector3 main, float y) => new Vector3(main.x, y, main.z);
+    public static Vector3 setz(this Vector3 main, float z) => new Vector3(main.x, main.y, z);
+    /// <summary>
+    /// z is 0.
+    /// </summary>
+    public static Vector3 castxy(this Vector2 main) => new Vector3(main.x, main.y, 0);
+    /// <summary>
+    /// Component by component: (2, 3, 4) times (1, 2, 0.5) gives (2, 6, 2).
+    /// </summary>
+    public static Vector3 times(this Vector3 main, Vector3 other) => new Vector3(main.x * other.x, main.y * other.y, main.z * other.z);
+    /// <summary>
+    /// Component by component; a zero component in other gives infinity or NaN there.
+    /// </summary>
+    public static Vector3 divide(this Vector3 main, Vector3 other) => new Vector3(main.x / other.x, main.y / other.y, main.z / other.z);
+    public static Vector3 flipy(this Vector3 main) => new Vector3(main.x, -main.y, main.z);
+    /// <summary>
+    /// Turned a quarter counterclockwise about the z axis, to its left in the xy plane: (1, 0, z)
+    /// gives (0, 1, z).
+    /// </summary>
+    public static Vector3 perpLz(this Vector3 main) => new Vector3(-main.y, main.x, main.z);
+    public static float distance(this Vector3 main, Vector3 other) => (other - main).magnitude;
+    /// <summary>
+    /// percent is not clamped, so values above 1 go past target, as with the float lerp.
+    /// </summary>
+    public static Vector3 lerp(this Vector3 main, Vector3 target, float percent) => main + (target - main) * percent;
+
+    #endregion
+    #region Color ==================================================================================================
+
+    public static Color seta(this Color main, float a) => new Color(main.r, main.g, main.b, a);
 
     #endregion
     #region Bool =================================================================================================

@@ -170,7 +170,7 @@ public class Provider
         else
         {
             var edge1 = RouteConversion.LocationsToEdge(nodeDepartureEnum, nodeIntermediateEnum);
-            var edge2 = RouteConversion.LocationsToEdge(nodeDepartureEnum, nodeIntermediateEnum);
+            var edge2 = RouteConversion.LocationsToEdge(nodeIntermediateEnum, nodeDestinationEnum);
             foreach (var spec in routeCO2)
             {
                 if (spec.edgeEnum != edge1)
@@ -339,9 +339,9 @@ public class Provider
         switch (nodeIntermediateEnum)
         {
             case Location.North:
-                return IncludeLastMile ? RouteType.PortToNorthToDesti : RouteType.PortToNorth;
+                return IncludeLastMile ? RouteType.PortToDestiViaNorth : RouteType.PortToNorth;
             case Location.South:
-                return IncludeLastMile ? RouteType.PortToSouthToDesti : RouteType.PortToSouth;
+                return IncludeLastMile ? RouteType.PortToDestiViaSouth : RouteType.PortToSouth;
             default:
                     // With no intermediate node, the route type follows the destination alone.
                     switch (nodeDestinationEnum)

@@ -138,14 +138,14 @@ public class ScheduleEntry {
 	}
 
 	/// <summary>
-	/// Returns the first option matching the modality. Any option matches an Ocean leg into Desti.
+	/// Returns the first option matching the modality. Any option matches a Truck leg into Desti.
 	/// Legs to Desti or to a hub use the base days, and all other legs use the last-mile days. When
 	/// nothing matches, the result is 1.
 	/// </summary>
 	public int GetDaysUnderway(Location location, Location nextLocation, Modality modality) {
 		foreach (ScheduleModality smod in simulationOptions) {
-			// Ocean is always just one modality
-			if (smod.modalityEnum == modality || nextLocation == Location.Desti && modality == Modality.Ocean) {
+			// The last leg into Desti is always by truck, so any option matches it
+			if (smod.modalityEnum == modality || nextLocation == Location.Desti && modality == Modality.Truck) {
 
                 bool isFromPortToDestination = location == Location.Port && nextLocation == Location.Desti;
                 bool isFromPortToHub = nextLocation == Location.South || nextLocation == Location.North;

@@ -194,7 +194,7 @@ public class ScoreUI : SingletonBehaviour<ScoreUI>
 
 		// One row per provider, in the order GetProviders returns them. With no providers the
 		// sheet holds only headers and filler.
-		List<Provider> allProviders = state.GetProviders();
+		List<Provider> allProviders = new List<Provider>(state.GetProviders());
 		foreach (var provider in allProviders)
 		{
 			tabLSPs.AddRow().Setup(provider.name);

@@ -96,9 +96,9 @@ public class ValidationUtils
 					// Last mile
 					//
 					bool providesLastMileOnly = (provider.routeEnum == RouteType.NorthToDesti || provider.routeEnum == RouteType.SouthToDesti);
-					// The four route groups are mutually exclusive. A route outside all of them,
-					// such as a hub-only leg, has no costLastMile rule applied to it.
-					bool providesNoLastMile = (provider.routeEnum == RouteType.PortToHub || provider.routeEnum == RouteType.PortToSouth);
+					// The four route groups are mutually exclusive. Only Invalid falls outside all
+					// of them and has no costLastMile rule applied to it.
+					bool providesNoLastMile = (provider.routeEnum == RouteType.PortToNorth || provider.routeEnum == RouteType.PortToSouth);
 					bool alwaysProvidesLastMile = (provider.routeEnum == RouteType.PortToDestiViaNorth || provider.routeEnum == RouteType.PortToDestiViaSouth);
 					// "Last-mile" direct from port to desti
 					bool providesDirectLastMile = (provider.routeEnum == RouteType.PortToDestiDirect);

@@ -1,0 +1,69 @@
+// Stand-in for the Unity engine: Vector2.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector2 : IEquatable<Vector2>
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+        public static Vector2 one { get { return new Vector2(1f, 1f); } }
+        public static Vector2 up { get { return new Vector2(0f, 1f); } }
+        public static Vector2 down { get { return new Vector2(0f, -1f); } }
+        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
+        public static Vector2 right { get { return new Vector2(1f, 0f); } }
+
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+
+        public Vector2 normalized
+        {
+            get
+            {
+                float mag = magnitude;
+                return mag > 1E-05f ? this / mag : zero;
+            }
+        }
+
+        /// <summary>
+        /// Angle in degrees from one direction to the other, from -180 to 180, positive
+        /// counterclockwise; 0 when either is zero.
+        /// </summary>
+        public static float SignedAngle(Vector2 from, Vector2 to)
+        {
+            double denominator = Math.Sqrt((from.x * from.x + from.y * from.y) * (double)(to.x * to.x + to.y * to.y));
+            if (denominator < 1E-15)
+                return 0f;
+            double cos = Math.Max(-1.0, Math.Min(1.0, (from.x * to.x + from.y * to.y) / denominator));
+            float angle = (float)(Math.Acos(cos) * 180.0 / Math.PI);
+            return from.x * to.y - from.y * to.x < 0f ? -angle : angle;
+        }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+
+        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+        public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
+        public override bool Equals(object other) { return other is Vector2 && Equals((Vector2)other); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+        }
+    }
+}
