@@ -406,9 +406,8 @@ public class ContractState
 
     public override string ToString()
     {
-        // Throws if Schedule is still null.
         return "Contract - Provider: " + Provider.name + ", Order: " + Order.productTypeEnum + " x " + Order.weeklyTEU
-         + ", Status: " + Status + ", Schedule: " + DepartureDay + ", " + Schedule.daysUnderwayToShow + " days";
+         + ", Status: " + Status + ", Schedule: " + DepartureDay + ", " + (Schedule != null ? Schedule.daysUnderwayToShow + " days" : "no schedule");
     }
 
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,55 +12,22 @@ namespace Game.Tests
     {
         const float FrameStep = 0.25f;
 
+        /// <summary>
+        /// The simulation's parts of build scene 1, built by the player's own scene builder on the
+        /// data file's scenario.
+        /// </summary>
         class Desk
         {
-            public GameEvents events;
-            public GameClock clock;
-            public GameScoring scoring;
-            public GameState state;
-            public GameSimulation simulation;
+            public GameEvents events = GameEvents.Get();
+            public GameClock clock = GameClock.Get();
+            public GameScoring scoring = UnityEngine.Object.FindObjectOfType<GameScoring>();
+            public GameState state = UnityEngine.Object.FindObjectOfType<GameState>();
         }
 
-        /// <summary>
-        /// Builds the game desk's simulation as build scene 1 and loads it, on the first scenario of
-        /// Data/ScenarioCollection.json (index 1: the built-in tutorial is index 0).
-        /// </summary>
         static Desk BuildDesk()
         {
-            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-            EngineHost.Reset();
-            typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, 1);
-
-            Desk desk = new Desk();
-            EngineHost.RegisterScene(1, () =>
-            {
-                GameObject root = new GameObject("Desk");
-                root.SetActive(false);
-
-                // The simulation awakes first, so the scenario it is handed finds it set up.
-                GameObject simulationObject = new GameObject("Simulation");
-                simulationObject.transform.SetParent(root.transform);
-                desk.events = simulationObject.AddComponent<GameEvents>();
-                desk.clock = simulationObject.AddComponent<GameClock>();
-                desk.scoring = simulationObject.AddComponent<GameScoring>();
-                desk.state = simulationObject.AddComponent<GameState>();
-                desk.simulation = simulationObject.AddComponent<GameSimulation>();
-                LoggedEvents loggedEvents = simulationObject.AddComponent<LoggedEvents>();
-
-                GameObject scenarioObject = new GameObject("Scenario");
-                scenarioObject.transform.SetParent(root.transform);
-                SingletonManager manager = scenarioObject.AddComponent<SingletonManager>();
-                ScenarioImporter importer = scenarioObject.AddComponent<ScenarioImporter>();
-                manager.singletons.Add(desk.events);
-                manager.singletons.Add(desk.clock);
-                manager.singletons.Add(loggedEvents);
-                manager.singletons.Add(importer);
-
-                root.SetActive(true);
-            });
-            EngineHost.LoadScene(1);
-            EngineHost.Frame(0.0f);
-            return desk;
+            DeskScene.Load();
+            return new Desk();
         }
 
         static void RunUntil(Func<bool> done, float maxSeconds)
@@ -83,8 +49,6 @@ namespace Game.Tests
             desk.events.onOrderActivated += orderState => activated.Add(orderState);
             desk.events.onShipmentCompleted += shipment => completed.Add(shipment);
             desk.events.onContractStatusChange += (contract, oldStatus, newStatus) => statusChanges.Add(newStatus);
-            // ContractState raises this one without a null check, as a desk screen listens to it.
-            desk.events.onContractConfirmed += contract => { };
             desk.events.onCEOMessageAvailable += message => ceoMessages.Add(message);
             desk.events.onStatusUpdateAvailable += update => updates.Add(update);
             desk.events.onRoundEnded += (scenario, state, stats) => roundStats = stats;

@@ -75,7 +75,7 @@ namespace UnityEngine
             else if (type == LogType.Exception)
                 prefix = "Exception: ";
 
-            Console.WriteLine(prefix + text);
+            Console.WriteLine(type == LogType.Exception ? prefix + text + "\n" + stackTrace : prefix + text);
             Application.CallLogMessageReceived(text, stackTrace, type);
         }
     }

@@ -1,0 +1,131 @@
+// The host program: it does the engine's part for the game's scripts. It registers how build
+// scenes 0 and 1 are built, loads scene 0 as the engine would, runs frames in real time and passes
+// typed lines on.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Program
+    {
+        const float FrameStep = 1f / 30f;
+
+        public static void Main(string[] args)
+        {
+            Scenes.Register();
+            EngineHost.LoadScene(0);
+
+            var lines = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string typed;
+                while ((typed = Console.ReadLine()) != null)
+                    lines.Add(typed);
+                lines.CompleteAdding();
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            var watch = Stopwatch.StartNew();
+            double last = 0;
+            while (!EngineHost.QuitRequested && !lines.IsCompleted)
+            {
+                string line;
+                if (lines.TryTake(out line))
+                {
+                    // As the engine's event system does, a fault in a handler is logged and the
+                    // game goes on.
+                    try
+                    {
+                        Execute(line);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogException(e);
+                    }
+                    last = watch.Elapsed.TotalSeconds;
+                }
+
+                double now = watch.Elapsed.TotalSeconds;
+                EngineHost.Frame((float)(now - last));
+                last = now;
+                Thread.Sleep(15);
+            }
+        }
+
+        /// <summary>
+        /// One typed line: click NAME, type NAME TEXT, key KEYCODE, wait SECONDS, show; anything
+        /// else goes to the game's console.
+        /// </summary>
+        public static void Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                return;
+
+            switch (words[0])
+            {
+                case "click":
+                    Button button = Find<Button>(words.Length > 1 ? words[1] : "");
+                    if (button != null)
+                        button.OnPointerClick(null);
+                    break;
+                case "type":
+                    InputField field = Find<InputField>(words.Length > 1 ? words[1] : "");
+                    if (field != null)
+                        field.text = words.Length > 2 ? words[2] : "";
+                    break;
+                case "key":
+                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    EngineHost.Frame(FrameStep);
+                    break;
+                case "wait":
+                    EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), FrameStep);
+                    break;
+                case "show":
+                    Console.WriteLine(Show());
+                    break;
+                default:
+                    SmartConsole.ExecuteLine(line);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The texts that can be seen: active ones under no fully transparent CanvasGroup.
+        /// </summary>
+        public static string Show()
+        {
+            var screen = new StringBuilder();
+            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+            {
+                if (string.IsNullOrEmpty(text.text) || !IsVisible(text))
+                    continue;
+                screen.Append(text.name).Append(": ").Append(text.text.Replace("\n", " ")).Append('\n');
+            }
+            return screen.ToString();
+        }
+
+        static bool IsVisible(Component component)
+        {
+            foreach (CanvasGroup group in component.GetComponentsInParent<CanvasGroup>())
+                if (group.alpha <= 0f)
+                    return false;
+            return true;
+        }
+
+        static T Find<T>(string name) where T : Component
+        {
+            foreach (T found in UnityEngine.Object.FindObjectsOfType<T>())
+                if (found.name == name)
+                    return found;
+            Console.WriteLine("No active " + typeof(T).Name + " named " + name);
+            return null;
+        }
+    }
+}

@@ -1,0 +1,203 @@
+// How build scenes 0 (the main menu) and 1 (the game desk) are built: what a scene file would
+// hold, as plain objects with the game's components, blank widgets, the singletons in the order
+// the code needs, the prefabs pooled items are cloned from, and the buttons wired to the handlers
+// that only a scene calls.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        public static void Register()
+        {
+            EngineHost.RegisterScene(0, BuildMenu);
+            EngineHost.RegisterScene(1, BuildDesk);
+        }
+
+        /// <summary>
+        /// The scene's root, inactive while it is built so that Awake and OnEnable run once
+        /// everything is wired, as on a scene load. Its SingletonManager awakes first.
+        /// </summary>
+        static SingletonManager Root(string name, out Transform root, out Transform prefabs)
+        {
+            root = Blanks.Object(name, null).transform;
+            root.gameObject.SetActive(false);
+            prefabs = Blanks.Object("Prefabs", root).transform;
+            prefabs.gameObject.SetActive(false);
+            return root.gameObject.AddComponent<SingletonManager>();
+        }
+
+        static T Singleton<T>(SingletonManager manager, Transform root) where T : InternalSingletonBaseMethodsBehaviour
+        {
+            T singleton = Blanks.Add<T>(typeof(T).Name, root);
+            manager.singletons.Add(singleton);
+            return singleton;
+        }
+
+        /// <summary>
+        /// The parts both scenes hold: the transitions, pools, sound, settings, licence, popup and
+        /// fader, with the singletons that the others call during their own initialisation first.
+        /// </summary>
+        static void BuildShared(SingletonManager manager, Transform root, Transform prefabs)
+        {
+            Singleton<Transition>(manager, root);
+            Singleton<Localization>(manager, root);
+            Singleton<Pool>(manager, root);
+            Blanks.Add<PoolParent>("POOL", null);
+            Blanks.Add<Dump>("Dump", root);
+            Singleton<CheatManager>(manager, root);
+            Singleton<GeneralSettings>(manager, root);
+            Singleton<SettingsManager>(manager, root);
+            Singleton<AudioEffects>(manager, root);
+            SFXManager sfx = Blanks.Object("SFXManager", root).AddComponent<SFXManager>();
+            sfx.sfxBaseObject = Blanks.Object("SFX Base", prefabs);
+            sfx.sfxBaseObject.AddComponent<AudioSource>();
+            sfx.sfxBaseObject.AddComponent<SFXMonitor>();
+            manager.singletons.Add(Blanks.Fill(sfx));
+            MusicPlayer music = Blanks.Object("MusicPlayer", root).AddComponent<MusicPlayer>();
+            music.music.Add(null);
+            manager.singletons.Add(Blanks.Fill(music));
+
+            CursorManager cursor = Blanks.Object("CursorManager", root).AddComponent<CursorManager>();
+            cursor.clicks.Add(null);
+            cursor.closeClicks.Add(null);
+            manager.singletons.Add(Blanks.Fill(cursor));
+
+            TooltipManager tooltips = Blanks.Object("TooltipManager", root).AddComponent<TooltipManager>();
+            tooltips.tooltipBalloonPrefab = Blanks.Add<TooltipBalloon>("TooltipBalloon", prefabs);
+            manager.singletons.Add(Blanks.Fill(tooltips, "activeBalloon"));
+
+            PopupUI popup = Blanks.Object("PopupUI", root).AddComponent<PopupUI>();
+            popup.defaultAcceptButtonText = LocalizationTag.BUTTON_POPUP_ACCEPT;
+            popup.defaultCancelButtonText = LocalizationTag.BUTTON_POPUP_CANCEL;
+            popup.nextButtonText = LocalizationTag.BUTTON_POPUP_NEXT;
+            popup.canvasGroups = new[] { popup.gameObject.AddComponent<CanvasGroup>() };
+            manager.singletons.Add(Blanks.Fill(popup));
+            Fade(popup);
+            popup.acceptButton.onClickAction.AddListener(popup.Accept);
+            popup.cancelButton.onClickAction.AddListener(popup.Cancel);
+            popup.nextButton.onClickAction.AddListener(popup.Next);
+
+            Singleton<StartEndUI>(manager, root);
+            Singleton<LicenceManager>(manager, root);
+            Singleton<ScenarioImporter>(manager, root);
+        }
+
+        /// <summary>
+        /// Last step of a build: every balloon button gets what its scene object has (a button
+        /// that clicks it, a fade, and the pop events that make it clickable), then the scene
+        /// wakes.
+        /// </summary>
+        static void Wake(Transform root)
+        {
+            foreach (BalloonButton balloon in root.GetComponentsInChildren<BalloonButton>(true))
+            {
+                balloon.gameObject.AddComponent<Button>().onClick.AddListener(balloon.OnClick);
+                Fade(balloon.button);
+                EventsPopper events = balloon.gameObject.AddComponent<EventsPopper>();
+                events.fwEventEnd.AddListener(balloon.OnPopEvent);
+                events.rvEventStart.AddListener(balloon.OnUnpopEvent);
+            }
+            root.gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Pop shows the object and Unpop hides it: a fade of its CanvasGroup to and from zero.
+        /// </summary>
+        static void Fade(Component component)
+        {
+            AlphaPopper2 popper = component.gameObject.AddComponent<AlphaPopper2>();
+            popper.canvasGroup = component.GetComponent<CanvasGroup>() ?? component.gameObject.AddComponent<CanvasGroup>();
+            popper.fwDuration = popper.rvDuration = 0.25f;
+            popper.fwEnd = popper.rvStart = 1f;
+            Blanks.Fill(popper);
+        }
+
+        /// <summary>
+        /// A card that is popped and unpopped as one: its title and the widgets it holds sit under
+        /// it, and it fades.
+        /// </summary>
+        static void Under(GameObject card, LocalizationTag title, params Component[] widgets)
+        {
+            if (title != LocalizationTag.NONE)
+            {
+                LocalizedText label = Blanks.Add<LocalizedText>("title", card.transform);
+                label.casing = LocalizedText.Casing.Uppercase;
+                label.localizedText = title;
+            }
+            foreach (Component widget in widgets)
+                widget.transform.SetParent(card.transform);
+            Fade(card.transform);
+        }
+
+        static void OnClick(Component button, UnityAction action)
+        {
+            Button clickable = button.GetComponent<Button>() ?? button.gameObject.AddComponent<Button>();
+            clickable.onClick.AddListener(action);
+        }
+
+        /// <summary>
+        /// Build scene 0: the main menu with the licence cards, the scenario picker, the credits
+        /// and the settings.
+        /// </summary>
+        static void BuildMenu()
+        {
+            Transform root, prefabs;
+            SingletonManager manager = Root("Menu", out root, out prefabs);
+
+            LicenceCards licenceCards = Blanks.Object("LicenceCards", root).AddComponent<LicenceCards>();
+            manager.singletons.Add(Blanks.Fill(licenceCards));
+            BuildShared(manager, root, prefabs);
+
+            Under(licenceCards.activationCard, LocalizationTag.LICENCE_TITLE_APPLICATION, licenceCards.activationNameField, licenceCards.activationKeyField, licenceCards.activationButton);
+            Under(licenceCards.licenceCard, LocalizationTag.LICENCE_TITLE, licenceCards.deviceNameField, licenceCards.licensedToField, licenceCards.validUntilField,
+                licenceCards.offlinePlayField, licenceCards.invalidIndicator.transform, licenceCards.deactivateButton, licenceCards.reactivateButton,
+                licenceCards.reconnectButton, licenceCards.closeButton);
+            Under(licenceCards.thinkBalloonBase, LocalizationTag.NONE, licenceCards.thinkBalloonText);
+            licenceCards.activationButton.localizationTag = LocalizationTag.LICENCE_BUTTON_ACTIVATE;
+            licenceCards.deactivateButton.localizationTag = LocalizationTag.LICENCE_BUTTON_DEACTIVATE;
+            licenceCards.reactivateButton.localizationTag = LocalizationTag.LICENCE_BUTTON_REACTIVATE;
+            licenceCards.reconnectButton.localizationTag = LocalizationTag.LICENCE_BUTTON_CONNECT;
+            licenceCards.closeButton.localizationTag = LocalizationTag.LICENCE_BUTTON_PLAY;
+            licenceCards.activationButton.onClickAction.AddListener(licenceCards.OnActivatePressed);
+            licenceCards.deactivateButton.onClickAction.AddListener(licenceCards.OnDeactivatePressed);
+            licenceCards.reactivateButton.onClickAction.AddListener(licenceCards.OnReactivatePressed);
+            licenceCards.reconnectButton.onClickAction.AddListener(licenceCards.OnConnectPressed);
+            licenceCards.closeButton.onClickAction.AddListener(licenceCards.OnContinuePressed);
+
+            CreditsUI credits = Blanks.Object("CreditsUI", root).AddComponent<CreditsUI>();
+            credits.logoPops.Add(null);
+            manager.singletons.Add(Blanks.Fill(credits));
+
+            ScenarioSelectorUI selector = Blanks.Object("ScenarioSelectorUI", root).AddComponent<ScenarioSelectorUI>();
+            selector.licenceCards = licenceCards;
+            selector.popDuration = selector.unpopDuration = 0.5f;
+            ScenarioCard cardPrefab = Blanks.Add<ScenarioCard>("ScenarioCard", prefabs);
+            Click(cardPrefab.button, cardPrefab, "OnCardPress");
+            selector.scenarioCardPrefab = cardPrefab;
+            manager.singletons.Add(Blanks.Fill(selector));
+            OnClick(selector.pickScenarioButton, selector.PickCurrentCard);
+            OnClick(Blanks.Object("licenceButton", selector.settings).transform, selector.ShowLicenceCards);
+            OnClick(Blanks.Object("closeLicenceCardsButton", licenceCards.licenceBase.transform).transform, selector.CloseLicenceCards);
+            OnClick(Blanks.Object("exitButton", selector.settings).transform, selector.ExitGame);
+            OnClick(Blanks.Object("creditsButton", selector.settings).transform, credits.ShowCredits);
+            OnClick(Blanks.Object("closeCreditsButton", credits.creditsContainer).transform, credits.CloseCredits);
+            Fade(selector.scenarioCardsContainer);
+            Fade(selector.pickScenarioButton);
+
+            SettingsManager settings = (SettingsManager)manager.singletons.Find(s => s is SettingsManager);
+            SettingButton musicButton = Blanks.Add<SettingButton>("MusicSetting", selector.settings);
+            musicButton.doToggleSetting.AddListener(settings.ToggleMusic);
+            OnClick(musicButton, musicButton.Toggle);
+            SettingButton sfxButton = Blanks.Add<SettingButton>("SFXSetting", selector.settings);
+            sfxButton.doToggleSetting.AddListener(settings.ToggleSFX);
+            OnClick(sfxButton, sfxButton.Toggle);
+
+            Blanks.Add<GameConsoleCommands>("GameConsoleCommands", root);
+            Wake(root);
+        }
+    }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Build scene 1 through the player's builder, behind the licence check: on the data file's
+    /// scenario, index 1 (the built-in tutorial is 0), set as ScenarioImporter.LoadScenario sets it.
+    /// </summary>
+    static class DeskScene
+    {
+        /// <summary>
+        /// The licence server's address points at this machine, at a port where nothing listens,
+        /// so no test reaches an outside server.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void PointLicenceServerHere()
+        {
+            Environment.SetEnvironmentVariable("LICENCE_API_URL", "http://127.0.0.1:9/");
+        }
+
+        public static void Load()
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            EngineHost.Reset();
+            Scenes.Register();
+            typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, 1);
+            EngineHost.LoadScene(1);
+            EngineHost.Frame(0.0f);
+        }
+    }
+
+    public class DeskTests
+    {
+        static void Play(params string[] lines)
+        {
+            foreach (string line in lines)
+                Program.Execute(line);
+        }
+
+        static string Cell(Sheet sheet, int column, int row)
+        {
+            switch (sheet.regularColumns[column].baseCells[row])
+            {
+                case NumberCell number: return number.numberField.text;
+                case TextCell text: return text.textField.text;
+                case HeaderCell header: return header.titleField.text;
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// The high priority order gets its contract on the console; the low priority one is
+        /// signed at the desk: letter, sign banner, card wheel, contract paper and the phone call.
+        /// </summary>
+        [Fact]
+        public void RoundPlayedAtTheDeskEndsInTheFilledReport()
+        {
+            DeskScene.Load();
+            var log = new List<string>();
+            Application.LogCallback record = (text, stackTrace, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            try
+            {
+                GameState state = UnityEngine.Object.FindObjectOfType<GameState>();
+                OrderState high = state.GetOrderByIndex(0);
+                OrderState low = state.GetOrderByIndex(1);
+
+                Play("click startButton", "wait 1", "providers", "orders", "contract 0 Direct");
+                Assert.False(GameClock.Get().IsPaused);
+                Assert.Contains("North Rail, Pricing learned: False", log);
+                Assert.Contains(log, line => line.StartsWith("00 | Order: Hi"));
+                Assert.Equal("DIR", Assert.Single(high.GetContracts()).Provider.ID);
+
+                // The first letter is read and put away; the second comes a week later.
+                Play("click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1");
+                for (int day = 0; day < 7; day++)
+                    Play("day");
+                Play("wait 1", "click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1");
+                // The first card, Direct Transport, comes to the front and is picked: Tuesdays, two
+                // days underway; the provider confirms on the phone.
+                Play("click Card(Clone)", "click pickingButton", "click pickupDays1", "click deliveryDays2", "click signButton", "wait 20");
+                ContractState signed = Assert.Single(low.GetContracts());
+                Assert.Equal(ContractStatus.Active, signed.Status);
+                Assert.Equal("DIR", signed.Provider.ID);
+                Assert.Equal(Weekday.Tuesday, signed.DepartureDay);
+                Assert.Equal(2, signed.GetDaysUnderway(false));
+
+                ScoreUI score = ScoreUI.Get();
+                for (int day = 0; day < 30 && !score.isOpened; day++)
+                    Play("day");
+                Play("score", "click OpenReport", "wait 1");
+                Assert.Contains(log, line => line.StartsWith("Cost: 1200, CO2: 120,"));
+                Assert.Equal(8, high.ArrivedTEU);
+                Assert.Equal(4, low.ArrivedTEU);
+
+                // Columns: row titles, high, medium and low priority, general, total.
+                Assert.Equal(3, score.allSheets.Count);
+                Sheet overall = score.allSheets[0];
+                Assert.Equal("100%", Cell(overall, 3, 1));
+                Assert.Equal("€ 400", Cell(overall, 3, 2));
+                Assert.Equal("100%", Cell(overall, 5, 1));
+                Sheet providers = score.allSheets[1];
+                Assert.Equal("Direct Transport", Cell(providers, 0, 1));
+                Assert.Equal("1", Cell(providers, 1, 1));
+                Assert.Equal("1", Cell(providers, 3, 1));
+                Assert.Equal("2", Cell(providers, 4, 1));
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+        }
+
+        /// <summary>
+        /// Console lines reach their handlers as typed, command word included.
+        /// </summary>
+        [Fact]
+        public void ConsoleLinesTakeTheirArgumentsAfterTheCommandWord()
+        {
+            DeskScene.Load();
+            var log = new List<string>();
+            Application.LogCallback record = (text, stackTrace, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            try
+            {
+                Play("click startButton", "settimescale 2.5");
+                // The roadworks start in week 2.
+                for (int day = 0; day < 14; day++)
+                    Play("day");
+                Play("wait 1", "incidents", "help");
+                Assert.Equal(2.5f, GameClock.Get().TimeScale);
+                Assert.Contains(log, line => line.StartsWith("Incident: weeks 2-2,"));
+                string help = log[log.Count - 1];
+                Assert.Contains("startw - unpauses the workload clock", help);
+                Assert.Contains("stopw - pauses the workload clock", help);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+        }
+
+        /// <summary>
+        /// A provider with the last mile included shows the CO2 of both legs: port to North and
+        /// North to Desti.
+        /// </summary>
+        [Fact]
+        public void LaptopShowsTheCO2OfBothLegsWhenTheLastMileIsIncluded()
+        {
+            DeskScene.Load();
+            ProviderInfoLaptop laptop = ProviderInfoLaptop.Get();
+            ProviderState north = UnityEngine.Object.FindObjectOfType<GameState>().GetProviderBySubstring("North");
+
+            laptop.ShowProvider(north.Provider);
+
+            Assert.EndsWith(Localization.GetValue(LocalizationUnit.EMISSIONS_PER_TEU, 4 + 8), laptop.co2Text.text);
+        }
+    }
+}
