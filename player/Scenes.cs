@@ -180,11 +180,11 @@ namespace Player
             selector.scenarioCardPrefab = cardPrefab;
             manager.singletons.Add(Blanks.Fill(selector));
             OnClick(selector.pickScenarioButton, selector.PickCurrentCard);
-            OnClick(Blanks.Object("licenceButton", selector.settings).transform, selector.ShowLicenceCards);
-            OnClick(Blanks.Object("closeLicenceCardsButton", licenceCards.licenceBase.transform).transform, selector.CloseLicenceCards);
-            OnClick(Blanks.Object("exitButton", selector.settings).transform, selector.ExitGame);
-            OnClick(Blanks.Object("creditsButton", selector.settings).transform, credits.ShowCredits);
-            OnClick(Blanks.Object("closeCreditsButton", credits.creditsContainer).transform, credits.CloseCredits);
+            NewButton("licenceButton", selector.settings, selector.ShowLicenceCards);
+            NewButton("closeLicenceCardsButton", licenceCards.licenceBase.transform, selector.CloseLicenceCards);
+            NewButton("exitButton", selector.settings, selector.ExitGame);
+            NewButton("creditsButton", selector.settings, credits.ShowCredits);
+            NewButton("closeCreditsButton", credits.creditsContainer, credits.CloseCredits);
             Fade(selector.scenarioCardsContainer);
             Fade(selector.pickScenarioButton);
 
