@@ -47,47 +47,58 @@ namespace Player
         /// </summary>
         public static T Fill<T>(T component, params string[] keepEmpty) where T : Component
         {
+            foreach (FieldInfo field in SerializedFields(component))
+            {
+                if (Array.IndexOf(keepEmpty, field.Name) >= 0)
+                    continue;
+
+                object value = field.GetValue(component);
+                if (field.FieldType == typeof(AnimationCurve))
+                {
+                    var curve = (AnimationCurve)value;
+                    if (curve != null && curve.keys.Length == 0)
+                        curve.keys = AnimationCurve.Linear(0f, 0f, 1f, 1f).keys;
+                }
+                else if (field.FieldType.IsArray)
+                {
+                    var array = (Array)value;
+                    for (int i = 0; array != null && i < array.Length; i++)
+                        if (IsNull(array.GetValue(i)))
+                            array.SetValue(Make(field.FieldType.GetElementType(), field.Name + i, component.transform), i);
+                }
+                else if (value is IList && field.FieldType.IsGenericType)
+                {
+                    var list = (IList)value;
+                    for (int i = 0; i < list.Count; i++)
+                        if (IsNull(list[i]))
+                            list[i] = Make(field.FieldType.GetGenericArguments()[0], field.Name + i, component.transform);
+                }
+                else if (IsNull(value))
+                {
+                    object blank = Make(field.FieldType, field.Name, component.transform);
+                    if (blank != null)
+                        field.SetValue(component, blank);
+                }
+            }
+            return component;
+        }
+
+        /// <summary>
+        /// The fields a scene file would hold for the script: public or [SerializeField], not
+        /// static, readonly or [NonSerialized], its own and its bases' up to MonoBehaviour.
+        /// </summary>
+        public static IEnumerable<FieldInfo> SerializedFields(Component component)
+        {
             for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(Declared))
                 {
                     if (field.IsStatic || field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
-                    if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true))
-                        continue;
-                    if (Array.IndexOf(keepEmpty, field.Name) >= 0)
-                        continue;
-
-                    object value = field.GetValue(component);
-                    if (field.FieldType == typeof(AnimationCurve))
-                    {
-                        var curve = (AnimationCurve)value;
-                        if (curve != null && curve.keys.Length == 0)
-                            curve.keys = AnimationCurve.Linear(0f, 0f, 1f, 1f).keys;
-                    }
-                    else if (field.FieldType.IsArray)
-                    {
-                        var array = (Array)value;
-                        for (int i = 0; array != null && i < array.Length; i++)
-                            if (IsNull(array.GetValue(i)))
-                                array.SetValue(Make(field.FieldType.GetElementType(), field.Name + i, component.transform), i);
-                    }
-                    else if (value is IList && field.FieldType.IsGenericType)
-                    {
-                        var list = (IList)value;
-                        for (int i = 0; i < list.Count; i++)
-                            if (IsNull(list[i]))
-                                list[i] = Make(field.FieldType.GetGenericArguments()[0], field.Name + i, component.transform);
-                    }
-                    else if (IsNull(value))
-                    {
-                        object blank = Make(field.FieldType, field.Name, component.transform);
-                        if (blank != null)
-                            field.SetValue(component, blank);
-                    }
+                    if (field.IsPublic || field.IsDefined(typeof(SerializeField), true))
+                        yield return field;
                 }
             }
-            return component;
         }
 
         static bool IsNull(object value)

@@ -374,8 +374,7 @@ namespace Player
 
         static AlphaPopper2 Fade(Component component, string transitionLabel)
         {
-            Fade(component);
-            AlphaPopper2 popper = component.GetComponent<AlphaPopper2>();
+            AlphaPopper2 popper = Fade(component);
             popper.transitionLabel = transitionLabel;
             return popper;
         }
@@ -406,19 +405,13 @@ namespace Player
         /// </summary>
         static void Link(Transform root, params Component[] parts)
         {
-            const BindingFlags declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (FieldInfo field in Blanks.SerializedFields(behaviour))
                 {
-                    foreach (FieldInfo field in type.GetFields(declared))
-                    {
-                        if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true))
-                            continue;
-                        Component part = Array.Find(parts, p => p.GetType() == field.FieldType);
-                        if (part != null && field.GetValue(behaviour) == null)
-                            field.SetValue(behaviour, part);
-                    }
+                    Component part = Array.Find(parts, p => p.GetType() == field.FieldType);
+                    if (part != null && field.GetValue(behaviour) == null)
+                        field.SetValue(behaviour, part);
                 }
             }
         }

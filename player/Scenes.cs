@@ -107,13 +107,13 @@ namespace Player
         /// <summary>
         /// Pop shows the object and Unpop hides it: a fade of its CanvasGroup to and from zero.
         /// </summary>
-        static void Fade(Component component)
+        static AlphaPopper2 Fade(Component component)
         {
             AlphaPopper2 popper = component.gameObject.AddComponent<AlphaPopper2>();
             popper.canvasGroup = component.GetComponent<CanvasGroup>() ?? component.gameObject.AddComponent<CanvasGroup>();
             popper.fwDuration = popper.rvDuration = 0.25f;
             popper.fwEnd = popper.rvStart = 1f;
-            Blanks.Fill(popper);
+            return Blanks.Fill(popper);
         }
 
         /// <summary>
