@@ -43,10 +43,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Depth first, this object first; only objects active in the hierarchy count.
+        /// Depth first, this object first, whether active or not; only children active in the
+        /// hierarchy count.
         /// </summary>
         public T GetComponentInChildren<T>()
         {
+            if (!m_GameObject.activeInHierarchy)
+                return m_GameObject.GetComponent<T>();
             T[] found = m_GameObject.GetComponentsInChildren<T>(false);
             return found.Length > 0 ? found[0] : default(T);
         }
