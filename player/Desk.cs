@@ -15,8 +15,10 @@ namespace Player
         /// <summary>
         /// Build scene 1. The singletons initialise in list order: the shared parts, the
         /// simulation, the desk's screens (which subscribe to the game's events there), then the
-        /// ScenarioImporter, as it schedules the round and raises onRoundStarted, and the signing
-        /// screen last, as it puts the card wheel away only after the round start dealt the cards.
+        /// ScenarioImporter, as it schedules the round and raises onRoundStarted, then the clock
+        /// display, as it labels the weeks from the scenario's base week, and the signing screen
+        /// last, as it puts the card wheel away only after the round start dealt the cards. The
+        /// event logger is a scene object ahead of the root: it has subscribed before the import.
         /// </summary>
         static void BuildDesk()
         {
@@ -30,7 +32,9 @@ namespace Player
             GameState state = Blanks.Add<GameState>("GameState", root);
             GameScoring scoring = Blanks.Add<GameScoring>("GameScoring", root);
             GameSimulation simulation = Blanks.Add<GameSimulation>("GameSimulation", root);
-            Blanks.Add<GameEventLogger>("GameEventLogger", root);
+            GameObject logger = Blanks.Object("GameEventLogger", null);
+            logger.SetActive(false);
+            logger.AddComponent<GameEventLogger>().events = events;
             Blanks.Add<GameConsoleCommands>("GameConsoleCommands", root);
             Singleton<TutorialManager>(manager, root);
             Singleton<TutorialHelperUI>(manager, root);
@@ -45,8 +49,10 @@ namespace Player
             BuildReport(manager, root, prefabs);
 
             Last<ScenarioImporter>(manager);
+            Last<TimerUI>(manager);
             Last<SigningUI>(manager);
             Link(root, events, clock, logged, state, scoring, simulation);
+            logger.SetActive(true);
             Wake(root);
         }
 
@@ -200,10 +206,11 @@ namespace Player
             OrderBanner order = Blanks.Object("OrderBanner", prefabs).AddComponent<OrderBanner>();
             Size(order.productTypeIcons, Count<ProductType>());
             Size(order.bannerTrackTracers, 7);
-            Size(order.bannerTrackTracerTooltips, 7);
             order.dayBulletPrefab = dayBullet;
             order.weekBulletPrefab = Blanks.Add<WeekBulletScript>("WeekBullet", prefabs);
             field.orderBannerPrefab = Banner(order);
+            // Each day's tooltip is the tooltip area of that day's tracer.
+            order.bannerTrackTracerTooltips.AddRange(order.bannerTrackTracers.ConvertAll(day => day.tooltipArea));
             Click(order, order, "ViewOrder");
 
             ContractBanner contract = Blanks.Object("ContractBanner", prefabs).AddComponent<ContractBanner>();

@@ -59,8 +59,8 @@ namespace Player
         }
 
         /// <summary>
-        /// One typed line: click NAME, type NAME TEXT, key KEYCODE, wait SECONDS, show; anything
-        /// else goes to the game's console.
+        /// One typed line: click NAME, type NAME TEXT, key KEYCODE[+KEYCODE...], point [NAME],
+        /// wait SECONDS, show; anything else goes to the game's console.
         /// </summary>
         public static void Execute(string line)
         {
@@ -81,8 +81,20 @@ namespace Player
                         field.text = words.Length > 2 ? words[2] : "";
                     break;
                 case "key":
-                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    // Keys joined by '+' are held together: the last one is pressed while the
+                    // others are held, until it has come up again.
+                    KeyCode[] keys = Array.ConvertAll(words[1].Split('+'), key => (KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+                    for (int i = 0; i < keys.Length - 1; i++)
+                        EngineHost.SetKey(keys[i], true);
+                    EngineHost.PressKey(keys[keys.Length - 1]);
                     EngineHost.Frame(FrameStep);
+                    EngineHost.Frame(FrameStep);
+                    for (int i = 0; i < keys.Length - 1; i++)
+                        EngineHost.SetKey(keys[i], false);
+                    break;
+                case "point":
+                    Transform pointed = words.Length > 1 ? Find<Transform>(words[1]) : null;
+                    EngineHost.Point(pointed != null ? pointed.gameObject : null);
                     break;
                 case "wait":
                     EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), FrameStep);
@@ -119,12 +131,15 @@ namespace Player
             return true;
         }
 
+        /// <summary>
+        /// The first object of that name that can be seen, as only those can be clicked or typed in.
+        /// </summary>
         static T Find<T>(string name) where T : Component
         {
             foreach (T found in UnityEngine.Object.FindObjectsOfType<T>())
-                if (found.name == name)
+                if (found.name == name && IsVisible(found))
                     return found;
-            Console.WriteLine("No active " + typeof(T).Name + " named " + name);
+            Console.WriteLine("No visible " + typeof(T).Name + " named " + name);
             return null;
         }
     }

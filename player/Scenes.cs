@@ -3,6 +3,7 @@
 // the code needs, the prefabs pooled items are cloned from, and the buttons wired to the handlers
 // that only a scene calls.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -38,11 +39,14 @@ namespace Player
         }
 
         /// <summary>
-        /// The parts both scenes hold: the transitions, pools, sound, settings, licence, popup and
-        /// fader, with the singletons that the others call during their own initialisation first.
+        /// The parts both scenes hold: the camera, the transitions, pools, sound, settings, licence,
+        /// popup, fader and debug log, with the singletons that the others call during their own
+        /// initialisation first.
         /// </summary>
         static void BuildShared(SingletonManager manager, Transform root, Transform prefabs)
         {
+            Blanks.Object("Main Camera", root).AddComponent<Camera>();
+            Singleton<CytarixManager>(manager, root);
             Singleton<Transition>(manager, root);
             Singleton<Localization>(manager, root);
             Singleton<Pool>(manager, root);
@@ -50,7 +54,7 @@ namespace Player
             Blanks.Add<Dump>("Dump", root);
             Singleton<CheatManager>(manager, root);
             Singleton<GeneralSettings>(manager, root);
-            Singleton<SettingsManager>(manager, root);
+            SettingsManager settings = Singleton<SettingsManager>(manager, root);
             Singleton<AudioEffects>(manager, root);
             SFXManager sfx = Blanks.Object("SFXManager", root).AddComponent<SFXManager>();
             sfx.sfxBaseObject = Blanks.Object("SFX Base", prefabs);
@@ -60,6 +64,8 @@ namespace Player
             MusicPlayer music = Blanks.Object("MusicPlayer", root).AddComponent<MusicPlayer>();
             music.music.Add(null);
             manager.singletons.Add(Blanks.Fill(music));
+            OnSetState(settings.music).AddListener(music.SetMusicEnabled);
+            OnSetState(settings.sfx).AddListener(sfx.SetSFXEnabled);
 
             CursorManager cursor = Blanks.Object("CursorManager", root).AddComponent<CursorManager>();
             cursor.clicks.Add(null);
@@ -68,6 +74,7 @@ namespace Player
 
             TooltipManager tooltips = Blanks.Object("TooltipManager", root).AddComponent<TooltipManager>();
             tooltips.tooltipBalloonPrefab = Blanks.Add<TooltipBalloon>("TooltipBalloon", prefabs);
+            tooltips.tooltipBalloonPrefab.gameObject.AddComponent<PoolPopper>().toPool = tooltips.tooltipBalloonPrefab.gameObject;
             manager.singletons.Add(Blanks.Fill(tooltips, "activeBalloon"));
 
             PopupUI popup = Blanks.Object("PopupUI", root).AddComponent<PopupUI>();
@@ -82,19 +89,38 @@ namespace Player
             popup.nextButton.onClickAction.AddListener(popup.Next);
 
             Singleton<StartEndUI>(manager, root);
-            Singleton<LicenceManager>(manager, root);
+            Singleton<LicenceManager>(manager, root).trackOfflineTime = true;
             Singleton<ScenarioImporter>(manager, root);
+
+            Log log = Blanks.Fill(Part<Log>(manager, root));
+            log.codeField.transform.SetParent(log.unlocker.transform);
+            NewButton("unlockButton", log.unlocker.transform, log.UnlockAttempt);
+            NewButton("closeLogButton", log.container.transform, log.Close);
+            log.unlocker.transform.SetParent(log.container.transform);
+            log.buttons.transform.SetParent(log.container.transform);
+            LogButton logButton = Blanks.Add<LogButton>("LogButton", root);
+            logButton.logContainer = log.container;
+            logButton.onActivate.AddListener(log.Open);
+        }
+
+        /// <summary>
+        /// A setting's event, which the scene file wires to what the setting switches.
+        /// </summary>
+        static UnityEventBool OnSetState(SettingsManager.Setting setting)
+        {
+            return (UnityEventBool)typeof(SettingsManager.Setting).GetField("onSetState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(setting);
         }
 
         /// <summary>
         /// Last step of a build: every balloon button gets what its scene object has (a button
-        /// that clicks it, a fade, and the pop events that make it clickable), then the scene
-        /// wakes.
+        /// that clicks it, a fade with its label inside, and the pop events that make it
+        /// clickable), then the scene wakes.
         /// </summary>
         static void Wake(Transform root)
         {
             foreach (BalloonButton balloon in root.GetComponentsInChildren<BalloonButton>(true))
             {
+                balloon.labelField.transform.SetParent(balloon.button.transform);
                 balloon.gameObject.AddComponent<Button>().onClick.AddListener(balloon.OnClick);
                 Fade(balloon.button);
                 EventsPopper events = balloon.gameObject.AddComponent<EventsPopper>();
@@ -154,8 +180,10 @@ namespace Player
 
             Under(licenceCards.activationCard, LocalizationTag.LICENCE_TITLE_APPLICATION, licenceCards.activationNameField, licenceCards.activationKeyField, licenceCards.activationButton);
             Under(licenceCards.licenceCard, LocalizationTag.LICENCE_TITLE, licenceCards.deviceNameField, licenceCards.licensedToField, licenceCards.validUntilField,
-                licenceCards.offlinePlayField, licenceCards.invalidIndicator.transform, licenceCards.deactivateButton, licenceCards.reactivateButton,
-                licenceCards.reconnectButton, licenceCards.closeButton);
+                licenceCards.offlinePlayField, licenceCards.invalidIndicator.transform);
+            // The card's buttons sit beside it, so that each shows only when it is popped itself.
+            foreach (BalloonButton button in new[] { licenceCards.deactivateButton, licenceCards.reactivateButton, licenceCards.reconnectButton, licenceCards.closeButton })
+                button.transform.SetParent(licenceCards.licenceBase.transform);
             Under(licenceCards.thinkBalloonBase, LocalizationTag.NONE, licenceCards.thinkBalloonText);
             licenceCards.activationButton.localizationTag = LocalizationTag.LICENCE_BUTTON_ACTIVATE;
             licenceCards.deactivateButton.localizationTag = LocalizationTag.LICENCE_BUTTON_DEACTIVATE;
@@ -191,9 +219,13 @@ namespace Player
             SettingsManager settings = (SettingsManager)manager.singletons.Find(s => s is SettingsManager);
             SettingButton musicButton = Blanks.Add<SettingButton>("MusicSetting", selector.settings);
             musicButton.doToggleSetting.AddListener(settings.ToggleMusic);
+            OnSetState(settings.music).AddListener(musicButton.SetState);
+            musicButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_MUSIC;
             OnClick(musicButton, musicButton.Toggle);
             SettingButton sfxButton = Blanks.Add<SettingButton>("SFXSetting", selector.settings);
             sfxButton.doToggleSetting.AddListener(settings.ToggleSFX);
+            OnSetState(settings.sfx).AddListener(sfxButton.SetState);
+            sfxButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_SFX;
             OnClick(sfxButton, sfxButton.Toggle);
 
             Blanks.Add<GameConsoleCommands>("GameConsoleCommands", root);

@@ -80,10 +80,13 @@ namespace Game.Tests
                 Play("click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1");
                 for (int day = 0; day < 7; day++)
                     Play("day");
+                // The day of the pickup tells so in its tooltip.
+                OrderBanner banner = UnityEngine.Object.FindObjectOfType<OrderBanner>();
+                Assert.Contains(banner.bannerTrackTracers, day => day.tooltipArea.GetText() == Localization.GetText(LocalizationTag.TOOLTIP_BANNERTT_PickupPort));
                 Play("wait 1", "click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1");
                 // The first card, Direct Transport, comes to the front and is picked: Tuesdays, two
                 // days underway; the provider confirms on the phone.
-                Play("click Card(Clone)", "click pickingButton", "click pickupDays1", "click deliveryDays2", "click signButton", "wait 20");
+                Play("click Card(Clone)", "click pickingButton", "wait 1", "click pickupDays1", "click deliveryDays2", "click signButton", "wait 20");
                 ContractState signed = Assert.Single(low.GetContracts());
                 Assert.Equal(ContractStatus.Active, signed.Status);
                 Assert.Equal("DIR", signed.Provider.ID);
@@ -93,7 +96,7 @@ namespace Game.Tests
                 ScoreUI score = ScoreUI.Get();
                 for (int day = 0; day < 30 && !score.isOpened; day++)
                     Play("day");
-                Play("score", "click OpenReport", "wait 1");
+                Play("score", "wait 1", "click OpenReport", "wait 1");
                 Assert.Contains(log, line => line.StartsWith("Cost: 1200, CO2: 120,"));
                 Assert.Equal(8, high.ArrivedTEU);
                 Assert.Equal(4, low.ArrivedTEU);
@@ -133,15 +136,36 @@ namespace Game.Tests
                 for (int day = 0; day < 14; day++)
                     Play("day");
                 Play("wait 1", "incidents", "help");
+                string help = log[log.Count - 1];
                 Assert.Equal(2.5f, GameClock.Get().TimeScale);
                 Assert.Contains(log, line => line.StartsWith("Incident: weeks 2-2,"));
-                string help = log[log.Count - 1];
                 Assert.Contains("startw - unpauses the workload clock", help);
                 Assert.Contains("stopw - pauses the workload clock", help);
             }
             finally
             {
                 Application.logMessageReceived -= record;
+            }
+        }
+
+        /// <summary>
+        /// With cheats on, Ctrl+E ends the round; on the report, the next button that can be seen
+        /// is the report's own, which asks for the licence to go on to the scenario that follows.
+        /// </summary>
+        [Fact]
+        public void CheatKeysEndTheRoundAndTheReportsNextButtonAsksToGoOn()
+        {
+            DeskScene.Load();
+            ScenarioImporter.scenarios.Add(ScenarioImporter.scenarios[1]);
+            try
+            {
+                Play("click startButton", "cheats", "key LeftControl+E", "cheats", "wait 3", "click OpenReport", "wait 1", "click nextButton", "wait 1");
+
+                Assert.Equal(Localization.GetText(LocalizationTag.SCENARIO_PICKER_NO_ACCESS_POPUP_MESSAGE), PopupUI.Get().textField.text);
+            }
+            finally
+            {
+                ScenarioImporter.scenarios.RemoveAt(2);
             }
         }
 
@@ -159,6 +183,37 @@ namespace Game.Tests
             laptop.ShowProvider(north.Provider);
 
             Assert.EndsWith(Localization.GetValue(LocalizationUnit.EMISSIONS_PER_TEU, 4 + 8), laptop.co2Text.text);
+        }
+
+        /// <summary>
+        /// The logger hears the scenario's import, and the week strip counts from the scenario's
+        /// base week, as the clock does.
+        /// </summary>
+        [Fact]
+        public void ScenarioStartIsLoggedAndTheWeekStripStartsAtItsBaseWeek()
+        {
+            DeskScene.Load();
+            ScenarioImporter.scenarios[1].firstWeek = 5;
+            var log = new List<string>();
+            Application.LogCallback record = (text, stackTrace, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            try
+            {
+                DeskScene.Load();
+                Play("click startButton");
+                for (int day = 0; day < 14; day++)
+                    Play("day");
+
+                Assert.Contains("GameEventLogger.LogRoundStarted", log);
+                Assert.Contains(log, line => line.StartsWith("GameEventLogger.LogProviderAdded: "));
+                Assert.Contains(log, line => line.StartsWith("GameEventLogger.LogOrderExpectedTEUChange: "));
+                Assert.Equal("W6", TimerUI.Get().textFieldsWeekIndicators[1].text);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+                ScenarioImporter.scenarios[1].firstWeek = 0;
+            }
         }
     }
 }

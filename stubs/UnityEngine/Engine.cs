@@ -371,6 +371,7 @@ namespace UnityEngine
             activeSceneBuildIndex = -1;
             quitRequested = false;
             Input.Reset();
+            UI.GraphicRaycaster.pointed = null;
             Time.Reset();
         }
     }

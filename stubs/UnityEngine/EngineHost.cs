@@ -91,6 +91,16 @@ namespace UnityEngine
             Input.SetMouseButton(button, held);
         }
 
+        /// <summary>
+        /// Rests the pointer on the UI object (null: on nothing), at its position.
+        /// </summary>
+        public static void Point(GameObject target)
+        {
+            UI.GraphicRaycaster.pointed = target;
+            if (target != null)
+                Input.mousePosition = target.transform.position;
+        }
+
         public static void SetMousePosition(Vector3 position)
         {
             Input.mousePosition = position;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the UI layout types and the graphic raycaster (no layout is computed, nothing is hit).
+// Stand-in for the Unity engine: the UI layout types and the graphic raycaster (no layout is computed; the raycaster hits the object the host points at).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -34,9 +34,14 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : MonoBehaviour
     {
-        /// <summary>Nothing is drawn, so no graphic is ever under the pointer.</summary>
+        /// <summary>Set by the host: the UI object the pointer rests on, or null.</summary>
+        internal static GameObject pointed;
+
+        /// <summary>Nothing is drawn: the hit is the host's pointed object while it is active.</summary>
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
+            if (pointed != null && pointed.activeInHierarchy)
+                resultAppendList.Add(new RaycastResult { gameObject = pointed });
         }
     }
 }
