@@ -125,6 +125,9 @@ public class GameClock : SingletonBehaviour<GameClock>
 
         if (GameEvents.Get().onPauseChanged != null)
             GameEvents.Get().onPauseChanged(paused);
+
+        if (!paused)
+            StartFirstDay();
     }
 
     void Advance(float days)
@@ -135,7 +138,8 @@ public class GameClock : SingletonBehaviour<GameClock>
     }
 
     /// <summary>
-    /// The first day's start comes when the clock first runs, so tasks dated week 0, Monday run.
+    /// The first day's start comes when the clock is first unpaused or runs a day, even if it is
+    /// paused again before the next frame, so tasks dated week 0, Monday run.
     /// </summary>
     void StartFirstDay()
     {

@@ -8,8 +8,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Build scene 1 through the player's builder, behind the licence check: on the data file's
-    /// scenario, index 1 (the built-in tutorial is 0), set as ScenarioImporter.LoadScenario sets it.
+    /// Build scene 1 through the player's builder, behind the licence check: on the scenario at the
+    /// index given, by default the data file's, 1 (the built-in tutorial is 0), set as
+    /// ScenarioImporter.LoadScenario sets it.
     /// </summary>
     static class DeskScene
     {
@@ -23,12 +24,12 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("LICENCE_API_URL", "http://127.0.0.1:9/");
         }
 
-        public static void Load()
+        public static void Load(int scenarioID = 1)
         {
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             EngineHost.Reset();
             Scenes.Register();
-            typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, 1);
+            typeof(ScenarioImporter).GetProperty("scenarioID").SetValue(null, scenarioID);
             EngineHost.LoadScene(1);
             EngineHost.Frame(0.0f);
         }
