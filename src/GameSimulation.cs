@@ -599,23 +599,9 @@ public class GameSimulation : MonoBehaviour
             if (shipment.IsCompleted)
                 continue;
 
-            // Check if we arrived at our destination.
-            if (shipment.Location == Location.Desti)
-            {
-                shipment.OrderState.AddArrivedTEU(shipment.NumTEU);
-                shipment.MarkCompleted();
-                if (Events.onShipmentCompleted != null)
-                    Events.onShipmentCompleted(shipment);
-
-                // A completed shipment is unregistered. This happens while iterating GetShipments,
-                // which needs that collection to allow it.
-                State.UnregisterShipment(shipment);
-                continue;
-            }
-
-
-            // Deadline is in the evening, so it's too late the following morning.
-            Date deadline = new Date(shipment.Week, shipment.Order.dayExpectedEnum);
+            // Deadline is in the evening, so it's too late the following morning. A window that wraps
+            // the week end is due in the week after.
+            Date deadline = new Date(shipment.Week + (shipment.Order.dayExpectedEnum < shipment.Order.dayAvailableEnum ? 1 : 0), shipment.Order.dayExpectedEnum);
             // The deadline falls in the evening of the expected day, so only a later date counts
             // as late. IsTooLate makes sure late TEU are added once.
             if (date.CompareTo(deadline) > 0 && !shipment.IsTooLate)
@@ -628,6 +614,20 @@ public class GameSimulation : MonoBehaviour
                 SingletonBehaviour<LoggedEvents>.Get().AddEvent(new SimEvent_ShipmentTooLate(shipment));
 
                 shipment.OrderState.AddLateTEU(shipment.NumTEU);
+            }
+
+            // Check if we arrived at our destination.
+            if (shipment.Location == Location.Desti)
+            {
+                shipment.OrderState.AddArrivedTEU(shipment.NumTEU);
+                shipment.MarkCompleted();
+                if (Events.onShipmentCompleted != null)
+                    Events.onShipmentCompleted(shipment);
+
+                // A completed shipment is unregistered. This happens while iterating GetShipments,
+                // which needs that collection to allow it.
+                State.UnregisterShipment(shipment);
+                continue;
             }
         }
     }
@@ -706,6 +706,7 @@ public class GameSimulation : MonoBehaviour
                 SingletonBehaviour<LoggedEvents>.Get().AddEvent(new SimEvent_CEOIntervention(intervention, oldLoc, shipment.NumTEU));
 
                 CEOMessageState ceoMessageState = new CEOMessageState(ceoMessage);
+                ceoMessageState.MarkAsRetrieved(clock.Date.week, clock.Date.day);
                 if (events.onCEOMessageAvailable != null)
                     events.onCEOMessageAvailable(ceoMessageState);
             }
@@ -757,7 +758,7 @@ public class GameSimulation : MonoBehaviour
                 SingletonBehaviour<LoggedEvents>.Get().AddEvent(new SimEvent_InsuranceTriggered(shipment, shipment.LastIncident));
 
                 // The player can get a message too!
-                StatusUpdate triggeredUpdate = state.GetUpdateFromProviderForIncident(shipment.Contract.ProviderState, shipment.LastIncident.Incident);
+                StatusUpdate triggeredUpdate = state.GetUpdateFromProviderForIncident(shipment.Contract.ProviderState, shipment.LastIncident != null ? shipment.LastIncident.Incident : null);
                 if (triggeredUpdate != null)
                 {
                     StatusUpdateState statusUpdateState = new StatusUpdateState(triggeredUpdate, shipment.LastIncident, StatusUpdateType.InsuranceTriggered, clock.Date);
@@ -906,7 +907,9 @@ public class GameSimulation : MonoBehaviour
             if (orderState.Status != OrderStatus.Active)
                 continue;
 
-            if (orderState.Order.dayExpectedEnum != date.day)
+            // A window that wraps the week end is first due in the week after activation.
+            if (orderState.Order.dayExpectedEnum != date.day
+                || (orderState.Order.dayExpectedEnum < orderState.Order.dayAvailableEnum && date.week == orderState.Order.weekActivate))
                 continue;
 
             orderState.AddExpectedTEU(orderState.Order.weeklyTEU);

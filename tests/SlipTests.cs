@@ -15,6 +15,8 @@ namespace Game.Tests
     /// </summary>
     public class SlipTests
     {
+        const string Report = "Data/Slips.check.txt";
+
         static void Play(params string[] lines)
         {
             foreach (string line in lines)
@@ -42,6 +44,29 @@ namespace Game.Tests
             Play("wait 1");
             while (popup.canvasGroups[0].interactable)
                 Click(popup.acceptButton.gameObject.activeSelf ? popup.acceptButton : popup.nextButton);
+        }
+
+        /// <summary>
+        /// The data file's collection, changed, read as the importer reads the data file: validated,
+        /// its report written.
+        /// </summary>
+        static ScenarioCollection Read(Action<ScenarioCollection> change)
+        {
+            DeskScene.Load();
+            var data = JsonUtility.FromJson<ScenarioCollection>(File.ReadAllText("Data/ScenarioCollection.json"));
+            change(data);
+            MethodInfo read = typeof(ScenarioImporter).GetMethod("ReadCollectionFromString", BindingFlags.NonPublic | BindingFlags.Instance);
+            return (ScenarioCollection)read.Invoke(ScenarioImporter.Get(), new object[] { "Slips", JsonUtility.ToJson(data), Report, ScenarioImporter.scenarios.Count });
+        }
+
+        /// <summary>
+        /// The desk on the changed scenario, added to the list as the importer adds the file's.
+        /// </summary>
+        static void Load(Action<ScenarioCollection> change)
+        {
+            ScenarioImporter.scenarios.Add(Read(change).scenarios[0]);
+            DeskScene.Load(ScenarioImporter.scenarios.Count - 1);
+            Play("click startButton");
         }
 
         /// <summary>
@@ -93,6 +118,85 @@ namespace Game.Tests
             Assert.Equal(TutorialStep.Step_End, tutorial.currentTutorialStep);
             Assert.Equal(new Date(4, Weekday.Monday), GameClock.Get().Date);
             Assert.Contains("FINAL REPORT", Program.Show());
+        }
+
+        /// <summary>
+        /// The high priority goods come on Wednesdays. Insured, those of week 1 leave on Sunday; the
+        /// blockade that holds them begins on Monday, after they left. The refund comes on
+        /// Wednesday of week 2, and the rest of that day's start still brings the week's goods.
+        /// </summary>
+        [Fact]
+        public void InsuranceRefundsAShipmentHeldByAnIncidentThatBeganAfterItLeft()
+        {
+            Load(data =>
+            {
+                data.providers[0].costInsuranceAgainstLateDelivery = 50;
+                data.scenarios[0].orders[0].dayAvailable = "Wednesday";
+                data.scenarios[0].incidents[0].blocksTraffic = true;
+            });
+            var refunds = new List<IncidentState>();
+            var spawned = new List<string>();
+            GameEvents.Get().onShipmentInsuranceTriggered += (contract, incident, shipment) => refunds.Add(incident);
+            GameEvents.Get().onShipmentSpawned += shipment => spawned.Add(shipment.Order.productTypeEnum + " " + shipment.Week);
+            Play("contract 0 Direct insurance");
+            UnityEngine.Object.FindObjectOfType<GameState>().GetOrderByIndex(0).GetContracts().Single().SetDepartureDay(Weekday.Sunday);
+
+            Until(() => GameClock.Get().Date.CompareTo(new Date(2, Weekday.Thursday)) >= 0);
+
+            Assert.Null(Assert.Single(refunds));
+            Assert.Equal(new[] { "HighPriority 1", "LowPriority 2", "HighPriority 2" }, spawned);
+        }
+
+        /// <summary>
+        /// High priority goods come on Saturday and are due on Wednesday of the week after; low
+        /// priority goods are due on Sunday, and in week 3 a blockade holds them at North until
+        /// Sunday, so they reach Desti on Monday evening, a day late.
+        /// </summary>
+        [Fact]
+        public void DeadlinesFollowTheOrderWindow()
+        {
+            Load(data =>
+            {
+                Scenario scenario = data.scenarios[0];
+                scenario.general.roundEndDay = "Tuesday";
+                scenario.orders[0].dayAvailable = "Saturday";
+                scenario.orders[0].dayExpected = "Wednesday";
+                scenario.orders[1].dayExpected = "Sunday";
+                Incident blockade = scenario.incidents[0];
+                blockade.weekActivate = blockade.weekDeactivate = 3;
+                blockade.blocksTraffic = true;
+                blockade.daysDelay = 0;
+                blockade.edges[0].routeEdge = "NorthToDesti";
+            });
+            var completed = new List<string>();
+            GameEvents.Get().onShipmentCompleted += shipment => completed.Add(shipment.Order.productTypeEnum + " " + shipment.Week + (shipment.IsTooLate ? " late" : " on time"));
+            Play("contract 0 Direct", "contract 1 North lastmile");
+
+            for (int day = 0; day < 40 && !ScoreUI.Get().isOpened; day++)
+                Play("day");
+
+            Assert.Equal(new[] { "HighPriority 1 on time", "LowPriority 2 on time", "HighPriority 2 on time", "LowPriority 3 late" }, completed);
+            Assert.Equal(1.0f, UnityEngine.Object.FindObjectOfType<GameScoring>().GetProductTypeReliability(ProductType.HighPriority));
+        }
+
+        /// <summary>
+        /// North Rail, here carrying to North only, leaves the low priority goods of week 2 there;
+        /// the CEO steps in on Sunday of week 3, and at the round end his message is last week's.
+        /// </summary>
+        [Fact]
+        public void InboxDatesTheCEOInterventionInTheWeekItCame()
+        {
+            Load(data =>
+            {
+                data.providers[1].route = "PortToNorth";
+                data.providers[1].costLastMile = -1;
+            });
+            Play("contract 1 North");
+            for (int day = 0; day < 40 && !ScoreUI.Get().isOpened; day++)
+                Play("day");
+
+            InboxMessage message = UnityEngine.Object.FindObjectsOfType<InboxMessage>().Single(m => m.title.text == "I stepped in");
+            Assert.Equal(Localization.GetText(LocalizationTag.WEEK_PREVIOUS).ToUpper() + " ", message.date.text);
         }
     }
 }
