@@ -78,12 +78,12 @@ public class KpiUI : SingletonBehaviour<KpiUI>
     
     /// <summary>
     /// Workload is in seconds and shown as minutes:seconds, e.g. 125 gives 02:05. Minutes past 99
-    /// print with more digits, and a fractional seconds part is rounded by the "00" format.
+    /// print with more digits.
     /// </summary>
     private void OnWorkloadChanged(float oldWorkload, float newWorkload) 
     {
         float fullMinutes = ((float)newWorkload / 60).floor();
-        float seconds = newWorkload - fullMinutes * 60;
+        float seconds = (newWorkload - fullMinutes * 60).floor();
         
         workloadField.text = fullMinutes.ToString("00") + ":" + seconds.ToString("00");
     }

@@ -168,9 +168,7 @@ public class TimerUI : SingletonBehaviour<TimerUI>
             // 12:00.
             var time = SingletonBehaviour<GameClock>.Get().DayProgress * 24;
             var hours = time.floor();
-            var minutes = (time - hours) * 60;
-            // Minutes are not floored, so "00" formatting rounds them; 59.6 minutes would display
-            // as 60.
+            var minutes = ((time - hours) * 60).floor();
             var text = hours.ToString("00") + ":" + minutes.ToString("00");
             foreach (var textField in textFieldsTime)
             {

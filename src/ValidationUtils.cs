@@ -390,7 +390,7 @@ public class ValidationUtils
 					{
 						if (!incidentIDs.Contains(u.incidentID))
 						{
-							writer.WriteLine("ERROR: Status update {0}-{1} lists an invalid 'incidentID' {0}. Make sure an incident exists with that ID.", u.incidentID, u.providerIDs);
+							writer.WriteLine("ERROR: Status update {0}-{1} lists an invalid 'incidentID' {0}. Make sure an incident exists with that ID.", u.incidentID, string.Join(", ", u.providerIDs));
 							validFile = false;
 							thisScenarioValid = false;
 						}

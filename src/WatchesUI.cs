@@ -88,7 +88,7 @@ public class WatchesUI : SingletonBehaviour<WatchesUI> {
     {
         // The workload is in minutes, so 135 gives "02:15".
         var hours = Mathf.FloorToInt(newWorkload / 60F);
-        var minutes = newWorkload - hours * 60F;
+        var minutes = (newWorkload - hours * 60F).floor();
         workloadText.text = hours.ToString("00") + ":" + minutes.ToString("00");
     }
 
@@ -107,7 +107,7 @@ public class WatchesUI : SingletonBehaviour<WatchesUI> {
             ? ProductType.None
             : productTypeStack.last());
 
-        SetWorkloading(timeRequirementStack.last(), ProductType.None);
+        SetWorkloading(timeRequirementStack.last(), productTypeStack.last());
     }
 
     public void StartWorkload(ProductType forProduct)

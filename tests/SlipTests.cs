@@ -198,5 +198,55 @@ namespace Game.Tests
             InboxMessage message = UnityEngine.Object.FindObjectsOfType<InboxMessage>().Single(m => m.title.text == "I stepped in");
             Assert.Equal(Localization.GetText(LocalizationTag.WEEK_PREVIOUS).ToUpper() + " ", message.date.text);
         }
+
+        /// <summary>
+        /// With the order's paper open, the track and trace laptop on top of it: 59.998 seconds of
+        /// desk time go to the order's priority, and at the workload's 0.75 time scale the clock
+        /// runs 4.49985 days of 10 seconds, to 11:59.8.
+        /// </summary>
+        [Fact]
+        public void DeskTimeGoesToTheOrderUnderTheLaptopAndShowsWholeMinutes()
+        {
+            DeskScene.Load();
+            Play("click startButton", "click OrderLetter(Clone)", "click laptopOnDesk");
+
+            EngineHost.Frame(59.998f);
+            EngineHost.Frame(0f);
+
+            Assert.Equal(59.998f, UnityEngine.Object.FindObjectOfType<GameScoring>().scoreByProduct[ProductType.HighPriority].workload, 3);
+            Assert.Equal("00:59", KpiUI.Get().workloadField.text);
+            Assert.Equal("00:59", WatchesUI.Get().workloadText.text);
+            Assert.Equal("11:59", TimerUI.Get().textFieldsTime[0].text);
+        }
+
+        /// <summary>
+        /// A click on a close button plays a close click. The stand-in's raycaster reports nothing
+        /// under the pointer, so the hover is set as the raycast over a close button sets it.
+        /// </summary>
+        [Fact]
+        public void CloseButtonsClickWithTheCloseClicks()
+        {
+            DeskScene.Load();
+            SFXManager.Get().SetSFXEnabled(true);
+            CursorManager cursor = CursorManager.Get();
+            EngineHost.SetMouseButton(0, true);
+            EngineHost.Frame(0.1f);
+            cursor.SetAction(true);
+            cursor.SetClose(true);
+            EngineHost.SetMouseButton(0, false);
+            EngineHost.Frame(0.1f);
+
+            AudioSource[] sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
+            Assert.Contains(sources, source => source.clip == cursor.closeClicks[0]);
+            Assert.DoesNotContain(sources, source => source.clip == cursor.clicks[0]);
+        }
+
+        [Fact]
+        public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
+        {
+            Assert.Null(Read(data => data.scenarios[0].updates[0].incidentID = "BRIDGE"));
+
+            Assert.Contains("Status update BRIDGE-DIR lists an invalid 'incidentID' BRIDGE.", File.ReadAllText(Report));
+        }
     }
 }
