@@ -108,10 +108,6 @@ public class ScenarioSelectorUI : SingletonBehaviour<ScenarioSelectorUI>, IPoppa
 				card.button.interactable = true;
 			}
 		}
-		
-		// Runs before startSequence sets currentDisplay, so PickCard returns at its first check
-		// here and the selection stays on the last card.
-		PickCard(cards[ScenarioImporter.scenarioID.clamp(0, cards.Count-1)], true, false);
 	}
 
 	IEnumerator startSequence ()
@@ -228,12 +224,8 @@ public class ScenarioSelectorUI : SingletonBehaviour<ScenarioSelectorUI>, IPoppa
 			Transition.Pop(pickScenarioButton);
 			Debug.Log("POPOP!");
 
-			if (!StartEndUI.wasLoading)
-			{
-				// Skipped when returning from a loaded scenario, so the previously selected card
-				// stays selected.
-				PickCard(cards[0], true, false);
-			}
+			// Back from a loaded scenario, the card of the scenario just played is picked.
+			PickCard(cards[StartEndUI.wasLoading ? ScenarioImporter.scenarioID.clamp(0, cards.Count-1) : 0], true, false);
 		}
 		else
 		{
