@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The slips of issue 9, each through the job it spoiled.
+    /// </summary>
+    public class SlipTests
+    {
+        const string Report = "Data/Slips.check.txt";
+
+        static void Play(params string[] lines)
+        {
+            foreach (string line in lines)
+                Program.Execute(line);
+        }
+
+        static void Until(Func<bool> done)
+        {
+            for (int frame = 0; frame < 5000 && !done(); frame++)
+                EngineHost.Frame(0.1f);
+        }
+
+        static void Click(Component button)
+        {
+            button.GetComponent<Button>().OnPointerClick(null);
+            Play("wait 1");
+        }
+
+        /// <summary>
+        /// Reads the open popup to its end: next until the last message, then accept.
+        /// </summary>
+        static void ReadPopup()
+        {
+            PopupUI popup = PopupUI.Get();
+            Play("wait 1");
+            while (popup.canvasGroups[0].interactable)
+                Click(popup.acceptButton.gameObject.activeSelf ? popup.acceptButton : popup.nextButton);
+        }
+
+        /// <summary>
+        /// The data file's collection, changed, read as the importer reads the data file: validated,
+        /// its report written.
+        /// </summary>
+        static ScenarioCollection Read(Action<ScenarioCollection> change)
+        {
+            DeskScene.Load();
+            var data = JsonUtility.FromJson<ScenarioCollection>(File.ReadAllText("Data/ScenarioCollection.json"));
+            change(data);
+            MethodInfo read = typeof(ScenarioImporter).GetMethod("ReadCollectionFromString", BindingFlags.NonPublic | BindingFlags.Instance);
+            return (ScenarioCollection)read.Invoke(ScenarioImporter.Get(), new object[] { "Slips", JsonUtility.ToJson(data), Report, ScenarioImporter.scenarios.Count });
+        }
+
+        /// <summary>
+        /// The desk on the changed scenario, added to the list as the importer adds the file's.
+        /// </summary>
+        static void Load(Action<ScenarioCollection> change)
+        {
+            ScenarioImporter.scenarios.Add(Read(change).scenarios[0]);
+            DeskScene.Load(ScenarioImporter.scenarios.Count - 1);
+            Play("click startButton");
+        }
+
+        /// <summary>
+        /// The built-in tutorial, played as it asks, step by step to the report.
+        /// </summary>
+        [Fact]
+        public void TutorialPlaysToTheReport()
+        {
+            DeskScene.Load(0);
+            TutorialManager tutorial = TutorialManager.Get();
+            Play("click startButton");
+            ReadPopup();
+            foreach (string name in new[] { "laptopOnDesk", "CloseTrackTrace", "cardboxOnDesk", "CloseSigning", "newspaperOnDesk", "CloseNewspaper", "OrderLetter(Clone)", "CloseSigning", "SignBannerButton" })
+            {
+                Play("click " + name, "wait 1");
+                ReadPopup();
+            }
+            Assert.Equal(TutorialStep.Step09_ContractBanner, tutorial.currentTutorialStep);
+
+            // The wheel stands on the second card, which is not the one to sign first.
+            CardWheel wheel = CardWheel.Get();
+            Click(wheel.cards[1].button);
+            Assert.Equal(Localization.GetText(LocalizationTag.TUTORIAL_8SIGN_WRONG), PopupUI.Get().textField.text);
+            ReadPopup();
+            // Port to North on Tuesdays, then North to Desti on Wednesdays, a day each.
+            for (int card = 0; card < 2; card++)
+            {
+                if (card > 0)
+                    Play("click SignBannerButton", "wait 1");
+                Click(wheel.cards[card].button);
+                Play("click pickingButton", "click pickupDays" + (card + 1), "click deliveryDays1", "click signButton", "wait 20");
+                ReadPopup();
+            }
+
+            Until(() => tutorial.currentTutorialStep == TutorialStep.Step11_DeliveryTooLate && PopupUI.Get().canvasGroups[0].interactable);
+            ReadPopup();
+            Assert.Equal(TutorialStep.Step12_StatusUpdateRequest, tutorial.currentTutorialStep);
+            PlayFieldUI.Get().orderFields[0].contractBanners[1].CallProvider();
+            Play("wait 1", "click CallForInformation");
+            Until(() => PopupUI.Get().canvasGroups[0].interactable);
+            ReadPopup();
+            // The phone closes after the call, and the practice goes on to the round end.
+            Play("wait 30");
+            ReadPopup();
+            Until(() => ScoreUI.Get().isOpened);
+            ReadPopup();
+            Play("click OpenReport", "wait 1");
+
+            Assert.Equal(TutorialStep.Step_End, tutorial.currentTutorialStep);
+            Assert.Equal(new Date(4, Weekday.Monday), GameClock.Get().Date);
+            Assert.Contains("FINAL REPORT", Program.Show());
+        }
+
+        /// <summary>
+        /// The high priority goods come on Wednesdays. Insured, those of week 1 leave on Sunday; the
+        /// blockade that holds them begins on Monday, after they left. The refund comes on
+        /// Wednesday of week 2, and the rest of that day's start still brings the week's goods.
+        /// </summary>
+        [Fact]
+        public void InsuranceRefundsAShipmentHeldByAnIncidentThatBeganAfterItLeft()
+        {
+            Load(data =>
+            {
+                data.providers[0].costInsuranceAgainstLateDelivery = 50;
+                data.scenarios[0].orders[0].dayAvailable = "Wednesday";
+                data.scenarios[0].incidents[0].blocksTraffic = true;
+            });
+            var refunds = new List<IncidentState>();
+            var spawned = new List<string>();
+            GameEvents.Get().onShipmentInsuranceTriggered += (contract, incident, shipment) => refunds.Add(incident);
+            GameEvents.Get().onShipmentSpawned += shipment => spawned.Add(shipment.Order.productTypeEnum + " " + shipment.Week);
+            Play("contract 0 Direct insurance");
+            UnityEngine.Object.FindObjectOfType<GameState>().GetOrderByIndex(0).GetContracts().Single().SetDepartureDay(Weekday.Sunday);
+
+            Until(() => GameClock.Get().Date.CompareTo(new Date(2, Weekday.Thursday)) >= 0);
+
+            Assert.Null(Assert.Single(refunds));
+            Assert.Equal(new[] { "HighPriority 1", "LowPriority 2", "HighPriority 2" }, spawned);
+        }
+
+        /// <summary>
+        /// High priority goods come on Saturday and are due on Wednesday of the week after; low
+        /// priority goods are due on Sunday, and in week 3 a blockade holds them at North until
+        /// Sunday, so they reach Desti on Monday evening, a day late.
+        /// </summary>
+        [Fact]
+        public void DeadlinesFollowTheOrderWindow()
+        {
+            Load(data =>
+            {
+                Scenario scenario = data.scenarios[0];
+                scenario.general.roundEndDay = "Tuesday";
+                scenario.orders[0].dayAvailable = "Saturday";
+                scenario.orders[0].dayExpected = "Wednesday";
+                scenario.orders[1].dayExpected = "Sunday";
+                Incident blockade = scenario.incidents[0];
+                blockade.weekActivate = blockade.weekDeactivate = 3;
+                blockade.blocksTraffic = true;
+                blockade.daysDelay = 0;
+                blockade.edges[0].routeEdge = "NorthToDesti";
+            });
+            var completed = new List<string>();
+            GameEvents.Get().onShipmentCompleted += shipment => completed.Add(shipment.Order.productTypeEnum + " " + shipment.Week + (shipment.IsTooLate ? " late" : " on time"));
+            Play("contract 0 Direct", "contract 1 North lastmile");
+
+            for (int day = 0; day < 40 && !ScoreUI.Get().isOpened; day++)
+                Play("day");
+
+            Assert.Equal(new[] { "HighPriority 1 on time", "LowPriority 2 on time", "HighPriority 2 on time", "LowPriority 3 late" }, completed);
+            Assert.Equal(1.0f, UnityEngine.Object.FindObjectOfType<GameScoring>().GetProductTypeReliability(ProductType.HighPriority));
+        }
+
+        /// <summary>
+        /// North Rail, here carrying to North only, leaves the low priority goods of week 2 there;
+        /// the CEO steps in on Sunday of week 3, and at the round end his message is last week's.
+        /// </summary>
+        [Fact]
+        public void InboxDatesTheCEOInterventionInTheWeekItCame()
+        {
+            Load(data =>
+            {
+                data.providers[1].route = "PortToNorth";
+                data.providers[1].costLastMile = -1;
+            });
+            Play("contract 1 North");
+            for (int day = 0; day < 40 && !ScoreUI.Get().isOpened; day++)
+                Play("day");
+
+            InboxMessage message = UnityEngine.Object.FindObjectsOfType<InboxMessage>().Single(m => m.title.text == "I stepped in");
+            Assert.Equal(Localization.GetText(LocalizationTag.WEEK_PREVIOUS).ToUpper() + " ", message.date.text);
+        }
+
+        /// <summary>
+        /// With the order's paper open, the track and trace laptop on top of it: 59.998 seconds of
+        /// desk time go to the order's priority, and at the workload's 0.75 time scale the clock
+        /// runs 4.49985 days of 10 seconds, to 11:59.8.
+        /// </summary>
+        [Fact]
+        public void DeskTimeGoesToTheOrderUnderTheLaptopAndShowsWholeMinutes()
+        {
+            DeskScene.Load();
+            Play("click startButton", "click OrderLetter(Clone)", "click laptopOnDesk");
+
+            EngineHost.Frame(59.998f);
+            EngineHost.Frame(0f);
+
+            Assert.Equal(59.998f, UnityEngine.Object.FindObjectOfType<GameScoring>().scoreByProduct[ProductType.HighPriority].workload, 3);
+            Assert.Equal("00:59", KpiUI.Get().workloadField.text);
+            Assert.Equal("00:59", WatchesUI.Get().workloadText.text);
+            Assert.Equal("11:59", TimerUI.Get().textFieldsTime[0].text);
+        }
+
+        /// <summary>
+        /// A click on a close button plays a close click. The stand-in's raycaster reports nothing
+        /// under the pointer, so the hover is set as the raycast over a close button sets it.
+        /// </summary>
+        [Fact]
+        public void CloseButtonsClickWithTheCloseClicks()
+        {
+            DeskScene.Load();
+            SFXManager.Get().SetSFXEnabled(true);
+            CursorManager cursor = CursorManager.Get();
+            EngineHost.SetMouseButton(0, true);
+            EngineHost.Frame(0.1f);
+            cursor.SetAction(true);
+            cursor.SetClose(true);
+            EngineHost.SetMouseButton(0, false);
+            EngineHost.Frame(0.1f);
+
+            AudioSource[] sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
+            Assert.Contains(sources, source => source.clip == cursor.closeClicks[0]);
+            Assert.DoesNotContain(sources, source => source.clip == cursor.clicks[0]);
+        }
+
+        [Fact]
+        public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
+        {
+            Assert.Null(Read(data => data.scenarios[0].updates[0].incidentID = "BRIDGE"));
+
+            Assert.Contains("Status update BRIDGE-DIR lists an invalid 'incidentID' BRIDGE.", File.ReadAllText(Report));
+        }
+    }
+}
