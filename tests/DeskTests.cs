@@ -166,8 +166,23 @@ namespace Game.Tests
             }
             finally
             {
-                ScenarioImporter.scenarios.RemoveAt(2);
+                ScenarioImporter.scenarios.RemoveAt(ScenarioImporter.scenarios.Count - 1);
             }
+        }
+
+        /// <summary>
+        /// The tutorial's Direct and South providers join in week 2, while the signing screen is
+        /// put away: their cards are dealt to the wheel.
+        /// </summary>
+        [Fact]
+        public void ProvidersJoiningMidRoundAreDealtTheirCards()
+        {
+            DeskScene.Load(0);
+            Play("click startButton");
+            for (int day = 0; day < 15; day++)
+                Play("day");
+
+            Assert.Equal(new[] { "LSP1", "LSP2", "STH", "DIR" }, CardWheel.Get().cards.ConvertAll(card => card.provider.ID));
         }
 
         /// <summary>

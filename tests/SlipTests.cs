@@ -97,7 +97,7 @@ namespace Game.Tests
                 if (card > 0)
                     Play("click SignBannerButton", "wait 1");
                 Click(wheel.cards[card].button);
-                Play("click pickingButton", "click pickupDays" + (card + 1), "click deliveryDays1", "click signButton", "wait 20");
+                Play("click pickingButton", "wait 1", "click pickupDays" + (card + 1), "click deliveryDays1", "click signButton", "wait 20");
                 ReadPopup();
             }
 
@@ -220,8 +220,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A click on a close button plays a close click. The stand-in's raycaster reports nothing
-        /// under the pointer, so the hover is set as the raycast over a close button sets it.
+        /// A click on a close button plays a close click. No button of the built scenes carries a
+        /// CloseArea, so the hover is set as the raycast over a close button sets it.
         /// </summary>
         [Fact]
         public void CloseButtonsClickWithTheCloseClicks()
