@@ -99,7 +99,6 @@ namespace Player
             log.unlocker.transform.SetParent(log.container.transform);
             log.buttons.transform.SetParent(log.container.transform);
             LogButton logButton = Blanks.Add<LogButton>("LogButton", root);
-            logButton.logContainer = log.container;
             logButton.onActivate.AddListener(log.Open);
         }
 
