@@ -18,6 +18,20 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The menu's start with a licence stored before, set up by store.
+        /// </summary>
+        static void LoadMenu(Action<LicenceCertificate> store)
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            EngineHost.Reset();
+            var stored = new LicenceCertificate();
+            stored.Reset();
+            store(stored);
+            stored.SaveLicence();
+            LoadMenu();
+        }
+
+        /// <summary>
         /// Without a licence, neither the console nor the scenario picker starts a scenario: both
         /// show the access-denied message and the menu stays. The picked card has eased to its
         /// scale.
@@ -52,17 +66,13 @@ namespace Game.Tests
         [Fact]
         public void LicenceCardsAskForAConnectionAfterARefusedOne()
         {
-            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-            EngineHost.Reset();
-            var stored = new LicenceCertificate();
-            stored.Reset();
-            stored.UpdateValidatedTime(DateTime.Now.AddDays(-1));
-            stored.UpdateValidUntilTime(DateTime.Now.AddDays(30));
-            stored.SaveLicence();
             try
             {
-                Scenes.Register();
-                EngineHost.LoadScene(0);
+                LoadMenu(stored =>
+                {
+                    stored.UpdateValidatedTime(DateTime.Now.AddDays(-1));
+                    stored.UpdateValidUntilTime(DateTime.Now.AddDays(30));
+                });
                 LicenceCards cards = LicenceCards.Get();
                 for (int frame = 0; frame < 400 && !(cards.activationResponse == LicenceActivationResponse.ConnectionFailed && cards.isDisplayingLicenceCard); frame++)
                 {
@@ -165,15 +175,9 @@ namespace Game.Tests
         [Fact]
         public void OfflinePlayTimeCountsDownWhileTheServerCannotBeReached()
         {
-            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-            EngineHost.Reset();
-            var stored = new LicenceCertificate();
-            stored.Reset();
-            stored.offlineRemaining = 600f;
-            stored.SaveLicence();
             try
             {
-                LoadMenu();
+                LoadMenu(stored => stored.offlineRemaining = 600f);
                 EngineHost.Run(65f, 0.5f);
 
                 Assert.InRange(LicenceManager.Get().licence.offlineRemaining, 530f, 545f);
