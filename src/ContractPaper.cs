@@ -182,12 +182,12 @@ public class ContractPaper : MonoBehaviour
     }
     
     /// <summary>
-    /// Read-only view: a normal setup, then hiding everything that could change or sign the
-    /// contract.
+    /// Read-only view: the contract's own choices on an unannounced copy, then hiding everything
+    /// that could change or sign the contract.
     /// </summary>
     public void SetupViewing(ContractState contract)
     {
-        Setup(contract.Order, contract.Provider);
+        SetupAdjusting(contract, true);
         callForCostButton.gameObject.SetActive(false);
         callForEmissionsButton.gameObject.SetActive(false);
         signButton.gameObject.SetActive(false);
@@ -195,15 +195,16 @@ public class ContractPaper : MonoBehaviour
 
     /// <summary>
     /// Works on a draft copy, so the existing contract stays untouched until a new one is signed.
+    /// A copy for viewing is not announced as a new draft.
     /// </summary>
-    public void SetupAdjusting(ContractState contract)
+    public void SetupAdjusting(ContractState contract, bool viewing = false)
     {
         order = contract.Order;
         provider = contract.Provider;
         orderState = contract.OrderState;
         providerState = contract.ProviderState;
         
-        contractState = GameInput.CreateDraftContractFromExisting(contract);
+        contractState = viewing ? contract.CreateDraftCopy() : GameInput.CreateDraftContractFromExisting(contract);
         
         // Setup calls Reset, which clears every box, so the existing choices have to be applied
         // afterwards.

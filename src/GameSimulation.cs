@@ -403,7 +403,10 @@ public class GameSimulation : MonoBehaviour
                     // current cost 40 with 3 TEU adds 30. If the option is cheaper, nothing is
                     // added.
                     int costDifference = shipment.NumTEU * Mathf.Max(optionCost - currentCost, 0);
+                    int oldCost = scoring.Cost;
                     scoring.IncreaseCost(shipment.Order.productTypeEnum, costDifference);
+                    if (events.onCostChanged != null)
+                        events.onCostChanged(oldCost, scoring.Cost);
                     if (events.onShipmentTruckingTriggered != null)
                         events.onShipmentTruckingTriggered(contract, activeIncident, shipment);
 

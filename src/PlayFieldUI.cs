@@ -257,11 +257,11 @@ public class PlayFieldUI : SingletonBehaviour<PlayFieldUI>
                     {
                         orderField.orderBanner.ShowDelivery((int) gameClock.Date.day, shipment.Week, (int) gameClock.Date.day <= (int) shipment.Order.dayExpectedEnum && gameClock.Date.week <= shipment.Week);
                     }
-                    // Wrapped window: the expected day falls in the next week, so one extra week
-                    // is allowed.
+                    // Wrapped window: the expected day falls in the next week, so any day of the
+                    // shipment's own week is on time, and the next week up to the expected day.
                     if (shipment.Order.dayExpectedEnum < shipment.Order.dayAvailableEnum)
                     {
-                        orderField.orderBanner.ShowDelivery((int)gameClock.Date.day, shipment.Week, (int)gameClock.Date.day <= (int)shipment.Order.dayExpectedEnum && gameClock.Date.week <= shipment.Week + 1);
+                        orderField.orderBanner.ShowDelivery((int)gameClock.Date.day, shipment.Week, gameClock.Date.week <= shipment.Week || (int)gameClock.Date.day <= (int)shipment.Order.dayExpectedEnum && gameClock.Date.week <= shipment.Week + 1);
                     }
                 }
                 break;

@@ -161,8 +161,13 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
             
             // The deactivate task normally runs on Sunday of weekDeactivate. When Sunday is the
             // expected day it moves to the next Monday, so deliveries due that Sunday are still
-            // counted; week 3 becomes week 4 Monday.
-            if (order.dayExpectedEnum != Weekday.Sunday)
+            // counted; week 3 becomes week 4 Monday. A window that wraps the week end is due in the
+            // week after, so it moves to the day after that week's expected day.
+            if (order.dayExpectedEnum < order.dayAvailableEnum)
+            {
+                simulation.AddDateTask(new OrderDeactivateTask(new Date(order.weekDeactivate + 1, order.dayExpectedEnum + 1), orderState));
+            }
+            else if (order.dayExpectedEnum != Weekday.Sunday)
             {
                 simulation.AddDateTask(new OrderDeactivateTask(new Date(order.weekDeactivate, Weekday.Sunday), orderState));
             }

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The slips of issue 9, each through the job it spoiled.
+    /// The slips of issues 9 and 13, each through the job it spoiled.
     /// </summary>
     public class SlipTests
     {
@@ -239,6 +239,82 @@ namespace Game.Tests
             AudioSource[] sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
             Assert.Contains(sources, source => source.clip == cursor.closeClicks[0]);
             Assert.DoesNotContain(sources, source => source.clip == cursor.clicks[0]);
+        }
+
+        /// <summary>
+        /// High priority goods come on Friday and are due on Monday of the week after. A one-day
+        /// truck brings those of week 1 on Saturday, on time; roadworks hold those of week 2 three
+        /// days, past their Monday in week 3. The order stays on the desk until that Monday has
+        /// counted: half of the goods due by then have arrived.
+        /// </summary>
+        [Fact]
+        public void AWrappedOrderWindowCountsItsLastWeek()
+        {
+            Load(data =>
+            {
+                data.providers[0].arrivalSchedule[0].simulationOptions[0].daysUnderwayBase = 1;
+                data.scenarios[0].orders[0].dayAvailable = "Friday";
+                data.scenarios[0].orders[0].dayExpected = "Monday";
+                data.scenarios[0].incidents[0].daysDelay = 3;
+            });
+            Play("click OrderLetter(Clone)", "wait 1", "click CloseSigning", "contract 0 Direct");
+            OrderState order = UnityEngine.Object.FindObjectOfType<GameState>().GetOrderByIndex(0);
+            order.GetContracts().Single().SetDepartureDay(Weekday.Friday);
+
+            Until(() => GameClock.Get().Date.CompareTo(new Date(3, Weekday.Monday)) >= 0);
+            PlayFieldUI.OrderField field = PlayFieldUI.Get().orderFields.Single(f => f.order == order.Order);
+            Assert.True(field.orderBanner.weekIndicator.GetChild(0).GetComponent<WeekBulletScript>().deliveredOnTime.activeSelf);
+            Assert.Contains(field, PlayFieldUI.Get().orderFields);
+            Until(() => GameClock.Get().Date.CompareTo(new Date(3, Weekday.Tuesday)) >= 0);
+
+            Assert.Equal(0.75f, order.Reliability);
+            Assert.Equal(0.75f, UnityEngine.Object.FindObjectOfType<GameScoring>().GetProductTypeReliability(ProductType.HighPriority));
+        }
+
+        /// <summary>
+        /// North Rail's goods, insured with trucking in case of hindrance, go on by truck when a
+        /// blockade of the rails to North holds them in week 2: the desk's cost shows the charge.
+        /// </summary>
+        [Fact]
+        public void TruckingInCaseOfHindranceShowsItsCharge()
+        {
+            Load(data =>
+            {
+                data.providers[1].costTruckingInCaseOfHindrance = 100;
+                data.providers[1].routeCO2.Add(new EdgeCO2Spec { edge = "PortToNorth", modality = "Truck", CO2 = 9 });
+                data.scenarios[0].incidents[0].modalities[0].modality = "Train";
+                data.scenarios[0].incidents[0].edges[0].routeEdge = "PortToNorth";
+            });
+            var shown = new List<string>();
+            GameScoring scoring = UnityEngine.Object.FindObjectOfType<GameScoring>();
+            GameEvents.Get().onShipmentTruckingTriggered += (contract, incident, shipment) => shown.Add(scoring.Cost.ToString("N0") + " " + KpiUI.Get().costField.text);
+            Play("contract 1 North trucking");
+
+            Until(() => shown.Count > 0);
+
+            Assert.Equal("60 60", Assert.Single(shown));
+        }
+
+        /// <summary>
+        /// A signed contract's banner opens its paper with the contract's own day and options, and
+        /// no new contract is drafted.
+        /// </summary>
+        [Fact]
+        public void ASignedContractsBannerShowsItsPaper()
+        {
+            Load(data => data.providers[0].costTruckingInCaseOfHindrance = 120);
+            Play("click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1", "click Card(Clone)", "click pickingButton", "wait 1");
+            Play("click pickupDays3", "click deliveryDays2", "click options3", "click signButton", "wait 20");
+            int created = 0;
+            GameEvents.Get().onContractCreated += contract => created++;
+
+            Play("wait 1", "click ContractBanner(Clone)", "wait 1");
+
+            ContractPaper paper = SigningUI.Get().contract;
+            Assert.True(paper.pickupDays[(int)Weekday.Thursday].IsChecked());
+            Assert.True(paper.options[3].IsChecked());
+            Assert.False(paper.signButton.activeSelf);
+            Assert.Equal(0, created);
         }
 
         [Fact]
