@@ -125,6 +125,8 @@ namespace Player
         static void BuildMail(SingletonManager manager, Transform root, Transform prefabs)
         {
             NewspaperUI newspaper = Blanks.Fill(Part<NewspaperUI>(manager, root));
+            // The week's news stays on the desk until Wednesday.
+            newspaper.hideNewspaperFrom = Weekday.Wednesday;
             Fade(newspaper);
             newspaper.newspaperOnDesk.transform.SetParent(root);
             Fade(newspaper.newspaperOnDesk);
@@ -179,6 +181,11 @@ namespace Player
             for (int i = 0; i < 4; i++)
                 contract.options.Add(Box("options" + i, contract.transform, ""));
             signing.contract = Blanks.Fill(contract);
+            // A refusal shows in the response frame and fades out; "sign_response" closes it at once.
+            contract.responseField.transform.SetParent(contract.responseFrame);
+            AlphaPopper2 response = Fade(contract.responseFrame);
+            response.transitionLabel = "sign_response";
+            response.rvDuration = 3f;
             OnClick(contract.signButton.transform, contract.Sign);
             OnClick(contract.callForCostButton, contract.CallforCost);
             OnClick(contract.callForEmissionsButton, contract.CallForEmissions);

@@ -59,26 +59,44 @@ namespace Player
         }
 
         /// <summary>
-        /// One typed line: click NAME, type NAME TEXT, key KEYCODE[+KEYCODE...], point [NAME],
-        /// wait SECONDS, show; anything else goes to the game's console.
+        /// One typed line: click NAME [N], type NAME [N] TEXT, key KEYCODE[+KEYCODE...],
+        /// point [NAME [N]], wait SECONDS, show; anything else goes to the game's console.
         /// </summary>
         public static void Execute(string line)
         {
             string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 return;
+            string name = words.Length > 1 ? words[1] : "";
+            // A number after the name picks the Nth object of that name that can be seen; after
+            // type, only when a text follows it.
+            string text = words.Length > 2 ? words[2] : "";
+            string[] rest = text.Split(new[] { ' ' }, 2);
+            int nth = 1;
+            if ((words[0] != "type" || rest.Length > 1) && int.TryParse(rest[0], out nth))
+                text = rest.Length > 1 ? rest[1] : "";
+            else
+                nth = 1;
 
             switch (words[0])
             {
                 case "click":
-                    Button button = Find<Button>(words.Length > 1 ? words[1] : "");
-                    if (button != null)
-                        button.OnPointerClick(null);
+                    // As a click does: the pointer rests on the button, and the left mouse button
+                    // goes down and comes up over it, in two frames that take no game time.
+                    Button button = Find<Button>(name, nth);
+                    if (button == null)
+                        break;
+                    EngineHost.Point(button.gameObject);
+                    EngineHost.SetMouseButton(0, true);
+                    EngineHost.Frame(0f);
+                    EngineHost.SetMouseButton(0, false);
+                    button.OnPointerClick(null);
+                    EngineHost.Frame(0f);
                     break;
                 case "type":
-                    InputField field = Find<InputField>(words.Length > 1 ? words[1] : "");
+                    InputField field = Find<InputField>(name, nth);
                     if (field != null)
-                        field.text = words.Length > 2 ? words[2] : "";
+                        field.text = text;
                     break;
                 case "key":
                     // Keys joined by '+' are held together: the last one is pressed while the
@@ -93,7 +111,7 @@ namespace Player
                         EngineHost.SetKey(keys[i], false);
                     break;
                 case "point":
-                    Transform pointed = words.Length > 1 ? Find<Transform>(words[1]) : null;
+                    Transform pointed = words.Length > 1 ? Find<Transform>(name, nth) : null;
                     EngineHost.Point(pointed != null ? pointed.gameObject : null);
                     break;
                 case "wait":
@@ -132,12 +150,13 @@ namespace Player
         }
 
         /// <summary>
-        /// The first object of that name that can be seen, as only those can be clicked or typed in.
+        /// The Nth object of that name that can be seen, in the order show prints them, as only
+        /// those can be clicked or typed in.
         /// </summary>
-        static T Find<T>(string name) where T : Component
+        static T Find<T>(string name, int nth) where T : Component
         {
             foreach (T found in UnityEngine.Object.FindObjectsOfType<T>())
-                if (found.name == name && IsVisible(found))
+                if (found.name == name && IsVisible(found) && --nth == 0)
                     return found;
             Console.WriteLine("No visible " + typeof(T).Name + " named " + name);
             return null;

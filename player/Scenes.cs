@@ -98,6 +98,7 @@ namespace Player
             NewButton("closeLogButton", log.container.transform, log.Close);
             log.unlocker.transform.SetParent(log.container.transform);
             log.buttons.transform.SetParent(log.container.transform);
+            log.stateInfo.transform.SetParent(log.container.transform);
             LogButton logButton = Blanks.Add<LogButton>("LogButton", root);
             logButton.onActivate.AddListener(log.Open);
         }

@@ -104,8 +104,7 @@ namespace Game.Tests
             Until(() => tutorial.currentTutorialStep == TutorialStep.Step11_DeliveryTooLate && PopupUI.Get().canvasGroups[0].interactable);
             ReadPopup();
             Assert.Equal(TutorialStep.Step12_StatusUpdateRequest, tutorial.currentTutorialStep);
-            PlayFieldUI.Get().orderFields[0].contractBanners[1].CallProvider();
-            Play("wait 1", "click CallForInformation");
+            Play("click CallProvider 2", "wait 1", "click CallForInformation");
             Until(() => PopupUI.Get().canvasGroups[0].interactable);
             ReadPopup();
             // The phone closes after the call, and the practice goes on to the round end.
