@@ -72,7 +72,7 @@ namespace Player
             // type, only when a text follows it.
             string text = words.Length > 2 ? words[2] : "";
             string[] rest = text.Split(new[] { ' ' }, 2);
-            int nth = 1;
+            int nth;
             if ((words[0] != "type" || rest.Length > 1) && int.TryParse(rest[0], out nth))
                 text = rest.Length > 1 ? rest[1] : "";
             else

@@ -261,9 +261,9 @@ namespace Game.Tests
             order.GetContracts().Single().SetDepartureDay(Weekday.Friday);
 
             Until(() => GameClock.Get().Date.CompareTo(new Date(3, Weekday.Monday)) >= 0);
+            // The order is still on the play field, and week 1's bullet shows it on time.
             PlayFieldUI.OrderField field = PlayFieldUI.Get().orderFields.Single(f => f.order == order.Order);
             Assert.True(field.orderBanner.weekIndicator.GetChild(0).GetComponent<WeekBulletScript>().deliveredOnTime.activeSelf);
-            Assert.Contains(field, PlayFieldUI.Get().orderFields);
             Until(() => GameClock.Get().Date.CompareTo(new Date(3, Weekday.Tuesday)) >= 0);
 
             Assert.Equal(0.75f, order.Reliability);
