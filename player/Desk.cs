@@ -131,7 +131,7 @@ namespace Player
             newspaper.newspaperOnDesk.transform.SetParent(root);
             Fade(newspaper.newspaperOnDesk);
             OnClick(newspaper.newspaperOnDesk, newspaper.Open);
-            NewButton("CloseNewspaper", newspaper.transform, newspaper.Close);
+            NewButton("CloseNewspaper", newspaper.transform, newspaper.Close).AddComponent<CloseArea>();
 
             OrderLetter letter = Blanks.Object("OrderLetter", prefabs).AddComponent<OrderLetter>();
             Size(letter.productTypeStickers, Count<ProductType>());
@@ -196,7 +196,7 @@ namespace Player
                 Fade(screen);
             signing.cardboxOnDesk.transform.SetParent(root);
             OnClick(signing.cardboxOnDesk.transform, signing.OpenCardBox);
-            NewButton("CloseSigning", signing.transform, signing.Close);
+            NewButton("CloseSigning", signing.transform, signing.Close).AddComponent<CloseArea>();
         }
 
         /// <summary>
@@ -263,6 +263,7 @@ namespace Player
             phone.inboxUI = Blanks.Fill(inbox);
             phone.contractWindowPrefab = Blanks.Fill(Blanks.Object("ContractWindow", prefabs).AddComponent<Follow>(), "toFollow");
             Blanks.Fill(phone);
+            call.responseField.transform.SetParent(call.responseFrame.transform);
 
             Fade(phone, "phone");
             EventsPopper screen = phone.gameObject.AddComponent<EventsPopper>();
@@ -272,6 +273,7 @@ namespace Player
             phone.phoneOnDesk.transform.SetParent(root);
             OnClick(phone.phoneOnDesk.transform, phone.OpenInbox);
             OnClick(phone.closeButton.transform, phone.Close);
+            phone.closeButton.AddComponent<CloseArea>();
             OnClick(call.hangupButton, call.HangUp);
             ContractInquiryUI inquiry = phone.contractUI;
             NewButton("CallForInformation", inquiry.transform, inquiry.CallForInformation);
@@ -289,7 +291,7 @@ namespace Player
             Fade(trackTrace);
             trackTrace.laptopOnDesk.transform.SetParent(root);
             OnClick(trackTrace.laptopOnDesk.transform, trackTrace.Open);
-            NewButton("CloseTrackTrace", trackTrace.transform, trackTrace.Close);
+            NewButton("CloseTrackTrace", trackTrace.transform, trackTrace.Close).AddComponent<CloseArea>();
         }
 
         /// <summary>
@@ -381,9 +383,11 @@ namespace Player
             return row;
         }
 
-        static void NewButton(string name, Transform parent, UnityAction action)
+        static GameObject NewButton(string name, Transform parent, UnityAction action)
         {
-            OnClick(Blanks.Object(name, parent).transform, action);
+            GameObject button = Blanks.Object(name, parent);
+            OnClick(button.transform, action);
+            return button;
         }
 
         static AlphaPopper2 Fade(Component component, string transitionLabel)

@@ -46,7 +46,7 @@ namespace Player
         static void BuildShared(SingletonManager manager, Transform root, Transform prefabs)
         {
             Blanks.Object("Main Camera", root).AddComponent<Camera>();
-            Singleton<CytarixManager>(manager, root);
+            CytarixManager cytarix = Singleton<CytarixManager>(manager, root);
             Singleton<Transition>(manager, root);
             Singleton<Localization>(manager, root);
             Singleton<Pool>(manager, root);
@@ -66,6 +66,7 @@ namespace Player
             manager.singletons.Add(Blanks.Fill(music));
             OnSetState(settings.music).AddListener(music.SetMusicEnabled);
             OnSetState(settings.sfx).AddListener(sfx.SetSFXEnabled);
+            OnSetState(settings.highQuality).AddListener(cytarix.SetHighQualityEnabled);
 
             CursorManager cursor = Blanks.Object("CursorManager", root).AddComponent<CursorManager>();
             cursor.clicks.Add(null);
@@ -95,10 +96,10 @@ namespace Player
             Log log = Blanks.Fill(Part<Log>(manager, root));
             log.codeField.transform.SetParent(log.unlocker.transform);
             NewButton("unlockButton", log.unlocker.transform, log.UnlockAttempt);
-            NewButton("closeLogButton", log.container.transform, log.Close);
+            NewButton("closeLogButton", log.container.transform, log.Close).AddComponent<CloseArea>();
             log.unlocker.transform.SetParent(log.container.transform);
             log.buttons.transform.SetParent(log.container.transform);
-            log.stateInfo.transform.SetParent(log.container.transform);
+            log.stateInfo.transform.SetParent(log.buttons.transform);
             LogButton logButton = Blanks.Add<LogButton>("LogButton", root);
             logButton.onActivate.AddListener(log.Open);
         }
@@ -209,10 +210,10 @@ namespace Player
             manager.singletons.Add(Blanks.Fill(selector));
             OnClick(selector.pickScenarioButton, selector.PickCurrentCard);
             NewButton("licenceButton", selector.settings, selector.ShowLicenceCards);
-            NewButton("closeLicenceCardsButton", licenceCards.licenceBase.transform, selector.CloseLicenceCards);
+            NewButton("closeLicenceCardsButton", licenceCards.licenceBase.transform, selector.CloseLicenceCards).AddComponent<CloseArea>();
             NewButton("exitButton", selector.settings, selector.ExitGame);
             NewButton("creditsButton", selector.settings, credits.ShowCredits);
-            NewButton("closeCreditsButton", credits.creditsContainer, credits.CloseCredits);
+            NewButton("closeCreditsButton", credits.creditsContainer, credits.CloseCredits).AddComponent<CloseArea>();
             Fade(selector.scenarioCardsContainer);
             Fade(selector.pickScenarioButton);
 
@@ -227,6 +228,11 @@ namespace Player
             OnSetState(settings.sfx).AddListener(sfxButton.SetState);
             sfxButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_SFX;
             OnClick(sfxButton, sfxButton.Toggle);
+            SettingButton qualityButton = Blanks.Add<SettingButton>("QualitySetting", selector.settings);
+            qualityButton.doToggleSetting.AddListener(settings.ToggleHighQuality);
+            OnSetState(settings.highQuality).AddListener(qualityButton.SetState);
+            qualityButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_QUALITY;
+            OnClick(qualityButton, qualityButton.Toggle);
 
             Blanks.Add<GameConsoleCommands>("GameConsoleCommands", root);
             Wake(root);

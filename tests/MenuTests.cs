@@ -94,8 +94,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The music and sound buttons switch the music player and the sound effects, show their
-        /// state, and the choice holds on the next start.
+        /// The music and sound buttons switch the music player and the sound effects, every setting
+        /// button shows its state, and the choice holds on the next start.
         /// </summary>
         [Fact]
         public void SoundSettingsSwitchMusicAndEffectsAndAreKeptOnTheNextStart()
@@ -106,6 +106,7 @@ namespace Game.Tests
                 LoadMenu();
                 Program.Execute("click MusicSetting");
                 Program.Execute("click SFXSetting");
+                Program.Execute("click QualitySetting");
                 for (int start = 0; start < 2; start++)
                 {
                     Program.Execute("wait 1");
