@@ -113,6 +113,18 @@ namespace Player
         }
 
         /// <summary>
+        /// A menu button that toggles a setting, shows its state and has its tooltip.
+        /// </summary>
+        static void NewSettingButton(string name, Transform parent, UnityAction toggle, SettingsManager.Setting setting, LocalizationTag tooltip)
+        {
+            SettingButton button = Blanks.Add<SettingButton>(name, parent);
+            button.doToggleSetting.AddListener(toggle);
+            OnSetState(setting).AddListener(button.SetState);
+            button.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = tooltip;
+            OnClick(button, button.Toggle);
+        }
+
+        /// <summary>
         /// Last step of a build: every balloon button gets what its scene object has (a button
         /// that clicks it, a fade with its label inside, and the pop events that make it
         /// clickable), then the scene wakes.
@@ -218,21 +230,9 @@ namespace Player
             Fade(selector.pickScenarioButton);
 
             SettingsManager settings = (SettingsManager)manager.singletons.Find(s => s is SettingsManager);
-            SettingButton musicButton = Blanks.Add<SettingButton>("MusicSetting", selector.settings);
-            musicButton.doToggleSetting.AddListener(settings.ToggleMusic);
-            OnSetState(settings.music).AddListener(musicButton.SetState);
-            musicButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_MUSIC;
-            OnClick(musicButton, musicButton.Toggle);
-            SettingButton sfxButton = Blanks.Add<SettingButton>("SFXSetting", selector.settings);
-            sfxButton.doToggleSetting.AddListener(settings.ToggleSFX);
-            OnSetState(settings.sfx).AddListener(sfxButton.SetState);
-            sfxButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_SFX;
-            OnClick(sfxButton, sfxButton.Toggle);
-            SettingButton qualityButton = Blanks.Add<SettingButton>("QualitySetting", selector.settings);
-            qualityButton.doToggleSetting.AddListener(settings.ToggleHighQuality);
-            OnSetState(settings.highQuality).AddListener(qualityButton.SetState);
-            qualityButton.gameObject.AddComponent<LocalizedTooltipArea>().localizedTooltip = LocalizationTag.TOOLTIP_SETTING_QUALITY;
-            OnClick(qualityButton, qualityButton.Toggle);
+            NewSettingButton("MusicSetting", selector.settings, settings.ToggleMusic, settings.music, LocalizationTag.TOOLTIP_SETTING_MUSIC);
+            NewSettingButton("SFXSetting", selector.settings, settings.ToggleSFX, settings.sfx, LocalizationTag.TOOLTIP_SETTING_SFX);
+            NewSettingButton("QualitySetting", selector.settings, settings.ToggleHighQuality, settings.highQuality, LocalizationTag.TOOLTIP_SETTING_QUALITY);
 
             Blanks.Add<GameConsoleCommands>("GameConsoleCommands", root);
             Wake(root);
