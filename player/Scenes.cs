@@ -89,7 +89,7 @@ namespace Player
             popup.cancelButton.onClickAction.AddListener(popup.Cancel);
             popup.nextButton.onClickAction.AddListener(popup.Next);
 
-            Singleton<StartEndUI>(manager, root);
+            Fade(Singleton<StartEndUI>(manager, root).canvasGroup);
             Singleton<LicenceManager>(manager, root).trackOfflineTime = true;
             Singleton<ScenarioImporter>(manager, root);
 

@@ -35,7 +35,7 @@ public class StartEndUI : SingletonBehaviour<StartEndUI>
         gameObject.SetActive(true);
         loading.SetActive(showLoading);
         wasLoading = showLoading;
-        Transition.Unpop(this);
+        Transition.Pop(this);
         // The fader blocks input while the screen is dark so nothing is clicked during the
         // transition.
         canvasGroup.interactable = true;
@@ -47,7 +47,7 @@ public class StartEndUI : SingletonBehaviour<StartEndUI>
     {
         gameObject.SetActive(true);
         loading.SetActive(showLoading);
-        Transition.Pop(this);
+        Transition.Unpop(this);
         canvasGroup.interactable = false;
         canvasGroup.blocksRaycasts = false;
     }

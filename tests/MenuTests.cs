@@ -148,6 +148,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The fader clears the screen as the menu starts and darkens it as the game exits.
+        /// </summary>
+        [Fact]
+        public void TheFaderClearsAtTheStartAndDarkensOnExit()
+        {
+            LoadMenu();
+            CanvasGroup fader = StartEndUI.Get().canvasGroup;
+            Program.Execute("wait 1");
+            Assert.Equal(0f, fader.alpha);
+
+            Program.Execute("click exitButton");
+            Program.Execute("wait 1");
+            Assert.Equal(1f, fader.alpha);
+        }
+
+        /// <summary>
         /// Back-quote opens the debug log panel; a wrong code is refused, the right one unlocks it.
         /// </summary>
         [Fact]
