@@ -106,6 +106,8 @@ public class InboxMessage : MonoBehaviour
 
     public void Setup(StatusUpdateState statusUpdate)
     {
+        // A message set up before stops counting as unread first, so it is counted once.
+        if (isWeekListenerSet) MarkAsRead();
         this.statusUpdate = statusUpdate;
         this.ceoMessage = null;
         SetWeekListener();
@@ -128,6 +130,8 @@ public class InboxMessage : MonoBehaviour
 
     public void Setup(CEOMessageState ceoMessage)
     {
+        // A message set up before stops counting as unread first, so it is counted once.
+        if (isWeekListenerSet) MarkAsRead();
         this.ceoMessage = ceoMessage;
         this.statusUpdate = null;
         SetWeekListener();

@@ -59,8 +59,9 @@ public class MenuUI : SingletonBehaviour<MenuUI>
         startContainer.gameObject.SetActive(true);
         menuExitButton.SetActive(false);
 
-        // immediately show this menu, skip animation
-        Transition.PopEnd(this, "");
+        // immediately show this menu over a paused start, skip animation
+        if (clock.StartsPaused())
+            Transition.PopEnd(this, "");
     }
 
     void Start()

@@ -300,8 +300,8 @@ public class ScoreUI : SingletonBehaviour<ScoreUI>
 	}
 
 	/// <summary>
-	/// Runs as a coroutine but does not wait. The isOpened guard stops a second call from loading a
-	/// scenario twice.
+	/// Waits nextScenarioOnCloseDelay after hiding, so the hide transitions play before the fade
+	/// out. The isOpened guard stops a second call from loading a scenario twice.
 	/// </summary>
 	IEnumerator closeSequence()
 	{
@@ -321,6 +321,8 @@ public class ScoreUI : SingletonBehaviour<ScoreUI>
 			canvasGroup.interactable = false;
 			canvasGroup.blocksRaycasts = false;
 		}
+
+		yield return new WaitForSeconds(nextScenarioOnCloseDelay);
 
 		if (SingletonBehaviour<StartEndUI>.Get().HasNextScenario())
 		{

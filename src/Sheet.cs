@@ -77,6 +77,7 @@ public class Sheet : MonoBehaviour
         allColumns.Clear();
         regularColumns.Clear();
         cells = 0;
+        rowCount = 0;
     }
 
     /// <summary>

@@ -121,6 +121,50 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Closed with the cheat keys, the report hides and waits its close delay of two seconds
+        /// before the fader darkens the desk; a report sheet built again for one row fills its
+        /// extra columns to that row.
+        /// </summary>
+        [Fact]
+        public void TheReportWaitsItsCloseDelayAndItsSheetsBuildAgain()
+        {
+            DeskScene.Load();
+            Play("click startButton", "cheats", "key LeftControl+E", "wait 3", "click OpenReport", "wait 1");
+            Sheet sheet = ScoreUI.Get().allSheets[0];
+            sheet.Setup();
+            sheet.AddColumn().Setup("A");
+            sheet.AddRow().Setup("1");
+            sheet.AddEmptyCell();
+            sheet.Finish();
+            // The header, the row and the filler rows.
+            Assert.All(sheet.regularColumns, column => Assert.Equal(1 + 1 + sheet.rowsExtra, column.baseCells.Count));
+
+            CanvasGroup fader = StartEndUI.Get().canvasGroup;
+            Play("key LeftAlt+S", "cheats", "wait 1.5");
+            Assert.False(fader.blocksRaycasts);
+            Play("wait 1");
+            Assert.True(fader.blocksRaycasts);
+        }
+
+        /// <summary>
+        /// The CEO's message, set up again while still unread, is counted once.
+        /// </summary>
+        [Fact]
+        public void AnInboxMessageSetUpAgainIsCountedOnce()
+        {
+            DeskScene.Load();
+            Play("click startButton");
+            for (int day = 0; day < 20; day++)
+                Play("day");
+            InboxMessage message = UnityEngine.Object.FindObjectOfType<InboxMessage>();
+            int unread = InboxMessage.unreadCount;
+
+            message.Setup(message.ceoMessage);
+
+            Assert.Equal(unread, InboxMessage.unreadCount);
+        }
+
+        /// <summary>
         /// Console lines reach their handlers as typed, command word included.
         /// </summary>
         [Fact]
