@@ -47,6 +47,10 @@ public class OrderLettersUI : SingletonBehaviour<OrderLettersUI>
             {
                 activeLetters.Remove(letter);
                 Transition.Unpop(letter);
+                if (activeLetters.Count == 0)
+                {
+                    letterNotification.Stop();
+                }
                 return;
             }
         }

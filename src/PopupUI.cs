@@ -271,6 +271,8 @@ public class PopupUI : SingletonBehaviour<PopupUI> {
     }
 
     public void Kill () {
+        StopAllCoroutines();
+        nexting = false;
         Close();
     }
 
