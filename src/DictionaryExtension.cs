@@ -20,8 +20,8 @@ public static class DictionaryExtension
 
     public static V GetOrDefault<K, V>(this Dictionary<K, V> dict, K key, V defaultValue)
     {
-        dict.TryGetValue(key, out defaultValue);
-        return defaultValue;
+        V value;
+        return dict.TryGetValue(key, out value) ? value : defaultValue;
     }
     public delegate V OnCollision<V>(V inDictionary, V newValue);
     /// <summary>

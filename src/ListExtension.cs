@@ -201,7 +201,7 @@ public static class ListExtension
     public static string Join<T>(this List<T> list, string separator, ToString<T> toString, int start = 0, int length = int.MaxValue)
     {
         System.Text.StringBuilder ret = new System.Text.StringBuilder();
-        int m = Mathf.Min(start + length, list.Count);
+        int m = start + Mathf.Min(length, list.Count - start);
         for (int i = start; i < m; i++)
         {
             ret.Append(toString(list[i]) + (i == m - 1 ? string.Empty : separator));
@@ -307,7 +307,7 @@ public static class ListExtension
                 swapIndex = Randomg.Range(0, i);
                 attempts--;
             }
-            if (attempts == 0) continue;
+            if (skip.Contains(swapIndex)) continue;
 
             T temp = list[swapIndex];
             list[swapIndex] = list[i];

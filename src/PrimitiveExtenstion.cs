@@ -135,8 +135,8 @@ public static class PrimitiveExtenstion
     public static float ceil(this float main) => Mathf.Ceil(main);
     public static float round(this float main) => Mathf.Round(main);
 
-    public static int floorInt(this float main) => (int)main;
-    public static int ceilInt(this float main) => (int)main + 1;
+    public static int floorInt(this float main) => (int)Mathf.Floor(main);
+    public static int ceilInt(this float main) => (int)Mathf.Ceil(main);
     /// <summary>
     /// Mathf.RoundToInt rounds halves to the nearest even number: 2.5 gives 2 and 3.5 gives 4.
     /// </summary>
@@ -190,12 +190,12 @@ public static class PrimitiveExtenstion
     public static double ceil(this double main) => System.Math.Ceiling(main);
     public static double round(this double main) => System.Math.Round(main);
 
-    public static int floorInt(this double main) => (int)main;
-    public static int ceilInt(this double main) => (int)main + 1;
+    public static int floorInt(this double main) => (int)System.Math.Floor(main);
+    public static int ceilInt(this double main) => (int)System.Math.Ceiling(main);
     /// <summary>
-    /// For positive values a fraction of .5 or more rounds up: 2.5 gives 3.
+    /// A fraction of .5 or more above the floor rounds up: 2.5 gives 3 and -2.5 gives -2.
     /// </summary>
-    public static int roundInt(this double main) => main % 1 >= 0.5 ? ceilInt(main) : floorInt(main);
+    public static int roundInt(this double main) => main - floor(main) >= 0.5 ? ceilInt(main) : floorInt(main);
 
     public static double lerp(this double main, double target, double percent) => main + (target - main) * percent;
 

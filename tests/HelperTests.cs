@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Player;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The faults of issue 21 in the helpers the jobs rest on: extensions, pools, singletons,
+    /// checkboxes, forms.
+    /// </summary>
+    public class HelperTests
+    {
+        [Fact]
+        public void WholeNumbersFloorCeilAndRound()
+        {
+            Assert.Equal(-3, (-2.5f).floorInt());
+            Assert.Equal(3, 3f.ceilInt());
+            Assert.Equal(-2, (-2.5f).ceilInt());
+            Assert.Equal(-3, (-2.5).floorInt());
+            Assert.Equal(3, 3.0.ceilInt());
+            Assert.Equal(-3, (-2.7).roundInt());
+            Assert.Equal(-2, (-2.3).roundInt());
+        }
+
+        [Fact]
+        public void LookupsKeepTheCallersFallbackAndTheTail()
+        {
+            Assert.Equal(5, new Dictionary<string, int>().GetOrDefault("absent", 5));
+            Assert.Equal("b,c", new List<string> { "a", "b", "c" }.Join(",", 1));
+        }
+    }
+}
