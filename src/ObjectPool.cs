@@ -13,13 +13,15 @@ public static class ObjectPool<T> {
 	}
 
 	/// <summary>
-	/// Runs outside the lock. The filler pushes FILL_RATE objects, which are 64, and one is taken
-	/// at once; without a filler a new instance comes from Activator.
+	/// The filler runs outside the lock. It pushes FILL_RATE objects, which are 64, and one is
+	/// taken at once under the lock; without a filler a new instance comes from Activator.
 	/// </summary>
 	private static T Create () {
 		if (filler != null) {
 			filler(FILL_RATE);
-			if (pool.Count > 0) return pool.Pop();
+			lock (pool) {
+				if (pool.Count > 0) return pool.Pop();
+			}
 		}
 		return Activator.CreateInstance<T>();
 	}

@@ -31,7 +31,10 @@ public class Pool : SingletonBehaviour<Pool>
     }
 
     override protected void OnDestroying() {
-        // This forgets every free list. Clones already parked stay under the pool parent.
+        // This forgets every free list. Clones already parked under the pool parent go with it.
+        foreach(List<GameObject> parked in pool.Values)
+            foreach(GameObject go in parked)
+                Destroy(go);
         pool.Clear();
     }
 
@@ -225,7 +228,7 @@ public class Pool : SingletonBehaviour<Pool>
 
         // The clone is not deactivated here. Moving it under the inactive pool parent is what
         // hides it.
-        pool[poolable.parent].Add(poolable.gameObject);
+        pool.GetOrSet(poolable.parent, () => new List<GameObject>()).Add(poolable.gameObject);
         poolable.transform.SetParent(instance.inactivated);
     }
 

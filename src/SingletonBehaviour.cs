@@ -132,10 +132,10 @@ public abstract class SingletonBehaviour<T> : InternalSingletonBaseMethodsBehavi
 
         // With several instances, the first one active in the hierarchy in list order wins,
         // otherwise the first entry. SendSingletonToFront and SendSingletonToBack change that
-        // order.
+        // order. A destroyed entry met on the way goes to EnsureGet, which drops it and retries.
         instanceSearcher = 0;
         while(instanceSearcher < instances.Count) {
-            if(instances[instanceSearcher].gameObject.activeInHierarchy) {
+            if(!instances[instanceSearcher] || instances[instanceSearcher].gameObject.activeInHierarchy) {
                 return EnsureGet(instances[instanceSearcher]);
             }
 

@@ -50,7 +50,7 @@ public class SingletonManager : MonoBehaviour
 			// been enabled yet.
 			manager.InitializeAllSingletons();
             foreach(var singleton in manager.singletons) {
-                if(singleton is T) {
+                if(singleton is T && singleton) {
                     toFill.AddUnique(singleton as T);
                 }
             }

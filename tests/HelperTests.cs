@@ -33,5 +33,36 @@ namespace Game.Tests
             Assert.Equal(5, new Dictionary<string, int>().GetOrDefault("absent", 5));
             Assert.Equal("b,c", new List<string> { "a", "b", "c" }.Join(",", 1));
         }
+
+        [Fact]
+        public void PoolTakesBackACloneOfAnEarlierPool()
+        {
+            EngineHost.Reset();
+            var original = new GameObject("original");
+            var holder = new GameObject("holder");
+            Pool first = new GameObject("Pool").AddComponent<Pool>();
+            GameObject clone = Pool.get(holder, original);
+            UnityEngine.Object.Destroy(first.gameObject);
+            EngineHost.Frame(0.1f);
+
+            new GameObject("Pool").AddComponent<Pool>();
+            Pool.put(clone);
+            Assert.Same(clone, Pool.get(holder, original));
+        }
+
+        /// <summary>
+        /// A destroyed singleton that its manager still lists is not handed out again.
+        /// </summary>
+        [Fact]
+        public void SingletonGetAfterTheListedInstanceIsDestroyed()
+        {
+            EngineHost.Reset();
+            Pool pool = new GameObject("Pool").AddComponent<Pool>();
+            new GameObject("SingletonManager").AddComponent<SingletonManager>().singletons.Add(pool);
+            UnityEngine.Object.Destroy(pool.gameObject);
+            EngineHost.Frame(0.1f);
+
+            Assert.Null(Pool.Get());
+        }
     }
 }
