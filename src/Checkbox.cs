@@ -95,6 +95,10 @@ public class Checkbox : MonoBehaviour {
 		Reload();
 	}
 
+	void OnDestroy() {
+		ClearRadio();
+	}
+
 	public void SetContentText(string contentText) {
 		onLoadContent = contentText;
 		contentField.text = contentText;
@@ -102,12 +106,8 @@ public class Checkbox : MonoBehaviour {
 
 	public void SetChecked(bool checkedBox) {
 		if (checkedBox != this.checkedBox) {
+			// ToggleChecked raises onCheckboxUpdate, once per change.
 			ToggleChecked();
-			// ToggleChecked already raises onCheckboxUpdate, so this call makes the event fire
-			// twice per change.
-			if (onCheckboxUpdate != null) {
-				onCheckboxUpdate();
-			}
 		}
 	}
 

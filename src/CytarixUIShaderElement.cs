@@ -265,10 +265,11 @@ public class CytarixUIShaderElement : CytarixBaseElement
 
     /// <summary>
     /// Each element gets its own material copy so setting "_ColorBlend" here does not recolour
-    /// every Image sharing the asset. This relies on image being set by OnInitialize beforehand.
+    /// every Image sharing the asset. OnInitialize sets image first.
     /// </summary>
     public override void Awake()
     {
+        OnInitialize();
         image.material = Instantiate(image.material);
     }
 

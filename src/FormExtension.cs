@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -76,7 +77,9 @@ public class FormExtension : MonoBehaviour
         else if (Input.GetKeyUp(KeyCode.Return))
         {
             var ie = GetCurrent();
-            while (ie != null && ie.GetComponent<Button>() == null)
+            // A selectable met twice means the links run in a circle without a button.
+            var seen = new HashSet<Selectable>();
+            while (ie != null && ie.GetComponent<Button>() == null && seen.Add(ie))
                 ie = GetNext(ie);
             if (ie != null && ie.GetComponent<Button>() != null)
                 ie.GetComponent<Button>().OnSubmit(new BaseEventData(system));

@@ -116,13 +116,13 @@ public class VibrationManager : MonoBehaviour {
 
 	public static void DelayedVibrate (float delay) {
 		if (quit) return;
-		// This needs a live instance; Get() is not called here, so a missing manager throws.
-		instance.vibrationJobs.Add(new VibrationJob(){ time = Time.time + delay });
+		// Get() makes the manager when none exists yet.
+		Get().vibrationJobs.Add(new VibrationJob(){ time = Time.time + delay });
 	}
 
 	public static void DelayedVibrate (float delay, long milliseconds) {
 		if (quit) return;
-		instance.vibrationJobs.Add(new LengthyVibrationJob(){ ms = milliseconds, time = Time.time + delay });
+		Get().vibrationJobs.Add(new LengthyVibrationJob(){ ms = milliseconds, time = Time.time + delay });
 	}
 
 	/// <summary>
@@ -131,7 +131,7 @@ public class VibrationManager : MonoBehaviour {
 	/// </summary>
 	public static void DelayedVibrate (float delay, long[] pattern, int repeat = 1) {
 		if (quit) return;
-		instance.vibrationJobs.Add(new PatternedVibrationJob(){ pattern = pattern, repeat = repeat, time = Time.time + delay });
+		Get().vibrationJobs.Add(new PatternedVibrationJob(){ pattern = pattern, repeat = repeat, time = Time.time + delay });
 	}
 
 	public static void Vibrate (long milliseconds) {

@@ -64,5 +64,68 @@ namespace Game.Tests
 
             Assert.Null(Pool.Get());
         }
+
+        static Checkbox Box(string name, Transform parent)
+        {
+            Checkbox box = Blanks.Object(name, parent).AddComponent<Checkbox>();
+            box.iconObject = Blanks.Object("iconObject", Blanks.Object("IconFrame", box.transform).transform).AddComponent<Image>();
+            box.onLoadRadioGroup = "HelperTests";
+            return Blanks.Fill(box, "onLoadIcon");
+        }
+
+        [Fact]
+        public void RadioGroupForgetsADestroyedCheckbox()
+        {
+            EngineHost.Reset();
+            var form = new GameObject("form");
+            form.SetActive(false);
+            Checkbox first = Box("first", form.transform), second = Box("second", form.transform);
+            form.SetActive(true);
+            first.OnPointerClick();
+            UnityEngine.Object.Destroy(first.gameObject);
+            EngineHost.Frame(0.1f);
+
+            Assert.False(second.IsCheckedRadioGroup());
+        }
+
+        [Fact]
+        public void ShaderElementCopiesItsImagesMaterial()
+        {
+            EngineHost.Reset();
+            var go = new GameObject("element");
+            Image image = go.AddComponent<Image>();
+            Material shared = image.material;
+            go.AddComponent<CytarixUIShaderElement>();
+
+            Assert.NotSame(shared, image.material);
+        }
+
+        [Fact]
+        public void DelayedVibrateMakesTheManager()
+        {
+            EngineHost.Reset();
+            VibrationManager.DelayedVibrate(1f);
+
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<VibrationManager>());
+        }
+
+        /// <summary>
+        /// Enter with two input fields that lead down to each other and no button ends.
+        /// </summary>
+        [Fact]
+        public async Task EnterInAFormWithoutAButtonEnds()
+        {
+            EngineHost.Reset();
+            EventSystem system = new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("FormExtension").AddComponent<FormExtension>();
+            InputField name = new GameObject("name").AddComponent<InputField>(), key = new GameObject("key").AddComponent<InputField>();
+            name.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = key };
+            key.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = name };
+            system.SetSelectedGameObject(key.gameObject, null);
+            EngineHost.PressKey(KeyCode.Return);
+
+            Task run = Task.Run(() => EngineHost.Run(0.3f, 0.1f));
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(10000)));
+        }
     }
 }
