@@ -470,7 +470,7 @@ public class Transition: SingletonBehaviour<Transition> {
     /// </summary>
     IEnumerator AnimateCoroutine(float min, float max, AnimationCurve curve, float duration, Action<float> valueSetter) {
 
-        float diff = min - max;
+        float diff = max - min;
 
         // A duration of zero or less skips the loop, so the setter receives only the final value,
         // in the same frame as the call.
@@ -510,7 +510,7 @@ public class Transition: SingletonBehaviour<Transition> {
     /// </summary>
     IEnumerator AnimateCoroutine(int min, int max, AnimationCurve curve, float duration, Action<int> valueSetter) {
 
-        int diff = min - max;
+        int diff = max - min;
 
         if (duration > 0) {
             float percent = 0;
@@ -543,7 +543,7 @@ public class Transition: SingletonBehaviour<Transition> {
     /// </summary>
     IEnumerator AnimateCoroutine(Vector2 min, Vector2 max, AnimationCurve curve, float duration, Action<Vector2> valueSetter) {
 
-        Vector2 diff = min - max;
+        Vector2 diff = max - min;
 
         if (duration > 0) {
             float percent = 0;
@@ -573,7 +573,7 @@ public class Transition: SingletonBehaviour<Transition> {
 
     IEnumerator AnimateCoroutine(Vector3 min, Vector3 max, AnimationCurve curve, float duration, Action<Vector3> valueSetter) {
 
-        Vector3 diff = min - max;
+        Vector3 diff = max - min;
 
         if (duration > 0) {
             float percent = 0;
@@ -606,7 +606,7 @@ public class Transition: SingletonBehaviour<Transition> {
     /// </summary>
     IEnumerator AnimateCoroutine(double min, double max, AnimationCurve curve, float duration, Action<double> valueSetter) {
 
-        double diff = min - max;
+        double diff = max - min;
 
         if (duration > 0) {
             float percent = 0;
@@ -640,7 +640,7 @@ public class Transition: SingletonBehaviour<Transition> {
     /// </summary>
     IEnumerator AnimateCoroutine(Color min, Color max, AnimationCurve curve, float duration, Action<Color> valueSetter) {
 
-        Color diff = min - max;
+        Color diff = max - min;
 
         if (duration > 0) {
             float percent = 0;

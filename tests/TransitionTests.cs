@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The faults of issue 22 in the transitions, poppers and sound effects the screens rest on,
+    /// each on objects added to the menu scene.
+    /// </summary>
+    public class TransitionTests
+    {
+        static void Menu()
+        {
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            EngineHost.Reset();
+            Scenes.Register();
+            EngineHost.LoadScene(0);
+            SFXManager.Get().SetSFXEnabled(true);
+        }
+
+        /// <summary>
+        /// A popper set to pop on enable and to skip the first, on an object that is not yet awake,
+        /// as a scene holds it before it is first shown.
+        /// </summary>
+        static T Asleep<T>() where T : BasePopper
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T popper = go.AddComponent<T>();
+            typeof(T).GetField("onEnable").SetValue(popper, true);
+            typeof(T).GetField("skipFirst").SetValue(popper, true);
+            return popper;
+        }
+
+        /// <summary>
+        /// How far the popper's running pop has come: 0 until one runs.
+        /// </summary>
+        static float PopTime(BasePopper popper)
+        {
+            return (float)popper.GetType().GetField("time").GetValue(popper);
+        }
+
+        /// <summary>
+        /// The source playing the clip now; none or two fail.
+        /// </summary>
+        static AudioSource Playing(AudioClip clip)
+        {
+            return UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(source => source.clip == clip && source.isPlaying);
+        }
+
+        /// <summary>
+        /// The engine's mouse message, sent as it sends one: only when the class has it.
+        /// </summary>
+        static void Send(MonoBehaviour behaviour, string message)
+        {
+            behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
+        }
+
+        class SoundListener : ISFXListener
+        {
+            public List<AudioClip> heard = new List<AudioClip>();
+            public void OnSFXStart(AudioSource source) { heard.Add(source.clip); }
+            public void OnSFXUpdate(AudioSource source, float time) { heard.Add(source.clip); }
+            public int ends;
+            public void OnSFXEnd(AudioSource source) { heard.Add(source.clip); ends++; }
+        }
+
+        [Fact]
+        public void AnimateReachesTheTargetOfEveryType()
+        {
+            Menu();
+            AnimationCurve line = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            float f = 0; int i = 0; Vector2 v2 = Vector2.zero; Vector3 v3 = Vector3.zero; double d = 0; Color c = Color.white;
+            Transition.Animate(0f, 10f, line, 1f, (float value) => f = value);
+            Transition.Animate(0, 100, line, 1f, (int value) => i = value);
+            Transition.Animate(Vector2.zero, new Vector2(1, 2), line, 1f, value => v2 = value);
+            Transition.Animate(Vector3.zero, new Vector3(1, 2, 3), line, 1f, value => v3 = value);
+            Transition.Animate(1.0, 3.0, line, 1f, (double value) => d = value);
+            Transition.Animate(new Color(1, 1, 1, 0), Color.white, line, 1f, value => c = value);
+
+            EngineHost.Frame(0.5f);
+            Assert.Equal(5f, f, 3);
+            EngineHost.Run(1f, 0.1f);
+            Assert.Equal(10f, f);
+            Assert.Equal(100, i);
+            Assert.Equal(new Vector2(1, 2), v2);
+            Assert.Equal(new Vector3(1, 2, 3), v3);
+            Assert.Equal(3.0, d);
+            Assert.Equal(Color.white, c);
+        }
+    }
+}
