@@ -83,11 +83,12 @@ public class AlphaPopper2 : BasePopper
 	}
 
 	/// <summary>
-	/// skipFirst is shared by Awake and OnEnable, so only the first of the two is skipped.
+	/// skipFirst is shared by Awake and OnEnable, so only the first of the two that is set to pop
+	/// is skipped.
 	/// </summary>
 	void Awake()
 	{
-		if (this.skipFirst)
+		if (this.onAwake && this.skipFirst)
 		{
 			if (debug)
 				Debug.Log("MovementPopper2.Awake(); Skipping first");
@@ -105,7 +106,7 @@ public class AlphaPopper2 : BasePopper
 
 	void OnEnable()
 	{
-		if (skipFirst)
+		if (this.onEnable && skipFirst)
 		{
 			if (debug)
 				Debug.Log("MovementPopper2.OnEnable(); Skipping first");

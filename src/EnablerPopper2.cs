@@ -107,9 +107,8 @@ public class EnablerPopper2 : BasePopper
 	#region Specific Stuff
 	IEnumerator popSequence()
 	{
-		// This wait is the product of fwDelay, fwChildDelay and sibling index, so it is zero if
-		// any of them is zero, including the first sibling.
-		yield return new WaitForSeconds(fwDelay * fwChildDelay * transform.GetSiblingIndex());
+		// Siblings are staggered: fwDelay, plus fwChildDelay for each sibling before this one.
+		yield return new WaitForSeconds(fwDelay + fwChildDelay * transform.GetSiblingIndex());
 		for (int i = 0; i < objects.Count; i++)
 		{
 			if (fwObjectDelay[i] > 0f)
@@ -120,7 +119,7 @@ public class EnablerPopper2 : BasePopper
 
 	IEnumerator unpopSequence()
 	{
-		yield return new WaitForSeconds(rvDelay * rvChildDelay * transform.GetSiblingIndex() + rvDuration);
+		yield return new WaitForSeconds(rvDelay + rvChildDelay * transform.GetSiblingIndex() + rvDuration);
 		for (int i = 0; i < objects.Count; i++)
 		{
 			if (rvObjectDelay[i] > 0f)

@@ -57,9 +57,8 @@ public class GradientPopper2 : BasePopper {
 	}
 	
 	private void Awake() {
-		// Awake always runs before OnEnable, so skipFirst only cancels the Awake trigger. OnEnable
-		// still runs normally afterwards.
-		if(skipFirst){
+		// skipFirst cancels the first trigger that is set, Awake's or, without onAwake, OnEnable's.
+		if(onAwake && skipFirst){
 			if(debug){
 				Debug.Log("GradientPopper2.Awake(); Skipping first");
 			}
@@ -75,7 +74,7 @@ public class GradientPopper2 : BasePopper {
 	}
 
 	private void OnEnable() {
-		if(skipFirst){
+		if(onEnable && skipFirst){
 			if(debug){
 				Debug.Log("GradientPopper2.OnEnable(); Skipping first");
 			}

@@ -110,7 +110,7 @@ public class MovementPopper2 : BasePopper {
 	}
 
 	private void Awake() {
-		if(skipFirst){
+		if(onAwake && skipFirst){
 			if(debug){
 				Debug.Log("MovementPopper2.Awake(); Skipping first");
 			}
@@ -126,7 +126,7 @@ public class MovementPopper2 : BasePopper {
 	}
 
 	private void OnEnable() {
-		if(skipFirst){
+		if(onEnable && skipFirst){
 			if(debug){
 				Debug.Log("MovementPopper2.OnEnable(); Skipping first");
 			}

@@ -14,8 +14,8 @@ public class PositionXPopper2 : BasePopper
     public float fwChildDelay;
     public float fwStart, fwEnd, fwDuration;
     /// <summary>
-    /// skipFirst suppresses exactly one of Awake or OnEnable, whichever runs first, and then clears
-    /// itself.
+    /// skipFirst suppresses exactly one of Awake or OnEnable, whichever runs first with its trigger
+    /// set, and then clears itself.
     /// </summary>
     public bool onAwake, onEnable, skipFirst;
     [Buttons("Copy to Start", "FWCopy2Start", "Copy to End", "FWCopy2End")]
@@ -120,7 +120,7 @@ public class PositionXPopper2 : BasePopper
     }
     
     void Awake(){
-        if(skipFirst){
+        if(onAwake && skipFirst){
             skipFirst = false;
             return;
         }
@@ -130,7 +130,7 @@ public class PositionXPopper2 : BasePopper
     }
 
     void OnEnable(){
-        if(skipFirst){
+        if(onEnable && skipFirst){
             skipFirst = false;
             return;
         }

@@ -87,7 +87,7 @@ public class Rotation2DPopper2 : BasePopper
     }
     
     void Awake(){
-        if(skipFirst){
+        if(onAwake && skipFirst){
             skipFirst = false;
             return;
         }
@@ -101,7 +101,7 @@ public class Rotation2DPopper2 : BasePopper
     /// is reactivated.
     /// </summary>
     void OnEnable(){
-        if(skipFirst){
+        if(onEnable && skipFirst){
             skipFirst = false;
             return;
         }

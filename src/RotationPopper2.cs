@@ -113,7 +113,7 @@ public class RotationPopper2 : BasePopper
     }
     
     void Awake(){
-        if(skipFirst){
+        if(onAwake && skipFirst){
             skipFirst = false;
             return;
         }
@@ -123,7 +123,7 @@ public class RotationPopper2 : BasePopper
     }
 
     void OnEnable(){
-        if(skipFirst){
+        if(onEnable && skipFirst){
             skipFirst = false;
             return;
         }

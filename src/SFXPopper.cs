@@ -77,7 +77,7 @@ public class SFXPopper : BasePopper
     }
     
     void Awake(){
-        if(skipFirst){
+        if(onAwake && skipFirst){
             skipFirst = false;
             return;
         }
@@ -87,7 +87,7 @@ public class SFXPopper : BasePopper
     }
 
     void OnEnable(){
-        if(skipFirst){
+        if(onEnable && skipFirst){
             skipFirst = false;
             return;
         }
@@ -128,7 +128,7 @@ public class SFXPopper : BasePopper
         if(fwRandomPitch){
             SFXManager.PlayPitchyRandom(fwClips, fwVolume);
         }else{
-            SFXManager.PlayRandom(fwClips, fwVolume);
+            SFXManager.PlayRandom(fwClips, fwVolume, 1, 0);
         }
     }
     
@@ -139,7 +139,7 @@ public class SFXPopper : BasePopper
         if(rvRandomPitch){
             SFXManager.PlayPitchyRandom(rvClips, rvVolume);
         }else{
-            SFXManager.PlayRandom(rvClips, rvVolume);
+            SFXManager.PlayRandom(rvClips, rvVolume, 1, 0);
         }
     }
 }

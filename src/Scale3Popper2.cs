@@ -89,7 +89,7 @@ public class Scale3Popper2 : BasePopper
     }
     
     void Awake(){
-        if(skipFirst){
+        if(onAwake && skipFirst){
             skipFirst = false;
             return;
         }
@@ -99,7 +99,7 @@ public class Scale3Popper2 : BasePopper
     }
 
     void OnEnable(){
-        if(skipFirst){
+        if(onEnable && skipFirst){
             skipFirst = false;
             return;
         }

@@ -38,7 +38,7 @@ public class ScalePopper2 : BasePopper
     }
     
     void Awake(){
-        if(skipFirst){
+        if(onAwake && skipFirst){
             skipFirst = false;
             return;
         }
@@ -48,7 +48,7 @@ public class ScalePopper2 : BasePopper
     }
 
     void OnEnable(){
-        if(skipFirst){
+        if(onEnable && skipFirst){
             skipFirst = false;
             return;
         }

@@ -94,5 +94,62 @@ namespace Game.Tests
             Assert.Equal(3.0, d);
             Assert.Equal(Color.white, c);
         }
+
+        /// <summary>
+        /// skipFirst with onEnable and not onAwake skips the pop of the first enable, and only
+        /// that one.
+        /// </summary>
+        [Fact]
+        public void SkipFirstSkipsTheFirstEnable()
+        {
+            Menu();
+            var poppers = new BasePopper[] { Asleep<MovementPopper2>(), Asleep<RotationPopper2>(), Asleep<Rotation2DPopper2>(), Asleep<PositionXPopper2>(), Asleep<ScalePopper2>(), Asleep<Scale3Popper2>(), Asleep<AlphaPopper2>(), Asleep<GradientPopper2>() };
+            var sound = Asleep<SFXPopper>();
+            sound.fwClips.Add(new AudioClip());
+
+            foreach (BasePopper popper in poppers.Append(sound))
+                popper.gameObject.SetActive(true);
+            EngineHost.Frame(0.1f);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip == sound.fwClips[0]);
+            EngineHost.Run(1f, 0.1f);
+            Assert.All(poppers, popper => Assert.Equal(0f, PopTime(popper)));
+
+            foreach (BasePopper popper in poppers.Append(sound))
+            {
+                popper.gameObject.SetActive(false);
+                popper.gameObject.SetActive(true);
+            }
+            EngineHost.Frame(0.1f);
+            Assert.NotNull(Playing(sound.fwClips[0]));
+            Assert.All(poppers, popper => Assert.NotEqual(0f, PopTime(popper)));
+        }
+
+        /// <summary>
+        /// A first sibling with no child delay still waits its forward and reverse delays.
+        /// </summary>
+        [Fact]
+        public void EnablerPopperWaitsItsDelays()
+        {
+            Menu();
+            var popper = new GameObject("Enabler").AddComponent<EnablerPopper2>();
+            var shown = new GameObject("Shown");
+            shown.transform.SetParent(popper.transform);
+            shown.SetActive(false);
+            popper.InsertChildren();
+            popper.fwDelay = 1f;
+            popper.rvDelay = 1f;
+
+            Transition.Pop(popper);
+            EngineHost.Run(0.5f, 0.1f);
+            Assert.False(shown.activeSelf);
+            EngineHost.Run(1f, 0.1f);
+            Assert.True(shown.activeSelf);
+
+            Transition.Unpop(popper);
+            EngineHost.Run(0.5f, 0.1f);
+            Assert.True(shown.activeSelf);
+            EngineHost.Run(1f, 0.1f);
+            Assert.False(shown.activeSelf);
+        }
     }
 }
