@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Plays a random clip when the pointer is over this object, delayed by its sibling position.
+/// Plays a random clip when the pointer comes over this object, delayed by its sibling position.
 /// </summary>
 public class SFXButton : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class SFXButton : MonoBehaviour
 	[Range(0,1)]
 	public float fwVolume = 1;
 
-	void OnMouseOver()
+	void OnMouseEnter()
 	{
 		Debug.Log("button!");
 		// Restarts the timer so repeated hovering plays one sound, not a backlog.

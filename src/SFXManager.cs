@@ -97,6 +97,7 @@ public class SFXManager : SingletonBehaviour<SFXManager>
 		source.volume = baseVolume * volume;
 
 		source.Play();
+		source.GetComponent<SFXMonitor>().listener = null;
 		SetPlaying(clip);
 	}
 

@@ -151,5 +151,67 @@ namespace Game.Tests
             EngineHost.Run(1f, 0.1f);
             Assert.False(shown.activeSelf);
         }
+
+        /// <summary>
+        /// Without random pitch, the pop and unpop sounds play at once at their own volumes.
+        /// </summary>
+        [Fact]
+        public void SFXPopperPlaysAtItsVolumes()
+        {
+            Menu();
+            var popper = new GameObject("Sounds").AddComponent<SFXPopper>();
+            popper.fwClips.Add(new AudioClip());
+            popper.fwVolume = 0.5f;
+            popper.rvClips.Add(new AudioClip());
+            popper.rvVolume = 0.25f;
+
+            Transition.Pop(popper);
+            EngineHost.Frame(0.1f);
+            Assert.Equal(0.5f, Playing(popper.fwClips[0]).volume);
+            Transition.Unpop(popper);
+            EngineHost.Frame(0.1f);
+            Assert.Equal(0.25f, Playing(popper.rvClips[0]).volume);
+        }
+
+        /// <summary>
+        /// While the pointer rests on it, the engine sends OnMouseEnter once and OnMouseOver every
+        /// frame: the sound plays after its delay.
+        /// </summary>
+        [Fact]
+        public void SFXButtonPlaysWhileThePointerRests()
+        {
+            Menu();
+            var button = new GameObject("Hover").AddComponent<SFXButton>();
+            button.fwClips.Add(new AudioClip());
+            button.fwDelay = 0.2f;
+
+            Send(button, "OnMouseEnter");
+            for (int frame = 0; frame < 5; frame++)
+            {
+                Send(button, "OnMouseOver");
+                EngineHost.Frame(0.1f);
+            }
+            Assert.NotNull(Playing(button.fwClips[0]));
+        }
+
+        /// <summary>
+        /// A pooled sound object that played for a listener, reused for a pitched sound, tells that
+        /// listener nothing of it.
+        /// </summary>
+        [Fact]
+        public void PitchedSoundReachesNoOldListener()
+        {
+            Menu();
+            var listener = new SoundListener();
+            AudioClip first = new AudioClip();
+            SFXManager.Play(first, listener);
+            for (int frame = 0; frame < 50 && listener.ends == 0; frame++)
+                EngineHost.Frame(0.1f);
+            SFXManager.PlayPitchy(new AudioClip());
+            EngineHost.Run(1.5f, 0.1f);
+
+            Assert.NotEmpty(listener.heard);
+            Assert.All(listener.heard, clip => Assert.Same(first, clip));
+        }
     }
 }
