@@ -45,7 +45,7 @@ public class MoveScript : MonoBehaviour {
 		scale.SetInOutStrong();
 	}
 
-	public void SetRecommendedIBouncy(){
+	public void SetRecommendedInBouncy(){
 		position.SetInBouncyStrong();
 		rotation.SetInModerate();
 		scale.SetInBouncyStrong();
