@@ -17,10 +17,10 @@ public class AnalyticsManager : MonoBehaviour
 		/// </summary>
 		public enum Type { String, Int, Float, Bool }
 
-		private string name;
-		private string value;
+		[SerializeField] private string name;
+		[SerializeField] private string value;
 
-		private Type type;
+		[SerializeField] private Type type;
 
 		public CustomParameter(string name, string value)
 		{
@@ -80,13 +80,13 @@ public class AnalyticsManager : MonoBehaviour
 	[System.Serializable]
 	private class CustomEvent
 	{
-		public string eventName { get; private set; }
+		[field: SerializeField] public string eventName { get; private set; }
 
-		private string userid;
-		private Gender gender;
-		private int birthyear;
+		[SerializeField] private string userid;
+		[SerializeField] private Gender gender;
+		[SerializeField] private int birthyear;
 
-		private List<CustomParameter> parameters = new List<CustomParameter>();
+		[SerializeField] private List<CustomParameter> parameters = new List<CustomParameter>();
 
 		public CustomEvent(string userid, Gender gender, int birthyear, string eventName)
 		{
@@ -137,7 +137,7 @@ public class AnalyticsManager : MonoBehaviour
 		bool unsaved;
 		bool tooManyRequests;
 
-		List<CustomEvent> stack = new List<CustomEvent>();
+		[SerializeField] List<CustomEvent> stack = new List<CustomEvent>();
 
 		public void AddCustomEvent(CustomEvent customEvent)
 		{

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The slips of issues 9 and 13, each through the job it spoiled.
+    /// The slips of issues 9, 13 and 20, each through the job it spoiled.
     /// </summary>
     public class SlipTests
     {
@@ -314,6 +314,35 @@ namespace Game.Tests
             Assert.True(paper.options[3].IsChecked());
             Assert.False(paper.signButton.activeSelf);
             Assert.Equal(0, created);
+        }
+
+        /// <summary>
+        /// An event still queued when the game stops (throttled) is saved with the stack, and the
+        /// next start loads it and sends it with its parameters.
+        /// </summary>
+        [Fact]
+        public void AQueuedAnalyticsEventIsSentAfterARestart()
+        {
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            Type stackType = typeof(AnalyticsManager).GetNestedType("EventStack", all);
+            object stack = Activator.CreateInstance(stackType, true);
+            AnalyticsManager.SetUserID("Jane");
+            AnalyticsManager.NewEvent("roundEnded");
+            AnalyticsManager.AddParameter("week", 3);
+            var building = (System.Collections.IList)typeof(AnalyticsManager).GetField("currentEvents", all).GetValue(null);
+            ((System.Collections.IList)stackType.GetField("stack", all).GetValue(stack)).Add(building[0]);
+            building.Clear();
+            stackType.GetMethod("SaveStack").Invoke(stack, null);
+            typeof(AnalyticsManager).GetField("eventStack", all).SetValue(null, null);
+
+            TextWriter console = Console.Out;
+            var sent = new StringWriter();
+            Console.SetOut(sent);
+            try { AnalyticsManager.LoadStack(); }
+            finally { Console.SetOut(console); }
+
+            Assert.Contains("SetUserId Jane", sent.ToString());
+            Assert.Contains("CustomEvent roundEnded {week=3}", sent.ToString());
         }
 
         [Fact]

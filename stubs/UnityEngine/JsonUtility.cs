@@ -10,9 +10,10 @@ namespace UnityEngine
     /// <summary>
     /// Public and [SerializeField] fields only (not [NonSerialized], static or readonly ones, no
     /// properties), of the types Unity's serializer holds; enums as numbers; nested
-    /// [Serializable] classes, lists and arrays. On output a null string is "", a null list or
-    /// array [] and a null [Serializable] class a default one, as Unity writes them. Fields that
-    /// reference engine objects are left out.
+    /// [Serializable] classes, lists and arrays; a class without a parameterless constructor is
+    /// made without calling one. On output a null string is "", a null list or array [] and a
+    /// null [Serializable] class a default one, as Unity writes them. Fields that reference
+    /// engine objects are left out.
     /// </summary>
     public static class JsonUtility
     {
@@ -61,6 +62,15 @@ namespace UnityEngine
                         members.Add(field);
                 }
                 return members;
+            }
+
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                JsonObjectContract contract = base.CreateObjectContract(objectType);
+                // Without a parameterless constructor, Unity calls no constructor at all.
+                if (contract.DefaultCreator == null)
+                    contract.DefaultCreator = () => SerializedData.Create(objectType);
+                return contract;
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
