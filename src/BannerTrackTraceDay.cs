@@ -45,8 +45,9 @@ public class BannerTrackTraceDay : MonoBehaviour
     /// </summary>
     public void OnEvent(BannerTrackTraceEvent shipmentEvent, bool trackTraceEnabled)
     {
+        BannerTrackTraceStatus previous = status;
         status = status.GetStatusAfterEvent(shipmentEvent);
-        if (status == BannerTrackTraceStatus.Fail) Debug.LogError("Could not add event (" + shipmentEvent + ") to status " + status);
+        if (status == BannerTrackTraceStatus.Fail) Debug.LogError("Could not add event (" + shipmentEvent + ") to status " + previous);
         
         image.color = image.color.seta(1.0f);
         image.sprite = IconManager.GetBannerTrackAndTraceIcon(status.GetStatusAfterTT(trackTraceEnabled));
@@ -243,12 +244,11 @@ public static class BannerTrackTraceStatusExtensions
                 switch (ttEvent)
                 {
                     case BannerTrackTraceEvent.None:
-                    // Unlike the other north states, repeating PickupNorth here fails.
-                    case BannerTrackTraceEvent.EnRoute: return status;
+                    case BannerTrackTraceEvent.EnRoute:
+                    case BannerTrackTraceEvent.PickupNorth: return status;
                     case BannerTrackTraceEvent.DeliverDesti: return BannerTrackTraceStatus.DeliverNorth_PickupNorth_DeliverDesti;
                     case BannerTrackTraceEvent.PickupPort:
                     case BannerTrackTraceEvent.DeliverNorth:
-                    case BannerTrackTraceEvent.PickupNorth:
                     case BannerTrackTraceEvent.DeliverSouth:
                     case BannerTrackTraceEvent.PickupSouth: return BannerTrackTraceStatus.Fail;
                 }

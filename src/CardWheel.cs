@@ -88,8 +88,7 @@ public class CardWheel : SingletonBehaviour<CardWheel>, IPoppable {
 			card.transform.localPosition = Vector3.zero;
 		}
 
-		// If there are no providers, cards is empty and indexing cards[-1] inside SelectLastCard
-		// throws.
+		// With no providers yet, cards is empty and SelectLastCard shows no provider.
 		SelectLastCard();
 
 		// Unsubscribing first keeps one handler across rounds; without it, each round would spawn
@@ -126,7 +125,7 @@ public class CardWheel : SingletonBehaviour<CardWheel>, IPoppable {
 			}
 		}
 		
-		SingletonBehaviour<ProviderInfoLaptop>.Get().ShowProvider(cards[currentIndex].provider);
+		if (cards.Count > 0) SingletonBehaviour<ProviderInfoLaptop>.Get().ShowProvider(cards[currentIndex].provider);
 	}
 
 	private void OnEnable() {
@@ -233,7 +232,7 @@ public class CardWheel : SingletonBehaviour<CardWheel>, IPoppable {
 	}
 
 	public void PickCurrentCard() {
-		PickCard(cards[currentIndex]);
+		if (cards.Count > 0) PickCard(cards[currentIndex]);
 	}
 	
 	public void PickCard(ContactCard card) {
@@ -271,7 +270,7 @@ public class CardWheel : SingletonBehaviour<CardWheel>, IPoppable {
 	}
 
 	public void ScrollUp() {
-		if (currentIndex == 0) {
+		if (currentIndex <= 0) {
 			return;
 		}
 		cards[currentIndex].cardHider.SetActive(true);

@@ -345,6 +345,32 @@ namespace Game.Tests
             Assert.Contains("CustomEvent roundEnded {week=3}", sent.ToString());
         }
 
+        /// <summary>
+        /// North delivery, then north pickup: the north pickup's event again keeps the day's
+        /// status, as every repeated event does.
+        /// </summary>
+        [Fact]
+        public void ARepeatedNorthPickupKeepsTheDaysStatus()
+        {
+            BannerTrackTraceStatus status = BannerTrackTraceStatus.None.GetStatusAfterEvent(BannerTrackTraceEvent.DeliverNorth).GetStatusAfterEvent(BannerTrackTraceEvent.PickupNorth);
+
+            Assert.Equal(BannerTrackTraceStatus.DeliverNorth_PickupNorth, status.GetStatusAfterEvent(BannerTrackTraceEvent.PickupNorth));
+        }
+
+        /// <summary>
+        /// Both providers join in week 1, so the round starts with no card; their cards come when
+        /// they join.
+        /// </summary>
+        [Fact]
+        public void ProvidersThatJoinLaterGetTheirCards()
+        {
+            Load(data => data.providers.ForEach(provider => provider.weekActivate = 1));
+
+            Until(() => GameClock.Get().Date.CompareTo(new Date(1, Weekday.Tuesday)) >= 0);
+
+            Assert.Equal(2, CardWheel.Get().cards.Count);
+        }
+
         [Fact]
         public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
         {
