@@ -371,10 +371,6 @@ public class ContractPaper : MonoBehaviour
     /// </summary>
     private void UpdateContract()
     {
-        // Pricing is marked learned on every update, so the cost button stays hidden and the cost
-        // shows as soon as both days are chosen.
-        providerState.MarkPricingLearned();
-
         callForCostButton.gameObject.SetActive(!providerState.IsPricingLearned);
         callForEmissionsButton.gameObject.SetActive(false);
 

@@ -87,7 +87,7 @@ namespace Game.Tests
                 Play("wait 1", "click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1");
                 // The first card, Direct Transport, comes to the front and is picked: Tuesdays, two
                 // days underway; the provider confirms on the phone.
-                Play("click Card(Clone)", "click pickingButton", "wait 1", "click pickupDays1", "click deliveryDays2", "click signButton", "wait 20");
+                Play("click Card(Clone)", "click pickingButton", "wait 1", "click pickupDays1", "click deliveryDays2", "click callForCostButton", "wait 20", "click signButton", "wait 20");
                 ContractState signed = Assert.Single(low.GetContracts());
                 Assert.Equal(ContractStatus.Active, signed.Status);
                 Assert.Equal("DIR", signed.Provider.ID);

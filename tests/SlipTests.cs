@@ -97,7 +97,7 @@ namespace Game.Tests
                 if (card > 0)
                     Play("click SignBannerButton", "wait 1");
                 Click(wheel.cards[card].button);
-                Play("click pickingButton", "wait 1", "click pickupDays" + (card + 1), "click deliveryDays1", "click signButton", "wait 20");
+                Play("click pickingButton", "wait 1", "click pickupDays" + (card + 1), "click deliveryDays1", "click callForCostButton", "wait 20", "click signButton", "wait 20");
                 ReadPopup();
             }
 
@@ -303,7 +303,7 @@ namespace Game.Tests
         {
             Load(data => data.providers[0].costTruckingInCaseOfHindrance = 120);
             Play("click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1", "click Card(Clone)", "click pickingButton", "wait 1");
-            Play("click pickupDays3", "click deliveryDays2", "click options3", "click signButton", "wait 20");
+            Play("click pickupDays3", "click deliveryDays2", "click options3", "click callForCostButton", "wait 20", "click signButton", "wait 20");
             int created = 0;
             GameEvents.Get().onContractCreated += contract => created++;
 
@@ -369,6 +369,23 @@ namespace Game.Tests
             Until(() => GameClock.Get().Date.CompareTo(new Date(1, Weekday.Tuesday)) >= 0);
 
             Assert.Equal(2, CardWheel.Get().cards.Count);
+        }
+
+        /// <summary>
+        /// A provider's prices are learned by calling for them: until then the paper shows the
+        /// call for cost and refuses to sign.
+        /// </summary>
+        [Fact]
+        public void APaperWantsThePricesCalledForBeforeItSigns()
+        {
+            DeskScene.Load();
+            Play("click startButton", "click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1", "click Card(Clone)", "click pickingButton", "wait 1");
+
+            Play("click pickupDays1", "click deliveryDays2", "click signButton");
+
+            ContractPaper paper = SigningUI.Get().contract;
+            Assert.True(paper.callForCostButton.gameObject.activeSelf);
+            Assert.Equal(Localization.GetText(LocalizationTag.CONTRACT_NOPRICE), paper.responseField.text);
         }
 
         [Fact]
