@@ -109,9 +109,8 @@ public class Incident
             return false;
         }
 
-        // Rejects only when the destination is not affected and the provider has no intermediate
-        // node; a provider with an intermediate node passes this check.
-        if (!affectedLocations.Contains(provider.nodeDestinationEnum) && provider.nodeIntermediateEnum == Location.None && !affectedLocations.Contains(provider.nodeIntermediateEnum))
+        // Rejects when neither the destination nor the intermediate node, if any, is affected.
+        if (!affectedLocations.Contains(provider.nodeDestinationEnum) && (provider.nodeIntermediateEnum == Location.None || !affectedLocations.Contains(provider.nodeIntermediateEnum)))
         {
             return false;
         }

@@ -388,6 +388,24 @@ namespace Game.Tests
             Assert.Equal(Localization.GetText(LocalizationTag.CONTRACT_NOPRICE), paper.responseField.text);
         }
 
+        /// <summary>
+        /// Rail works between Port and South touch no leg of North Rail's route via North.
+        /// </summary>
+        [Fact]
+        public void AnIncidentOnAnotherEdgeLeavesTheContractAlone()
+        {
+            ScenarioCollection data = Read(change =>
+            {
+                change.scenarios[0].incidents[0].edges[0].routeEdge = "PortToSouth";
+                change.scenarios[0].incidents[0].modalities[0].modality = "Train";
+            });
+            Scenario scenario = data.scenarios[0];
+
+            var contract = new ContractState(new OrderState(scenario.orders[0]), new ProviderState(data.providers[1]));
+
+            Assert.False(scenario.incidents[0].AffectsContract(contract));
+        }
+
         [Fact]
         public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
         {
