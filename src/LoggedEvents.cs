@@ -17,6 +17,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
 
     protected override void OnDestroying()
     {
+        StopLogging();
     }
 
     protected override void OnEnabling()
@@ -146,9 +147,12 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         writer.WriteLine(json);
         writer.Close();
 
-        // Writing the JSON also ends the text log. Calling SetScenario again is what starts a new
-        // one.
+        // Writing the JSON also ends the text log and empties the event lists for the next round.
+        // Calling SetScenario again is what starts a new one.
         StopLogging();
+        loggedData.playerActions.Clear();
+        loggedData.simulationEvents.Clear();
+        loggedData.scoreMutations.Clear();
     }
 
     public void SetScenario(string versionName, Scenario scenario)

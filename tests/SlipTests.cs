@@ -406,6 +406,26 @@ namespace Game.Tests
             Assert.False(scenario.incidents[0].AffectsContract(contract));
         }
 
+        /// <summary>
+        /// A round started again on the same log after its file was written: the new round's file
+        /// holds only its own event.
+        /// </summary>
+        [Fact]
+        public void ANewRoundsLogFileHoldsOnlyItsOwnEvents()
+        {
+            DeskScene.Load();
+            LoggedEvents logged = LoggedEvents.Get();
+            logged.AddEvent(new SimEvent_BaseShipmentEvent());
+            logged.WriteToFile();
+
+            logged.SetScenario("Standard", ScenarioImporter.scenarios[1]);
+            logged.AddEvent(new SimEvent_BaseShipmentEvent());
+            logged.WriteToFile();
+
+            FileInfo file = new DirectoryInfo("Output").GetFiles("*.json", SearchOption.AllDirectories).OrderBy(f => f.LastWriteTimeUtc).Last();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file.FullName), "\"eventName\""));
+        }
+
         [Fact]
         public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
         {
