@@ -107,6 +107,7 @@ public class Provider
         }
         catch (System.ArgumentException)
         {
+            Debug.LogError("Could not parse the icon or route of provider " + ID);
         }
 
         // Process options
@@ -184,7 +185,7 @@ public class Provider
                 else
                 {
                     // A sum is only taken when a matching second-leg entry exists; otherwise
-                    // tempMin stays int.MaxValue and the addition can overflow.
+                    // the first leg counts alone.
                     int tempMin = int.MaxValue, tempMax = int.MinValue;
                     foreach (var spec2 in routeCO2)
                         if (spec2.edgeEnum == edge2 && IsOptionIncluded( ContractOption.IncludingLastMile ))
@@ -192,6 +193,7 @@ public class Provider
                             tempMin = Mathf.Min(tempMin, spec2.CO2);
                             tempMax = Mathf.Max(tempMax, spec2.CO2);
                         }
+                    if (tempMin == int.MaxValue) tempMin = tempMax = 0;
 
                     minCO2 = Mathf.Min(minCO2, spec.CO2 + tempMin);
                     maxCO2 = Mathf.Max(maxCO2, spec.CO2 + tempMax);

@@ -426,6 +426,22 @@ namespace Game.Tests
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file.FullName), "\"eventName\""));
         }
 
+        /// <summary>
+        /// North Rail includes the last mile but has a CO2 figure for its rail leg only: the least
+        /// CO2 it uses is that leg's.
+        /// </summary>
+        [Fact]
+        public void AMissingLastMileCO2FigureLeavesTheFirstLegs()
+        {
+            var data = JsonUtility.FromJson<ScenarioCollection>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data/ScenarioCollection.json")));
+            Provider rail = data.providers[1];
+            rail.routeCO2.RemoveAt(1);
+            rail.Preprocess();
+
+            bool exact;
+            Assert.Equal(4, rail.GetMinimumCO2Usage(out exact));
+        }
+
         [Fact]
         public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
         {
