@@ -109,9 +109,9 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         int hour = loggedData.startSystemTime.Hour;
         int min = loggedData.startSystemTime.Minute;
         // When editing in Unity, there's no scenario importer
-        string versionName = SingletonBehaviour<ScenarioImporter>.Get().versionName != null
-                             && SingletonBehaviour<ScenarioImporter>.Get().versionName != string.Empty
-                                 ? SingletonBehaviour<ScenarioImporter>.Get().versionName
+        string versionName = ScenarioImporter.versionName != null
+                             && ScenarioImporter.versionName != string.Empty
+                                 ? ScenarioImporter.versionName
                                  : "unnamed";
         int scenarioId = loggedData.scenario.scenarioID;
 

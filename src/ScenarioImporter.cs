@@ -32,8 +32,10 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
     public string scenarioValidationPathLive = "Data/ScenarioCollection.check.txt";
     public string tutorialValidationPath = "Data/TutorialScenario.check.txt";
 
-    [NonSerialized]
-    public string versionName = string.Empty;
+    /// <summary>
+    /// Static like the scenario list, as only the first scene start reads the collection.
+    /// </summary>
+    public static string versionName = string.Empty;
 
     /// <summary>
     /// Index into scenarios, not a scenario's own ID; it survives scene reloads because it is
@@ -282,12 +284,13 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
     }
 
     /// <summary>
-    /// A missing file throws here. The reader is not closed in this method.
+    /// A missing file throws here. The reader is closed before the text is parsed.
     /// </summary>
     private ScenarioCollection ReadCollectionFromFile(string scenarioPath, string validationPath, int nextScenarioID)
     {
         StreamReader reader = new StreamReader(scenarioPath);
         string json = reader.ReadToEnd();
+        reader.Close();
         return ReadCollectionFromString(scenarioPath, json, validationPath, nextScenarioID);
     }
 

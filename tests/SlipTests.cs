@@ -442,6 +442,20 @@ namespace Game.Tests
             Assert.Equal(4, rail.GetMinimumCO2Usage(out exact));
         }
 
+        /// <summary>
+        /// Every desk after the first, as one that a scenario picked at the menu loads, logs its
+        /// round under the collection's version.
+        /// </summary>
+        [Fact]
+        public void EveryRoundLogsTheCollectionsVersion()
+        {
+            DeskScene.Load();
+            DeskScene.Load();
+
+            var logged = (LoggedTypes)typeof(LoggedEvents).GetField("loggedData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LoggedEvents.Get());
+            Assert.Equal("Standard", logged.versionName);
+        }
+
         [Fact]
         public void ValidationReportListsTheProvidersOfAnUpdateWithAnUnknownIncident()
         {
