@@ -193,8 +193,7 @@ public class GameConsoleCommands : MonoBehaviour
 
     /// <summary>
     /// Expects "contract &lt;orderIndex&gt; &lt;providerSubstring&gt; [trucking] [insurance]
-    /// [lastmile]". int.Parse throws on a non-numeric index instead of logging a message, and state
-    /// is used without the null check the other handlers have.
+    /// [lastmile]". State is used without the null check the other handlers have.
     /// </summary>
     void AddContract(string args)
     {
@@ -205,7 +204,12 @@ public class GameConsoleCommands : MonoBehaviour
             return;
         }
 
-        int orderIndex = int.Parse(argv[1]);
+        int orderIndex;
+        if (!int.TryParse(argv[1], out orderIndex))
+        {
+            Debug.LogFormat("Order index {0} is not a number", argv[1]);
+            return;
+        }
         OrderState order = state.GetOrderByIndex(orderIndex);
         if(order == null)
         {
@@ -231,11 +235,11 @@ public class GameConsoleCommands : MonoBehaviour
         var contract = new ContractState(order, provider);
         // The contract always takes the provider's first arrival schedule entry.
         contract.SetSchedule(provider.Provider.arrivalSchedule[0]);
-        // Options match by substring anywhere in the lowercased command line, so "Trucking"
-        // anywhere, even inside the provider substring, turns the option on.
-        contract.SetOptionChecked(ContractOption.TruckingInCaseOfHindrance, args.ToLower().Contains("trucking"));
-        contract.SetOptionChecked(ContractOption.InsuranceAgainstLateArrival, args.ToLower().Contains("insurance"));
-        contract.SetOptionChecked(ContractOption.IncludingLastMile, args.ToLower().Contains("lastmile"));
+        // Options match by substring in the lowercased words after the provider substring.
+        string options = string.Join(" ", argv, 3, argv.Length - 3).ToLower();
+        contract.SetOptionChecked(ContractOption.TruckingInCaseOfHindrance, options.Contains("trucking"));
+        contract.SetOptionChecked(ContractOption.InsuranceAgainstLateArrival, options.Contains("insurance"));
+        contract.SetOptionChecked(ContractOption.IncludingLastMile, options.Contains("lastmile"));
         // The contract is only confirmed at the end, after the schedule and all three options are
         // set.
         contract.ConfirmContract();

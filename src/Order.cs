@@ -30,7 +30,7 @@ public class Order
             dayAvailableEnum = (Weekday) Enum.Parse(typeof(Weekday), dayAvailable);
             dayExpectedEnum = (Weekday) Enum.Parse(typeof(Weekday), dayExpected);
         } catch (ArgumentException) {
-            
+            Debug.LogError("Could not parse the product or days of order " + productType + ", " + dayAvailable + ", " + dayExpected);
         }
     }
 

@@ -8,8 +8,8 @@ using UnityEngine;
 public class EdgeCO2Spec
 {
 	/// <summary>
-	/// Enum values are stored by name. A name that fails to parse is dropped silently, leaving the
-	/// enum field at its default.
+	/// Enum values are stored by name. A name that fails to parse is logged, leaving the enum
+	/// field at its default.
 	/// </summary>
 	public string edge;
 	[NonSerialized]
@@ -29,6 +29,7 @@ public class EdgeCO2Spec
 		}
 		catch (ArgumentException)
 		{
+			Debug.LogError("Could not parse " + edge + " and " + modality + " as " + typeof(RouteEdge).Name + " and " + typeof(Modality).Name);
 		}
 	}
 }
@@ -210,6 +211,7 @@ public class WeekdayWrapper
 		}
 		catch (ArgumentException)
 		{
+			Debug.LogError("Could not parse " + day + " as " + typeof(Weekday).Name);
 		}
 	}
 }
