@@ -17,6 +17,7 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
 
     protected override void OnDestroying()
     {
+        StopLogging();
     }
 
     protected override void OnEnabling()
@@ -108,9 +109,9 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         int hour = loggedData.startSystemTime.Hour;
         int min = loggedData.startSystemTime.Minute;
         // When editing in Unity, there's no scenario importer
-        string versionName = SingletonBehaviour<ScenarioImporter>.Get().versionName != null
-                             && SingletonBehaviour<ScenarioImporter>.Get().versionName != string.Empty
-                                 ? SingletonBehaviour<ScenarioImporter>.Get().versionName
+        string versionName = ScenarioImporter.versionName != null
+                             && ScenarioImporter.versionName != string.Empty
+                                 ? ScenarioImporter.versionName
                                  : "unnamed";
         int scenarioId = loggedData.scenario.scenarioID;
 
@@ -146,9 +147,12 @@ public class LoggedEvents : SingletonBehaviour<LoggedEvents>
         writer.WriteLine(json);
         writer.Close();
 
-        // Writing the JSON also ends the text log. Calling SetScenario again is what starts a new
-        // one.
+        // Writing the JSON also ends the text log and empties the event lists for the next round.
+        // Calling SetScenario again is what starts a new one.
         StopLogging();
+        loggedData.playerActions.Clear();
+        loggedData.simulationEvents.Clear();
+        loggedData.scoreMutations.Clear();
     }
 
     public void SetScenario(string versionName, Scenario scenario)

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The slips of issues 9 and 13, each through the job it spoiled.
+    /// The slips of issues 9, 13 and 20, each through the job it spoiled.
     /// </summary>
     public class SlipTests
     {
@@ -97,7 +97,7 @@ namespace Game.Tests
                 if (card > 0)
                     Play("click SignBannerButton", "wait 1");
                 Click(wheel.cards[card].button);
-                Play("click pickingButton", "wait 1", "click pickupDays" + (card + 1), "click deliveryDays1", "click signButton", "wait 20");
+                Play("click pickingButton", "wait 1", "click pickupDays" + (card + 1), "click deliveryDays1", "click callForCostButton", "wait 20", "click signButton", "wait 20");
                 ReadPopup();
             }
 
@@ -303,7 +303,7 @@ namespace Game.Tests
         {
             Load(data => data.providers[0].costTruckingInCaseOfHindrance = 120);
             Play("click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1", "click Card(Clone)", "click pickingButton", "wait 1");
-            Play("click pickupDays3", "click deliveryDays2", "click options3", "click signButton", "wait 20");
+            Play("click pickupDays3", "click deliveryDays2", "click options3", "click callForCostButton", "wait 20", "click signButton", "wait 20");
             int created = 0;
             GameEvents.Get().onContractCreated += contract => created++;
 
@@ -314,6 +314,146 @@ namespace Game.Tests
             Assert.True(paper.options[3].IsChecked());
             Assert.False(paper.signButton.activeSelf);
             Assert.Equal(0, created);
+        }
+
+        /// <summary>
+        /// An event still queued when the game stops (throttled) is saved with the stack, and the
+        /// next start loads it and sends it with its parameters.
+        /// </summary>
+        [Fact]
+        public void AQueuedAnalyticsEventIsSentAfterARestart()
+        {
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            Type stackType = typeof(AnalyticsManager).GetNestedType("EventStack", all);
+            object stack = Activator.CreateInstance(stackType, true);
+            AnalyticsManager.SetUserID("Jane");
+            AnalyticsManager.NewEvent("roundEnded");
+            AnalyticsManager.AddParameter("week", 3);
+            var building = (System.Collections.IList)typeof(AnalyticsManager).GetField("currentEvents", all).GetValue(null);
+            ((System.Collections.IList)stackType.GetField("stack", all).GetValue(stack)).Add(building[0]);
+            building.Clear();
+            stackType.GetMethod("SaveStack").Invoke(stack, null);
+            typeof(AnalyticsManager).GetField("eventStack", all).SetValue(null, null);
+
+            TextWriter console = Console.Out;
+            var sent = new StringWriter();
+            Console.SetOut(sent);
+            try { AnalyticsManager.LoadStack(); }
+            finally { Console.SetOut(console); }
+
+            Assert.Contains("SetUserId Jane", sent.ToString());
+            Assert.Contains("CustomEvent roundEnded {week=3}", sent.ToString());
+        }
+
+        /// <summary>
+        /// North delivery, then north pickup: the north pickup's event again keeps the day's
+        /// status, as every repeated event does.
+        /// </summary>
+        [Fact]
+        public void ARepeatedNorthPickupKeepsTheDaysStatus()
+        {
+            BannerTrackTraceStatus status = BannerTrackTraceStatus.None.GetStatusAfterEvent(BannerTrackTraceEvent.DeliverNorth).GetStatusAfterEvent(BannerTrackTraceEvent.PickupNorth);
+
+            Assert.Equal(BannerTrackTraceStatus.DeliverNorth_PickupNorth, status.GetStatusAfterEvent(BannerTrackTraceEvent.PickupNorth));
+        }
+
+        /// <summary>
+        /// Both providers join in week 1, so the round starts with no card; their cards come when
+        /// they join.
+        /// </summary>
+        [Fact]
+        public void ProvidersThatJoinLaterGetTheirCards()
+        {
+            Load(data => data.providers.ForEach(provider => provider.weekActivate = 1));
+
+            Until(() => GameClock.Get().Date.CompareTo(new Date(1, Weekday.Tuesday)) >= 0);
+
+            Assert.Equal(2, CardWheel.Get().cards.Count);
+        }
+
+        /// <summary>
+        /// A provider's prices are learned by calling for them: until then the paper shows the
+        /// call for cost and refuses to sign.
+        /// </summary>
+        [Fact]
+        public void APaperWantsThePricesCalledForBeforeItSigns()
+        {
+            DeskScene.Load();
+            Play("click startButton", "click OrderLetter(Clone)", "wait 1", "click CloseSigning", "wait 1", "click SignBannerButton", "wait 1", "click Card(Clone)", "click pickingButton", "wait 1");
+
+            Play("click pickupDays1", "click deliveryDays2", "click signButton");
+
+            ContractPaper paper = SigningUI.Get().contract;
+            Assert.True(paper.callForCostButton.gameObject.activeSelf);
+            Assert.Equal(Localization.GetText(LocalizationTag.CONTRACT_NOPRICE), paper.responseField.text);
+        }
+
+        /// <summary>
+        /// Rail works between Port and South touch no leg of North Rail's route via North.
+        /// </summary>
+        [Fact]
+        public void AnIncidentOnAnotherEdgeLeavesTheContractAlone()
+        {
+            ScenarioCollection data = Read(change =>
+            {
+                change.scenarios[0].incidents[0].edges[0].routeEdge = "PortToSouth";
+                change.scenarios[0].incidents[0].modalities[0].modality = "Train";
+            });
+            Scenario scenario = data.scenarios[0];
+
+            var contract = new ContractState(new OrderState(scenario.orders[0]), new ProviderState(data.providers[1]));
+
+            Assert.False(scenario.incidents[0].AffectsContract(contract));
+        }
+
+        /// <summary>
+        /// A round started again on the same log after its file was written: the new round's file
+        /// holds only its own event.
+        /// </summary>
+        [Fact]
+        public void ANewRoundsLogFileHoldsOnlyItsOwnEvents()
+        {
+            DeskScene.Load();
+            LoggedEvents logged = LoggedEvents.Get();
+            logged.AddEvent(new SimEvent_BaseShipmentEvent());
+            logged.WriteToFile();
+
+            logged.SetScenario("Standard", ScenarioImporter.scenarios[1]);
+            logged.AddEvent(new SimEvent_BaseShipmentEvent());
+            logged.WriteToFile();
+
+            FileInfo file = new DirectoryInfo("Output").GetFiles("*.json", SearchOption.AllDirectories).OrderBy(f => f.LastWriteTimeUtc).Last();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file.FullName), "\"eventName\""));
+        }
+
+        /// <summary>
+        /// North Rail includes the last mile but has a CO2 figure for its rail leg only: the least
+        /// CO2 it uses is that leg's.
+        /// </summary>
+        [Fact]
+        public void AMissingLastMileCO2FigureLeavesTheFirstLegs()
+        {
+            var data = JsonUtility.FromJson<ScenarioCollection>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data/ScenarioCollection.json")));
+            Provider rail = data.providers[1];
+            rail.routeCO2.RemoveAt(1);
+            rail.Preprocess();
+
+            bool exact;
+            Assert.Equal(4, rail.GetMinimumCO2Usage(out exact));
+        }
+
+        /// <summary>
+        /// Every desk after the first, as one that a scenario picked at the menu loads, logs its
+        /// round under the collection's version.
+        /// </summary>
+        [Fact]
+        public void EveryRoundLogsTheCollectionsVersion()
+        {
+            DeskScene.Load();
+            DeskScene.Load();
+
+            var logged = (LoggedTypes)typeof(LoggedEvents).GetField("loggedData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LoggedEvents.Get());
+            Assert.Equal("Standard", logged.versionName);
         }
 
         [Fact]
