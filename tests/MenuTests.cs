@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     public class MenuTests
     {
-        static void LoadMenu()
+        internal static void LoadMenu()
         {
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             EngineHost.Reset();

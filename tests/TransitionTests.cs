@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using Player;
 using UnityEngine;
 using Xunit;
 
@@ -17,10 +15,7 @@ namespace Game.Tests
     {
         static void Menu()
         {
-            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-            EngineHost.Reset();
-            Scenes.Register();
-            EngineHost.LoadScene(0);
+            MenuTests.LoadMenu();
             SFXManager.Get().SetSFXEnabled(true);
         }
 
