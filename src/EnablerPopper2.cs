@@ -67,14 +67,14 @@ public class EnablerPopper2 : BasePopper
 		StartCoroutine(unpopSequence());
 	}
 
-	static ListExtension.FloatGetter<float> dt = (a) => { return a; };
+	static ListExtension.FloatGetter<float> fwDelayGetter = (a) => { return a; };
 	/// <summary>
 	/// Turns on the objects whose running delay sum fits within percent of the total; e.g. delays
 	/// 1,1,2 at 0.5 make a limit of 2, so the first two.
 	/// </summary>
 	public override void SetPopping(float percent)
 	{
-		float limit = percent * fwObjectDelay.Sum(dt);
+		float limit = percent * fwObjectDelay.Sum(fwDelayGetter);
 		float time = 0f;
 		for (int i = 0; i < objects.Count; i++)
 		{
@@ -87,10 +87,10 @@ public class EnablerPopper2 : BasePopper
 		}
 	}
 
-	static ListExtension.FloatGetter<float> du = (a) => { return a; };
+	static ListExtension.FloatGetter<float> rvDelayGetter = (a) => { return a; };
 	public override void SetUnpopping(float percent)
 	{
-		float limit = percent * rvObjectDelay.Sum(du);
+		float limit = percent * rvObjectDelay.Sum(rvDelayGetter);
 		float time = 0f;
 		for (int i = 0; i < objects.Count; i++)
 		{
