@@ -57,20 +57,20 @@ public abstract class BasePopper : MonoBehaviour, IPoppable
 		{
 			// With nested blockers, the one deepest in the hierarchy, nearest this object, is
 			// used.
-			var smallest = blockers[0];
-			int depth = smallest.GetHierarchyDepth();
+			var deepest = blockers[0];
+			int depth = deepest.GetHierarchyDepth();
 			foreach (var b in blockers)
 			{
-				if (smallest == b)
+				if (deepest == b)
 					continue;
 				var d = b.GetHierarchyDepth();
 				if (d > depth)
 				{
 					depth = d;
-					smallest = b;
+					deepest = b;
 				}
 			}
-			blocker = smallest;
+			blocker = deepest;
 		}
 	}
 
