@@ -476,7 +476,7 @@ public class Transition: SingletonBehaviour<Transition> {
         // in the same frame as the call.
         if (duration > 0) {
             float percent = 0;
-            float deltaTime = 1 / duration;
+            float percentPerSecond = 1 / duration;
             valueSetter(min + diff * curve.Evaluate(0));
 
             while (percent < 1) {
@@ -484,7 +484,7 @@ public class Transition: SingletonBehaviour<Transition> {
                 // Scaled time is used, so the tween stalls while Time.timeScale is 0. percent can
                 // pass 1 on the last frame, and the curve is then evaluated beyond its end through
                 // its post wrap mode.
-                percent += Time.deltaTime * deltaTime;
+                percent += Time.deltaTime * percentPerSecond;
                 valueSetter(min + diff * curve.Evaluate(percent));
             }    
         } 
@@ -514,12 +514,12 @@ public class Transition: SingletonBehaviour<Transition> {
 
         if (duration > 0) {
             float percent = 0;
-            float deltaTime = 1 / duration;
+            float percentPerSecond = 1 / duration;
             valueSetter(min + PrimitiveExtenstion.roundInt (diff * curve.Evaluate(0)));
 
             while (percent < 1) {
                 yield return null;
-                percent += Time.deltaTime * deltaTime;
+                percent += Time.deltaTime * percentPerSecond;
                 valueSetter(min + PrimitiveExtenstion.roundInt (diff * curve.Evaluate(percent)));
             }    
         }
@@ -547,12 +547,12 @@ public class Transition: SingletonBehaviour<Transition> {
 
         if (duration > 0) {
             float percent = 0;
-            float deltaTime = 1 / duration;
+            float percentPerSecond = 1 / duration;
             valueSetter(min + diff * curve.Evaluate(0));
 
             while (percent < 1) {
                 yield return null;
-                percent += Time.deltaTime * deltaTime;
+                percent += Time.deltaTime * percentPerSecond;
                 valueSetter(min + diff * curve.Evaluate(percent));
             }    
         } 
@@ -577,12 +577,12 @@ public class Transition: SingletonBehaviour<Transition> {
 
         if (duration > 0) {
             float percent = 0;
-            float deltaTime = 1 / duration;
+            float percentPerSecond = 1 / duration;
             valueSetter(min + diff * curve.Evaluate(0));
 
             while (percent < 1) {
                 yield return null;
-                percent += Time.deltaTime * deltaTime;
+                percent += Time.deltaTime * percentPerSecond;
                 valueSetter(min + diff * curve.Evaluate(percent));
             }    
         } 
@@ -610,12 +610,12 @@ public class Transition: SingletonBehaviour<Transition> {
 
         if (duration > 0) {
             float percent = 0;
-            float deltaTime = 1 / duration;
+            float percentPerSecond = 1 / duration;
             valueSetter(min + diff * curve.Evaluate(0));
 
             while (percent < 1) {
                 yield return null;
-                percent += Time.deltaTime * deltaTime;
+                percent += Time.deltaTime * percentPerSecond;
                 valueSetter(min + diff * curve.Evaluate(percent));
             }    
         } 
@@ -644,12 +644,12 @@ public class Transition: SingletonBehaviour<Transition> {
 
         if (duration > 0) {
             float percent = 0;
-            float deltaTime = 1 / duration;
+            float percentPerSecond = 1 / duration;
             valueSetter(min + diff * curve.Evaluate(0));
 
             while (percent < 1) {
                 yield return null;
-                percent += Time.deltaTime * deltaTime;
+                percent += Time.deltaTime * percentPerSecond;
                 valueSetter(min + diff * curve.Evaluate(percent));
             }    
         } 
