@@ -54,11 +54,11 @@ public class SFXManager : SingletonBehaviour<SFXManager>
 
 	static AudioSource GetSoundObject(Vector3 position)
 	{
-		GameObject gameObject = Pool.get(Get().sfxBaseObject);
+		GameObject soundObject = Pool.get(Get().sfxBaseObject);
 
-		Dump.me(gameObject);
+		Dump.me(soundObject);
 
-		return gameObject.GetComponent<AudioSource>();
+		return soundObject.GetComponent<AudioSource>();
 	}
 
 	public static void PlayPitchyRandom(List<AudioClip> clips, float volume = 1, float delay = 0, bool checkPlaying = false) { PlayPitchyRandom(clips, Vector3.zero, volume, delay, checkPlaying); }
