@@ -82,7 +82,7 @@ public class KpiUI : SingletonBehaviour<KpiUI>
     /// </summary>
     private void OnWorkloadChanged(float oldWorkload, float newWorkload) 
     {
-        float fullMinutes = ((float)newWorkload / 60).floor();
+        float fullMinutes = (newWorkload / 60).floor();
         float seconds = (newWorkload - fullMinutes * 60).floor();
         
         workloadField.text = fullMinutes.ToString("00") + ":" + seconds.ToString("00");
