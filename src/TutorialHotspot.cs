@@ -12,7 +12,6 @@ public class TutorialHotspot : MonoBehaviour
     [ReadOnly]
     public bool hotspotActive;
 
-    // This is the Awake message.
     void Awake()
     {
         hotspotActive = false;

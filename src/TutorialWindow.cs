@@ -21,7 +21,6 @@ public class TutorialWindow : MonoBehaviour {
     [ReadOnly]
     public bool shown;
     
-    // This is the Start message.
     void Start()
     {
         Transition.PopStart(this, "window");

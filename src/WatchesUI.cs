@@ -28,19 +28,16 @@ public class WatchesUI : SingletonBehaviour<WatchesUI> {
     public List<bool> timeRequirementStack = new List<bool>();
     public List<ProductType> productTypeStack = new List<ProductType>();
 
-    // This is the OnEnabling message.
     protected override void OnEnabling()
     {
 
     }
 
-    // This is the OnDestroying message.
     protected override void OnDestroying()
     {
 
     }
 
-    // This is the OnInitialize message.
     protected override void OnInitialize()
     {
         gameObject.SetActive(true);
@@ -53,7 +50,6 @@ public class WatchesUI : SingletonBehaviour<WatchesUI> {
         SingletonBehaviour<GameEvents>.Get().onWeekStarted += OnWeekChanged;
     }
     
-    // This is the Update message.
     void Update()
     {
         // One full day is one turn of the pointer, starting at 180 degrees.
