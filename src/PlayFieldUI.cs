@@ -382,9 +382,9 @@ public class PlayFieldUI : SingletonBehaviour<PlayFieldUI>
                     orderField.signBanner.RemoveBanner();
                 }
 
-                foreach (var contractField in orderField.contractBanners)
+                foreach (var contractBanner in orderField.contractBanners)
                 {
-                    contractField.RemoveBanner();
+                    contractBanner.RemoveBanner();
                 }
                 break;
             }
@@ -426,9 +426,9 @@ public class PlayFieldUI : SingletonBehaviour<PlayFieldUI>
     void ReorderBanners()
     {
         var currentIndexPointer = 0;
-        foreach (var orderBanner in orderFields)
+        foreach (var orderField in orderFields)
         {
-            currentIndexPointer = orderBanner.Sort(currentIndexPointer);
+            currentIndexPointer = orderField.Sort(currentIndexPointer);
         }
     }
 }
