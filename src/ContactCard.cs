@@ -32,11 +32,11 @@ public class ContactCard : MonoBehaviour {
 		providerLogo.sprite = IconManager.GetProviderLogo(provider.iconIDEnum);
 
 		// 3. Add costs
-		bool from;
-		// When from is false, the pre-price text is shown before the cost.
-		int cost = provider.GetMinCost(out from);
+		bool isExactCost;
+		// When the cost is not exact, the pre-price text is shown before it.
+		int cost = provider.GetMinCost(out isExactCost);
 		prePrice.text = Localization.GetText(LocalizationTag.PROVIDER_PRICE_PRETEXT);
-		prePrice.gameObject.SetActive(!from);
+		prePrice.gameObject.SetActive(!isExactCost);
 		price.text = Localization.GetValue(LocalizationUnit.COST, cost.ToString());
 		postPrice.text = Localization.GetText(LocalizationTag.PROVIDER_PRICE_POSTTEXT);
 

@@ -113,21 +113,21 @@ public class ProviderInfoLaptop : SingletonBehaviour<ProviderInfoLaptop>
         providerLogoLarge.sprite = IconManager.GetProviderLogo(provider.iconIDEnum);
         mottoText.text = provider.motto;
 
-        bool hasUnlearnedCost;
-        int costPerTEU = provider.GetMinCost(out hasUnlearnedCost);
+        bool isExactCost;
+        int costPerTEU = provider.GetMinCost(out isExactCost);
         costText.text = string.Empty;
-        // The pretext is shown only when every cost is learned; otherwise the bare minimum value
-        // is shown.
-        if (!hasUnlearnedCost)
+        // The pretext is shown only when the minimum is not exact, being a lower bound; an exact
+        // cost is shown bare.
+        if (!isExactCost)
         {
             costText.text += Localization.GetText(LocalizationTag.PROVIDER_PRICE_PRETEXT) + " ";
         }
         costText.text += Localization.GetValue(LocalizationUnit.COST_PER_TEU, costPerTEU.ToString());
 
-        bool hasUnlearnedEmissions;
-        int emissionsPerTEU = provider.GetMinimumCO2Usage(out hasUnlearnedEmissions);
+        bool isExactCO2;
+        int emissionsPerTEU = provider.GetMinimumCO2Usage(out isExactCO2);
         co2Text.text = string.Empty;
-        if (!hasUnlearnedEmissions)
+        if (!isExactCO2)
         {
             co2Text.text += Localization.GetText(LocalizationTag.PROVIDER_PRICE_PRETEXT) + " ";
         }
