@@ -146,14 +146,14 @@ public class ProviderInfoLaptop : SingletonBehaviour<ProviderInfoLaptop>
         // first, then the offered ones are restored.
         for (int i = 0; i < deliveryDays.childCount - 1; i++)
         {
-            Text deliveryWeek = deliveryDays.GetChild(i).GetComponent<Text>();
-            deliveryWeek.color = deliveryWeek.color.seta(0.15f);
+            Text deliveryDayName = deliveryDays.GetChild(i).GetComponent<Text>();
+            deliveryDayName.color = deliveryDayName.color.seta(0.15f);
         }
         foreach (ScheduleEntry arrive in daysArrive)
         {
             // daysUnderwayToShow is used as a child index, so it must be below the child count.
-            Text deliveryWeek = deliveryDays.GetChild(arrive.daysUnderwayToShow).GetComponent<Text>();
-            deliveryWeek.color = deliveryWeek.color.seta(1.0f);
+            Text deliveryDayName = deliveryDays.GetChild(arrive.daysUnderwayToShow).GetComponent<Text>();
+            deliveryDayName.color = deliveryDayName.color.seta(1.0f);
         }
 
         // The icon reflects the route with last mile only when it is included, plus whether it can
