@@ -340,16 +340,16 @@ public class ScenarioSelectorUI : SingletonBehaviour<ScenarioSelectorUI>, IPoppa
 			transition = unpopCurve.Evaluate((Time.time - unpopTime) / unpopDuration).clamp();
 		}
 
-		// Each card is spaced l apart on the curves around 0.5, the selected card; with 4 cards l
-		// is 0.125, so card 0 with currentIndex 3 evaluates at 0.875. An empty list makes l
-		// infinite but the loop body never runs.
-		float l = 1f / 2f / cards.Count;
+		// Each card is spaced cardSpacing apart on the curves around 0.5, the selected card; with 4
+		// cards that is 0.125, so card 0 with currentIndex 3 evaluates at 0.875. An empty list
+		// makes it infinite but the loop body never runs.
+		float cardSpacing = 1f / 2f / cards.Count;
 
 		for (int i = 0; i < cards.Count; i++)
 		{
 			RectTransform rectTransform = cards[i].GetComponent<RectTransform>();
 
-			float location = 0.5f + l * (currentIndex - i);
+			float location = 0.5f + cardSpacing * (currentIndex - i);
 			float speed;
 			if (i == currentIndex)
 			{
