@@ -41,10 +41,9 @@ public class ContactCard : MonoBehaviour {
 		postPrice.text = Localization.GetText(LocalizationTag.PROVIDER_PRICE_POSTTEXT);
 
 		// 4. Add modality
-		var ourModalities = provider.GetModalities();
 		// The modalities are copied into a list to count them. Zero modalities also fall through
 		// to the multi-modality icon.
-		var modalities = new List<Modality>(ourModalities);
+		var modalities = new List<Modality>(provider.GetModalities());
 		if (modalities.Count == 1) {
 			modality.sprite = IconManager.GetModalityIcon(modalities[0]);
 		}

@@ -117,8 +117,7 @@ public class InboxMessage : MonoBehaviour
 
         date.font = unreadFont;
         UpdateWeek();
-        var newtitle = statusUpdate.GetUpdateTitle(true);
-        title.text = newtitle;
+        title.text = statusUpdate.GetUpdateTitle(true);
         title.font = unreadFont;
 
         isRead = false;

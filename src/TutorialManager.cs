@@ -35,8 +35,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
         // are accepted.
         if (isTutorial)
         {
-            bool mp = SingletonBehaviour<MusicPlayer>.Get().IsPlaying();
-            if (mp) SingletonBehaviour<MusicPlayer>.Get().Stop();
+            if (SingletonBehaviour<MusicPlayer>.Get().IsPlaying()) SingletonBehaviour<MusicPlayer>.Get().Stop();
             SingletonBehaviour<MusicPlayer>.Get().music.Clear();
             SingletonBehaviour<MusicPlayer>.Get().music.Add(tutorialMusic);
         }

@@ -166,8 +166,8 @@ public class WatchesUI : SingletonBehaviour<WatchesUI> {
     public void Close()
     {
         // The two stacks are popped together and must always stay the same length.
-        var popped = timeRequirementStack.Pop();
-        var poppedProduct = productTypeStack.Pop();
+        timeRequirementStack.Pop();
+        productTypeStack.Pop();
 
         if (timeRequirementStack.Count == 0)
         {
