@@ -217,8 +217,8 @@ public class ContractPaper : MonoBehaviour
             pickupDays[(int) contract.DepartureDay].SetChecked(true);
         }
 
-        // Presumably the count without last-mile extra days, the same value the boxes are indexed
-        // by; for example 3 checks deliveryDays[3].
+        // The count without last-mile extra days, the same value the boxes are indexed by; for
+        // example 3 checks deliveryDays[3].
         int daysUnderway = contract.GetDaysUnderway(false);
         if (deliveryDays.Count > daysUnderway)
         {

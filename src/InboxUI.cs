@@ -153,7 +153,7 @@ public class InboxUI : SingletonBehaviour<InboxUI> {
                 updateState.MergeFrom(inboxMessage.statusUpdate);
 
                 // The entry is marked read before it is destroyed, so it stops counting as unread.
-                // The shown code never adds entries back to the empty-inbox state.
+                // The empty-inbox label is not shown again here.
                 if (!inboxMessage.isRead) inboxMessage.MarkAsRead();
                 Destroy(inboxMessage.gameObject);
                 inboxMessages.RemoveAt(i);
