@@ -32,19 +32,18 @@ public class ContactCard : MonoBehaviour {
 		providerLogo.sprite = IconManager.GetProviderLogo(provider.iconIDEnum);
 
 		// 3. Add costs
-		bool from;
-		// When from is false, the pre-price text is shown before the cost.
-		int cost = provider.GetMinCost(out from);
+		bool isExactCost;
+		// When the cost is not exact, the pre-price text is shown before it.
+		int cost = provider.GetMinCost(out isExactCost);
 		prePrice.text = Localization.GetText(LocalizationTag.PROVIDER_PRICE_PRETEXT);
-		prePrice.gameObject.SetActive(!from);
+		prePrice.gameObject.SetActive(!isExactCost);
 		price.text = Localization.GetValue(LocalizationUnit.COST, cost.ToString());
 		postPrice.text = Localization.GetText(LocalizationTag.PROVIDER_PRICE_POSTTEXT);
 
 		// 4. Add modality
-		var ourModalities = provider.GetModalities();
 		// The modalities are copied into a list to count them. Zero modalities also fall through
 		// to the multi-modality icon.
-		var modalities = new List<Modality>(ourModalities);
+		var modalities = new List<Modality>(provider.GetModalities());
 		if (modalities.Count == 1) {
 			modality.sprite = IconManager.GetModalityIcon(modalities[0]);
 		}
