@@ -69,10 +69,10 @@ public class Bezier {
 	public static float[] CacheCubic(float t) {
 		float npt = 1 - t;
 		float[] cache = new float[4];
-		cache[0] = Mathf.Pow(npt, 3);
-		cache[1] = 3 * t * Mathf.Pow (npt, 2);
-		cache[2] = 3 * Mathf.Pow (t, 2) * npt;
-		cache[3] = Mathf.Pow (t, 3);
+		cache[A] = Mathf.Pow(npt, 3);
+		cache[B] = 3 * t * Mathf.Pow (npt, 2);
+		cache[C] = 3 * Mathf.Pow (t, 2) * npt;
+		cache[D] = Mathf.Pow (t, 3);
 		return cache;
 	}
 }
