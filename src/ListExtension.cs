@@ -353,7 +353,7 @@ public static class ListExtension
             a = (floatGetter(item) - average);
             squareSum += a * a;
         }
-        return Mathf.Sqrt(squareSum * (1f / (float)list.Count));
+        return Mathf.Sqrt(squareSum * (1f / list.Count));
     }
     public static float Min<T>(this List<T> list, FloatGetter<T> floatGetter)
     {
