@@ -36,12 +36,12 @@ public static class ListExtension
             collection.Remove(removable);
         }
     }
-    public static void SyncAdd<T>(this ICollection<T> collection, T removable)
+    public static void SyncAdd<T>(this ICollection<T> collection, T itemToAdd)
     {
 
             lock (collection)
             {
-                collection.Add(removable);
+                collection.Add(itemToAdd);
             }
         }
 
@@ -201,10 +201,10 @@ public static class ListExtension
     public static string Join<T>(this List<T> list, string separator, ToString<T> toString, int start = 0, int length = int.MaxValue)
     {
         System.Text.StringBuilder ret = new System.Text.StringBuilder();
-        int m = start + Mathf.Min(length, list.Count - start);
-        for (int i = start; i < m; i++)
+        int end = start + Mathf.Min(length, list.Count - start);
+        for (int i = start; i < end; i++)
         {
-            ret.Append(toString(list[i]) + (i == m - 1 ? string.Empty : separator));
+            ret.Append(toString(list[i]) + (i == end - 1 ? string.Empty : separator));
         }
         return ret.ToString();
     }
@@ -347,11 +347,11 @@ public static class ListExtension
     {
         float average = Average(list, floatGetter);
         float squareSum = 0;
-        float a = 0;
+        float difference = 0;
         foreach (T item in list)
         {
-            a = (floatGetter(item) - average);
-            squareSum += a * a;
+            difference = (floatGetter(item) - average);
+            squareSum += difference * difference;
         }
         return Mathf.Sqrt(squareSum * (1f / list.Count));
     }
