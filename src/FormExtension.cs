@@ -76,13 +76,13 @@ public class FormExtension : MonoBehaviour
         }
         else if (Input.GetKeyUp(KeyCode.Return))
         {
-            var ie = GetCurrent();
+            var selectable = GetCurrent();
             // A selectable met twice means the links run in a circle without a button.
             var seen = new HashSet<Selectable>();
-            while (ie != null && ie.GetComponent<Button>() == null && seen.Add(ie))
-                ie = GetNext(ie);
-            if (ie != null && ie.GetComponent<Button>() != null)
-                ie.GetComponent<Button>().OnSubmit(new BaseEventData(system));
+            while (selectable != null && selectable.GetComponent<Button>() == null && seen.Add(selectable))
+                selectable = GetNext(selectable);
+            if (selectable != null && selectable.GetComponent<Button>() != null)
+                selectable.GetComponent<Button>().OnSubmit(new BaseEventData(system));
         }
     }
     public Selectable GetCurrent()

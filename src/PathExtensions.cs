@@ -12,7 +12,7 @@ public static class PathExtensions {
 		if (percent <= 0) return listOfPaths[0].GetPosition(0);
 
 		float total = 0;
-		foreach (var j in listOfPaths) total += j.GetLength();
+		foreach (var path in listOfPaths) total += path.GetLength();
 
 		// Each path gets a share of percent in proportion to its straight-line length. GetLength
 		// ignores curvature, so curved paths get the same share as their chord.
