@@ -23,7 +23,7 @@ public interface ITouchDetector {
     /// Validates that the field values for the filter are correctly set
     /// before any Touch event is started.
     /// </summary>
-    /// <returns><c>true</c>, If the debug invariant was ed, <c>false</c>
+    /// <returns><c>true</c>, if the debug invariant holds, <c>false</c>
     /// otherwise.</returns>
     bool Invariant();
 
