@@ -28,7 +28,7 @@ public class BaseLoggedEvent
     /// Every event records its concrete class name. This is what identifies the event type in the
     /// JSON, since no $type field is written.
     /// </summary>
-    public BaseLoggedEvent() { eventName = (string)GetType().Name; }
+    public BaseLoggedEvent() { eventName = GetType().Name; }
 }
 
 [Serializable]

@@ -122,8 +122,7 @@ public class Shipment
 
 		// Fractional day progress adds to the whole day parts already done. Example: 4 parts left
 		// of 8, progress 0.25 into a half day: 1 - (4 - 0.5)/8 = 0.5625.
-		float a = (1.0f - (((float)DayPartsRemaining - ((float)2.0f * (SingletonBehaviour<GameClock>.Get().DayProgress % (float)0.5f))) / (float)DayPartsRemainingTotal));
-		return a; 
+		return (1.0f - (((float)DayPartsRemaining - (2.0f * (SingletonBehaviour<GameClock>.Get().DayProgress % 0.5f))) / (float)DayPartsRemainingTotal));
 	}
 
 	// additional state flags
