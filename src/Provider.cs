@@ -63,10 +63,9 @@ public class Provider
     public Location nodeDestinationEnum = Location.None;
 
     /// <summary>
-    /// Indexed by the integer value of ContractOption, so the enum must have exactly three members
-    /// in the range 0..2.
+    /// Indexed by the integer value of ContractOption.
     /// </summary>
-    private int[] optionCosts = new int[3];
+    private int[] optionCosts = new int[(int)ContractOption.Total];
 
     /// <summary>
     /// Must run once after JSON loading and before any cost, CO2 or route query, since those read
