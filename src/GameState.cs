@@ -341,10 +341,9 @@ public class GameState : MonoBehaviour
         // and reports them.
         List<StatusUpdateState> retrievableUpdates = providerState.GetStatusUpdatesForContract( contractState );
 
-        // Despite the name, this becomes true when at least one update was retrieved for the first
-        // time by this call.
-        bool foundPreviouslyRetrieved = false;
-        StatusUpdateState tempFoundUpdate = null;
+        // True when at least one update was retrieved for the first time by this call.
+        bool foundNewlyRetrieved = false;
+        StatusUpdateState previouslyRetrievedUpdate = null;
         foreach ( StatusUpdateState updateState in retrievableUpdates )
         {
             // Notify event handlers of newly available updates
@@ -357,26 +356,26 @@ public class GameState : MonoBehaviour
                 if ( GameEvents.Get().onStatusUpdateAvailable != null )
                     GameEvents.Get().onStatusUpdateAvailable( updateState );
 
-                foundPreviouslyRetrieved = true;
+                foundNewlyRetrieved = true;
 
                 LoggedEvents.Get().AddEvent( new PlayerAction_StatusUpdateRequested( providerState.Provider, contractState.OrderState, contractState, updateState, true ) );
             }
             // Keep track of previously retrieved
             else
-                tempFoundUpdate = updateState;
+                previouslyRetrievedUpdate = updateState;
         }
 
         // Tell the listeners that if there were no new updates, were the last available was
-        if ( !foundPreviouslyRetrieved )
+        if ( !foundNewlyRetrieved )
         {
-            if ( tempFoundUpdate != null )
+            if ( previouslyRetrievedUpdate != null )
             {
                 if ( GameEvents.Get().onStatusUpdateAvailable != null )
                 {
-                    GameEvents.Get().onStatusUpdateAvailable( tempFoundUpdate );
+                    GameEvents.Get().onStatusUpdateAvailable( previouslyRetrievedUpdate );
                 }
 
-                LoggedEvents.Get().AddEvent( new PlayerAction_StatusUpdateRequested( providerState.Provider, contractState.OrderState, contractState, tempFoundUpdate, false ) );
+                LoggedEvents.Get().AddEvent( new PlayerAction_StatusUpdateRequested( providerState.Provider, contractState.OrderState, contractState, previouslyRetrievedUpdate, false ) );
             }
             else
             {
