@@ -80,7 +80,7 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
             string scenarioValidationPathToUse = Application.isEditor && !editorUseLiveScenario ? scenarioValidationPathEditor : scenarioValidationPathLive;
             // The tutorial is read first with starting ID 0 and the file with 1, so each
             // scenario's scenarioID matches its list index when both load.
-            ScenarioCollection standardScenarioCollection = ReadCollectionFromString("Baked tutorial", tutorialJson, tutorialValidationPath, 0);
+            ScenarioCollection tutorialScenarioCollection = ReadCollectionFromString("Baked tutorial", tutorialJson, tutorialValidationPath, 0);
             ScenarioCollection mainScenarioCollection = ReadCollectionFromFile(scenarioPathToUse, scenarioValidationPathToUse, 1);
             // Set before the results are checked, so a failed load is not retried on later scene
             // starts.
@@ -88,10 +88,10 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
 
             // Both flags require a non-null collection with at least one scenario; a failed
             // validation returns null and leaves the flag false.
-            IsTutorialLoaded = standardScenarioCollection != null && standardScenarioCollection.scenarios.Count > 0;
+            IsTutorialLoaded = tutorialScenarioCollection != null && tutorialScenarioCollection.scenarios.Count > 0;
             if (IsTutorialLoaded)
             {
-                scenarios.Add(standardScenarioCollection.scenarios[0]);
+                scenarios.Add(tutorialScenarioCollection.scenarios[0]);
             }
 
             AreScenariosLoaded = mainScenarioCollection != null && mainScenarioCollection.scenarios.Count > 0;
@@ -233,13 +233,13 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
                     continue;
                 }
 
-                StatusUpdate StatusUpdate = new StatusUpdate(update, providerState.Provider, incidentState.Incident);
-                StatusUpdate.generatedID = nextUpdateInstanceID++;
+                StatusUpdate statusUpdate = new StatusUpdate(update, providerState.Provider, incidentState.Incident);
+                statusUpdate.generatedID = nextUpdateInstanceID++;
 
-                StatusUpdateStartTask updateStartTask = new StatusUpdateStartTask(dateStart, StatusUpdate);
+                StatusUpdateStartTask updateStartTask = new StatusUpdateStartTask(dateStart, statusUpdate);
                 simulation.AddDateTask(updateStartTask);
 
-                StatusUpdateEndTask updateEndTask = new StatusUpdateEndTask(dateEnd, StatusUpdate);
+                StatusUpdateEndTask updateEndTask = new StatusUpdateEndTask(dateEnd, statusUpdate);
                 simulation.AddDateTask(updateEndTask);
             }
         }
