@@ -71,9 +71,9 @@ public class GameSimulation : MonoBehaviour
         this.scenario = scenario;
     }
 
-    public void AddDateTask(DateTask e)
+    public void AddDateTask(DateTask task)
     {
-        dateTasks.Add(e);
+        dateTasks.Add(task);
         dateTasks.Sort();
     }
 
@@ -138,8 +138,8 @@ public class GameSimulation : MonoBehaviour
         // order, and is removed.
         while (dateTasks.Count > 0 && date.CompareTo(dateTasks[0].date) >= 0)
         {
-            var e = dateTasks.Shift();
-            e.Execute(this);
+            var task = dateTasks.Shift();
+            task.Execute(this);
         }
     }
 
