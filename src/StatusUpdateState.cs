@@ -84,8 +84,8 @@ public class StatusUpdateState {
 		return new Date(retrievalDate.week, retrievalDate.day);
 	}
 
-	public string GetUpdateTitle(bool ApplyRepitition = false) {
-		if (RepeatCounter == 0 || !ApplyRepitition)
+	public string GetUpdateTitle(bool ApplyRepetition = false) {
+		if (RepeatCounter == 0 || !ApplyRepetition)
 			return StatusUpdate.GetTitle(Context, StatusUpdateType);
 
 		// The shown number counts occurrences: a RepeatCounter of 1 shows "(2)".
