@@ -153,9 +153,9 @@ public class AnalyticsManager : MonoBehaviour
 			// early.
 			while(stack.Count > 0)
 			{
-				CustomEvent event1 = stack[0];
+				CustomEvent frontEvent = stack[0];
 
-				AnalyticsResult result = event1.Send();
+				AnalyticsResult result = frontEvent.Send();
 
 				switch(result)
 				{
@@ -171,8 +171,8 @@ public class AnalyticsManager : MonoBehaviour
 					// resets on the next success.
 					if(tooManyRequests == false)
 					{
-						CustomEvent event2 = new CustomEvent(event1, "analyticsTooManyRequests");
-						stack.Add(event2);
+						CustomEvent tooManyRequestsEvent = new CustomEvent(frontEvent, "analyticsTooManyRequests");
+						stack.Add(tooManyRequestsEvent);
 						tooManyRequests = true;
 						unsaved = true;
 					}
@@ -185,11 +185,11 @@ public class AnalyticsManager : MonoBehaviour
 					unsaved = true;
 					// An analyticsError that fails itself is dropped, otherwise every failure
 					// would queue another error forever.
-					if(event1.eventName == "analyticsError") break;
-					CustomEvent event3 = new CustomEvent(event1, "analyticsError");
-					event3.AddParameter(new CustomParameter("event", event1.eventName));
-					event3.AddParameter(new CustomParameter("error", result.ToString()));
-					stack.Add(event3);
+					if(frontEvent.eventName == "analyticsError") break;
+					CustomEvent errorEvent = new CustomEvent(frontEvent, "analyticsError");
+					errorEvent.AddParameter(new CustomParameter("event", frontEvent.eventName));
+					errorEvent.AddParameter(new CustomParameter("error", result.ToString()));
+					stack.Add(errorEvent);
 					break;
 				}
 			}
