@@ -10,9 +10,9 @@ public class CEOMessageState
 {
     public int MissingTEU;
 
-    public CEOMessageState(CEOMessage CEOMessage)
+    public CEOMessageState(CEOMessage ceoMessage)
     {
-        this.CEOMessage = CEOMessage;
+        CEOMessage = ceoMessage;
         IsRetrieved = false;
         // The default Date stands for "not yet retrieved" until MarkAsRetrieved overwrites it.
         RetrievalDate = new Date();
