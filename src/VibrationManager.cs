@@ -16,11 +16,11 @@ public class VibrationManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The wrapper classes below return null, so Initialize stops at the first null check and
-	/// success stays false.
+	/// Where the Java bridge answers null (no Android player), Initialize stops at a null check
+	/// and success stays false.
 	/// </summary>
-	static FakeAndroidJavaClass unityPlayer = null;
-	static FakeAndroidJavaObject currentActivity, vibrator;
+	static AndroidJavaClass unityPlayer = null;
+	static AndroidJavaObject currentActivity, vibrator;
 	static bool initialized;
 	static bool success;
 
@@ -68,13 +68,13 @@ public class VibrationManager : MonoBehaviour {
 		if (initialized) return;
 		initialized = true;
 		try {
-			unityPlayer = new FakeAndroidJavaClass("com.unity3d.player.UnityPlayer");
+			unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			// An early return leaves success false. An exception is logged and then falls through
 			// to set success to true, but the isAndroid check still guards each use.
 			if (unityPlayer == null) return;
-			currentActivity = unityPlayer.GetStatic<FakeAndroidJavaObject>("currentActivity");
+			currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			if (currentActivity == null) return;
-			vibrator = currentActivity.Call<FakeAndroidJavaObject>("getSystemService", "vibrator");
+			vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
 			if (vibrator == null) return;
 		} catch (System.Exception e) {
 			Debug.Log("Could not load Android vibrator: " + e); 
@@ -168,22 +168,4 @@ public class VibrationManager : MonoBehaviour {
 		// acts.
 		return false;
 	}
-}
-
-public class FakeAndroidJavaClass {
-	public FakeAndroidJavaClass (string p) { }
-	internal FakeAndroidJavaObject GetStatic<T1>(string p) { return null; }
-}
-
-public class FakeAndroidJavaObject {
-	internal FakeAndroidJavaObject Call<T1>(string p1, string p2) { return null; }
-	internal void Call (string p) { }
-	internal void Call (string p, long milliseconds) { }
-	internal void Call (string p, long[] pattern, int repeat) { }
-	internal T Call<T> (string p) { return default(T); }
-}
-
-public class Handheld
-{
-	internal static void Vibrate () { }
 }
