@@ -10,8 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The faults of issue 21 in the helpers the jobs rest on: extensions, pools, singletons,
-    /// checkboxes, forms.
+    /// Faults in the helpers the jobs rest on: extensions, pools, singletons, checkboxes, forms.
     /// </summary>
     public class HelperTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The slips of issues 9, 13 and 20, each through the job it spoiled.
+    /// Slips in the game, each through the job it spoiled.
     /// </summary>
     public class SlipTests
     {

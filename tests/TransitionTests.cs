@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The faults of issue 22 in the transitions, poppers and sound effects the screens rest on,
-    /// each on objects added to the menu scene.
+    /// Faults in the transitions, poppers and sound effects the screens rest on, each on objects
+    /// added to the menu scene.
     /// </summary>
     public class TransitionTests
     {
