@@ -149,9 +149,9 @@ public class Transition: SingletonBehaviour<Transition> {
             go.SetActive (true);
         }
     }
-    public static void Activate(Component go) {
-        if (! go.gameObject.activeSelf) {
-            go.gameObject.SetActive (true);
+    public static void Activate(Component component) {
+        if (! component.gameObject.activeSelf) {
+            component.gameObject.SetActive (true);
         }
     }
 
@@ -163,9 +163,9 @@ public class Transition: SingletonBehaviour<Transition> {
             go.SetActive (false);
         }
     }
-    public static void Deactivate(Component go) {
-        if (go.gameObject.activeSelf) {
-            go.gameObject.SetActive (false);
+    public static void Deactivate(Component component) {
+        if (component.gameObject.activeSelf) {
+            component.gameObject.SetActive (false);
         }
     }
 
