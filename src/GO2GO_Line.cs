@@ -24,8 +24,6 @@ public class GO2GO_Line : MonoBehaviour
 
         // ignoreZ flattens only the direction and length. The midpoint still uses both points' z.
         Vector3 distance = (ignoreZ ? pointB.setz(0) - pointA.setz(0) : pointB - pointA);
-        float newThickness = thickness;
-
         float offsetStart = 0, offsetEnd = 0;
 
         transform.position = pointA + distance * .5f;
@@ -33,6 +31,6 @@ public class GO2GO_Line : MonoBehaviour
         transform.rotation = Quaternion.LookRotation(Vector3.forward, distance);
         // Dividing by the parent's lossyScale keeps the world size. For example, ends 4 apart
         // under a parent scaled 2 give a local y of 2. A parent is required.
-        transform.localScale = new Vector3(newThickness, distance.magnitude - offsetStart - offsetEnd, 1).divide(transform.parent.lossyScale);
+        transform.localScale = new Vector3(thickness, distance.magnitude - offsetStart - offsetEnd, 1).divide(transform.parent.lossyScale);
     }
 }
