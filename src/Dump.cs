@@ -84,9 +84,9 @@ public class Dump : MonoBehaviour
     /// <summary>
     /// Rotation is set in world space, but position and scale are local to the new parent.
     /// </summary>
-    public static GameObject spawn(Transform parent, GameObject t, Vector3 position, Quaternion rotation, Vector3 scale)
+    public static GameObject spawn(Transform parent, GameObject template, Vector3 position, Quaternion rotation, Vector3 scale)
     {
-		GameObject go = Instantiate(t);
+		GameObject go = Instantiate(template);
 		go.transform.parent = parent;
 		go.transform.rotation = rotation;
 		go.transform.localPosition = position;
@@ -94,71 +94,71 @@ public class Dump : MonoBehaviour
 		return go;
 	}
 
-	public static GameObject spawn(Transform parent, GameObject t, float lifeTime)
+	public static GameObject spawn(Transform parent, GameObject template, float lifeTime)
     {
 		// The template's world position is passed on as a local position under parent.
-		GameObject go = spawn(parent, t, t.transform.position, t.transform.rotation, t.transform.localScale);
+		GameObject go = spawn(parent, template, template.transform.position, template.transform.rotation, template.transform.localScale);
         setLifeTime(go, lifeTime);
 		return go;
 	}
 	
-	public static GameObject spawn(Transform parent, GameObject t)
+	public static GameObject spawn(Transform parent, GameObject template)
     {
-		return spawn(parent, t, t.transform.position, t.transform.rotation, t.transform.localScale);
+		return spawn(parent, template, template.transform.position, template.transform.rotation, template.transform.localScale);
 	}
 	
-	public static GameObject spawn(GameObject t)
+	public static GameObject spawn(GameObject template)
     {
-		return spawn(sTransform, t);
+		return spawn(sTransform, template);
 	}
 	
-	public static GameObject spawn(GameObject t, float lifeTime)
+	public static GameObject spawn(GameObject template, float lifeTime)
     {
-		return spawn(sTransform, t, lifeTime);
+		return spawn(sTransform, template, lifeTime);
 	}
 
-	public static GameObject spawn(Transform parent, GameObject t, Vector3 position, float lifeTime)
+	public static GameObject spawn(Transform parent, GameObject template, Vector3 position, float lifeTime)
     {
-		GameObject go = spawn(parent, t, position, t.transform.rotation, t.transform.localScale);
+		GameObject go = spawn(parent, template, position, template.transform.rotation, template.transform.localScale);
         setLifeTime(go, lifeTime);
 		return go;
 	}
 
-	public static GameObject spawn(Transform parent, GameObject t, Vector3 position)
+	public static GameObject spawn(Transform parent, GameObject template, Vector3 position)
     {
-		return spawn(parent, t, position, t.transform.rotation, t.transform.localScale);
+		return spawn(parent, template, position, template.transform.rotation, template.transform.localScale);
 	}
 	
-	public static GameObject spawn(GameObject t, Vector3 position)
+	public static GameObject spawn(GameObject template, Vector3 position)
     {
-		return spawn(sTransform, t, position);
+		return spawn(sTransform, template, position);
 	}
 	
-	public static GameObject spawn(GameObject t, Vector3 position, float lifeTime)
+	public static GameObject spawn(GameObject template, Vector3 position, float lifeTime)
     {
-		return spawn(sTransform, t, position, lifeTime);
+		return spawn(sTransform, template, position, lifeTime);
 	}
 
-	public static GameObject spawn(Transform parent, GameObject t, Vector3 position, Vector3 scale, float lifeTime)
+	public static GameObject spawn(Transform parent, GameObject template, Vector3 position, Vector3 scale, float lifeTime)
     {
-		GameObject go = spawn(parent, t, position, t.transform.rotation, scale);
+		GameObject go = spawn(parent, template, position, template.transform.rotation, scale);
         setLifeTime(go, lifeTime);
 		return go;
 	}
 	
-	public static GameObject spawn(Transform parent, GameObject t, Vector3 position, Vector3 scale)
+	public static GameObject spawn(Transform parent, GameObject template, Vector3 position, Vector3 scale)
     {
-		return spawn(parent, t, position, t.transform.rotation, scale);
+		return spawn(parent, template, position, template.transform.rotation, scale);
 	}
 	
-	public static GameObject spawn(GameObject t, Vector3 position, Vector3 scale)
+	public static GameObject spawn(GameObject template, Vector3 position, Vector3 scale)
     {
-		return spawn(sTransform, t, position, scale);
+		return spawn(sTransform, template, position, scale);
 	}
 	
-	public static GameObject spawn(GameObject t, Vector3 position, Vector3 scale, float lifeTime)
+	public static GameObject spawn(GameObject template, Vector3 position, Vector3 scale, float lifeTime)
     {
-		return spawn(sTransform, t, position, scale, lifeTime);
+		return spawn(sTransform, template, position, scale, lifeTime);
 	}
 	#endregion
 	
