@@ -31,9 +31,9 @@ public class FormExtension : MonoBehaviour
             instance = FindObjectOfType<FormExtension>();
         if (instance == null)
         {
-            var temp = new GameObject();
-            temp.name = typeof(FormExtension).ToString();
-            instance = temp.AddComponent<FormExtension>();
+            var go = new GameObject();
+            go.name = typeof(FormExtension).ToString();
+            instance = go.AddComponent<FormExtension>();
         }
         return instance;
     }
