@@ -22,9 +22,9 @@ public class ListPool<T> {
 	public static List<T> Get (List<T> copyFrom) {
 		lock (pool) {
 			if (pool.Count > 0) {
-				List<T> t = pool.Pop();
-				t.AddRange(copyFrom);
-				return t;
+				List<T> list = pool.Pop();
+				list.AddRange(copyFrom);
+				return list;
 			}
 		}
 		return new List<T>(copyFrom);
