@@ -294,11 +294,11 @@ public class ScenarioImporter : SingletonBehaviour<ScenarioImporter>
         return ReadCollectionFromString(scenarioPath, json, validationPath, nextScenarioID);
     }
 
-    private ScenarioCollection ReadCollectionFromString(string loggingName, string value, string validationPath, int nextScenarioID)
+    private ScenarioCollection ReadCollectionFromString(string loggingName, string json, string validationPath, int nextScenarioID)
     {
         // Preprocess turns the string fields into enums before validation, so the validator can
         // check the parsed values.
-        ScenarioCollection collection = JsonUtility.FromJson<ScenarioCollection>(value);
+        ScenarioCollection collection = JsonUtility.FromJson<ScenarioCollection>(json);
         collection.Preprocess();
 
         // The validation report is written over the previous one every time, whether the data
