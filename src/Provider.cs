@@ -185,17 +185,17 @@ public class Provider
                 {
                     // A sum is only taken when a matching second-leg entry exists; otherwise
                     // the first leg counts alone.
-                    int tempMin = int.MaxValue, tempMax = int.MinValue;
+                    int secondLegMin = int.MaxValue, secondLegMax = int.MinValue;
                     foreach (var spec2 in routeCO2)
                         if (spec2.edgeEnum == edge2 && IsOptionIncluded( ContractOption.IncludingLastMile ))
                         {
-                            tempMin = Mathf.Min(tempMin, spec2.CO2);
-                            tempMax = Mathf.Max(tempMax, spec2.CO2);
+                            secondLegMin = Mathf.Min(secondLegMin, spec2.CO2);
+                            secondLegMax = Mathf.Max(secondLegMax, spec2.CO2);
                         }
-                    if (tempMin == int.MaxValue) tempMin = tempMax = 0;
+                    if (secondLegMin == int.MaxValue) secondLegMin = secondLegMax = 0;
 
-                    minCO2 = Mathf.Min(minCO2, spec.CO2 + tempMin);
-                    maxCO2 = Mathf.Max(maxCO2, spec.CO2 + tempMax);
+                    minCO2 = Mathf.Min(minCO2, spec.CO2 + secondLegMin);
+                    maxCO2 = Mathf.Max(maxCO2, spec.CO2 + secondLegMax);
                 }
             }
         }
