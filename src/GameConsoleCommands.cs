@@ -286,16 +286,16 @@ public class GameConsoleCommands : MonoBehaviour
         }
         else
         {
-            int i = 0;
-            if(int.TryParse(argv[1], out i))
+            int scenarioIndex = 0;
+            if(int.TryParse(argv[1], out scenarioIndex))
             {
-                if (ScenarioImporter.LoadScenario(i))
+                if (ScenarioImporter.LoadScenario(scenarioIndex))
                 {
                     Debug.Log("Loading scenario with INDEX " + ScenarioImporter.scenarioID);
                 }
                 else
                 {
-                    Debug.Log("Could not load scenario " + i);
+                    Debug.Log("Could not load scenario " + scenarioIndex);
                 }
             }
             else
