@@ -82,10 +82,10 @@ public class WatchesUI : SingletonBehaviour<WatchesUI> {
 
     void OnWorkloadChanged(float oldWorkload, float newWorkload)
     {
-        // The workload is in minutes, so 135 gives "02:15".
-        var hours = Mathf.FloorToInt(newWorkload / 60F);
-        var minutes = (newWorkload - hours * 60F).floor();
-        workloadText.text = hours.ToString("00") + ":" + minutes.ToString("00");
+        // The workload is in seconds, so 135 gives "02:15".
+        var minutes = Mathf.FloorToInt(newWorkload / 60F);
+        var seconds = (newWorkload - minutes * 60F).floor();
+        workloadText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 
     public void ShowTime()
