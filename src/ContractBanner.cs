@@ -190,8 +190,6 @@ public class ContractBanner : BaseBanner
 
     void SetupRangeIndicators()
     {
-        var order = contractState.Order;
-
         daysIndicatorSingle.gameObject.SetActive(false);
         daysIndicatorNormal.gameObject.SetActive(false);
         daysIndicatorOverflowStart.gameObject.SetActive(false);
