@@ -196,22 +196,22 @@ public class ContractBanner : BaseBanner
         daysIndicatorOverflowEnd.gameObject.SetActive(false);
 
         // Days are used as indices 0 to 6 into the week.
-        var departureDate = (int) contractState.DepartureDay;
-        var expectedDate = (int) contractState.ExpectedDay;
+        var departureDay = (int) contractState.DepartureDay;
+        var expectedDay = (int) contractState.ExpectedDay;
 
         // A same-day contract uses the single marker placed at its day.
-        if (departureDate == expectedDate)
+        if (departureDay == expectedDay)
         {
             daysIndicatorSingle.gameObject.SetActive(true);
-            daysIndicatorSingle.anchoredPosition = daysIndicatorSingle.anchoredPosition.sety(daySingleIndicatorStartY + daySingleIndicatorStepY * departureDate);
+            daysIndicatorSingle.anchoredPosition = daysIndicatorSingle.anchoredPosition.sety(daySingleIndicatorStartY + daySingleIndicatorStepY * departureDay);
         }
-        else if (departureDate <= expectedDate)
+        else if (departureDay <= expectedDay)
         {
             daysIndicatorNormal.gameObject.SetActive(true);
-            daysIndicatorNormal.anchoredPosition = daysIndicatorNormal.anchoredPosition.sety(dayMultiIndicatorStartY + dayMultiIndicatorStepY * departureDate);
+            daysIndicatorNormal.anchoredPosition = daysIndicatorNormal.anchoredPosition.sety(dayMultiIndicatorStartY + dayMultiIndicatorStepY * departureDay);
 
             // Inclusive range: departing day 2 and expected day 4 gives 3 bullets.
-            var count = expectedDate - departureDate + 1;
+            var count = expectedDay - departureDay + 1;
             while (count-- > 0)
             {
                 Pool.get(daysIndicatorNormal, dayBulletPrefab);
@@ -221,16 +221,16 @@ public class ContractBanner : BaseBanner
         {
             daysIndicatorOverflowStart.gameObject.SetActive(true);
             daysIndicatorOverflowEnd.gameObject.SetActive(true);
-            daysIndicatorOverflowEnd.anchoredPosition = daysIndicatorOverflowEnd.anchoredPosition.sety(dayMultiIndicatorStartY + dayMultiIndicatorStepY * departureDate);
+            daysIndicatorOverflowEnd.anchoredPosition = daysIndicatorOverflowEnd.anchoredPosition.sety(dayMultiIndicatorStartY + dayMultiIndicatorStepY * departureDay);
 
-            // Start piece covers day 0 to expectedDate, e.g. expected day 1 gives 2 bullets.
-            var count = expectedDate + 1;
+            // Start piece covers day 0 to expectedDay, e.g. expected day 1 gives 2 bullets.
+            var count = expectedDay + 1;
             while (count-- > 0)
             {
                 Pool.get(daysIndicatorOverflowStart, dayBulletPrefab);
             }
-            // End piece covers departureDate to day 6, e.g. departure day 5 gives 2 bullets.
-            count = 7 - departureDate;
+            // End piece covers departureDay to day 6, e.g. departure day 5 gives 2 bullets.
+            count = 7 - departureDay;
             while (count-- > 0)
             {
                 Pool.get(daysIndicatorOverflowEnd, dayBulletPrefab);
